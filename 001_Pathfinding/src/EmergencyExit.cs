@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class EmergencyExit : MonoBehaviour, IExitPoint
+{
+	public GameManager gm;
+	public Animation _myAnim;
+	public Transform _exiTarget;
+	
+	public Animation MyAnim{ get { return _myAnim; } }
+	public Transform ExiTarget { get { return _exiTarget; } }
+	
+	// Use this for initialization
+	void Start ()
+	{
+		gm = GameManager.instance;
+	}
+
+	void OnTriggerEnter (Collider col)
+	{
+		// Registers an exit attempt for any collider, with no tag check and no exit flag.
+		gm.RegisterPlayerExitAttempt(this, MyAnim);
+	}
+
+	public void MakeExit ()
+	{
+		_myAnim.clip = _myAnim.GetClip ("OpenEmergency"); 
+		_myAnim.Play ();
+	}
+}
