@@ -245,6 +245,7 @@ public class Canvasmanager : MonoBehaviour {
         skinminus,
         skinplus,
     };
+    public enum MenuType { game = 5, walkexit = 6, endscreen = 13 };
 
     private int numberOfHairstyles = 5;
     private int numberOfSkinTones = 4;    

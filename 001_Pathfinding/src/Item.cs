@@ -45,7 +45,7 @@ public class Item : MonoBehaviour {
 	public event System.Action OnStateChanged;
 	public static event System.Action OnEquipping;
 
-	public enum ItemShopStatus {Hidden, Locked, Buyable, New, Used, Destroyed, Equiped};
+	public enum ItemShopStatus {Hidden, Locked, Buyable, New, Used, Destroyed, Equiped, Bought};
 
 	/// <summary>
 	/// Every item starts each scene at full durability, so wear is not carried across scenes by

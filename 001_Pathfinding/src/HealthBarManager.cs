@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Sits on the health-bar canvas (tag HBP) and hands out copies of its bar, player-bar and card
+/// prefabs as children of the canvas.
+/// </summary>
+public class HealthBarManager : MonoBehaviour {
+
+	public static HealthBarManager Instance { get; private set; }
+
+	public UIHealthBar barPrefab;
+	public UIHealthBar playerBarPrefab;
+	public UICardVis cardPrefab;
+
+	void Awake () {
+		Instance = this;
+	}
+
+	public UIHealthBar GetNewBar () {
+		UIHealthBar newBar = Instantiate(barPrefab) as UIHealthBar;
+		newBar.transform.SetParent(transform, false);
+		return newBar;
+	}
+
+	public UIHealthBar GetNewPlayerBar () {
+		UIHealthBar newBar = Instantiate(playerBarPrefab) as UIHealthBar;
+		newBar.transform.SetParent(transform, false);
+		return newBar;
+	}
+
+	public UICardVis GetNewCard () {
+		UICardVis newCard = Instantiate(cardPrefab) as UICardVis;
+		newCard.transform.SetParent(transform, false);
+		return newCard;
+	}
+}

@@ -1,0 +1,153 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The engine's part: registers the scenes, runs the frames and carries out the typed commands.
+/// </summary>
+public static class Game {
+    public const float Step = 1f / 30f;
+    static string prefsFile;
+
+    public static bool Quitting { get { return Engine.QuitRequested; } }
+
+    /// <summary>A fresh world with the prefs of that file (null: kept in memory), at scene 0.</summary>
+    public static void Boot(string prefs) {
+        Engine.Reset();
+        prefsFile = prefs;
+        if (prefs != null) PlayerPrefs.Load(prefs);
+        Engine.RegisterScene(0, "Menu", () => MenuScene.Build(true));
+        Engine.RegisterScene(2, "Menu", () => MenuScene.Build(false));
+        Engine.LoadScene(0);
+        Frames(3);
+    }
+
+    public static void Quit() {
+        if (prefsFile != null) PlayerPrefs.Write(prefsFile);
+    }
+
+    public static void Frames(int n) {
+        for (int i = 0; i < n && !Quitting; i++) Engine.Frame(Step);
+    }
+
+    public static void Wait(float seconds) { Frames(Mathf.CeilToInt(seconds / Step)); }
+
+    /// <summary>Carries out one command line; returns what it prints.</summary>
+    public static string Run(string line) {
+        int hash = line.IndexOf('#');
+        if (hash >= 0) line = line.Substring(0, hash);
+        string[] w = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+        if (w.Length == 0) return string.Empty;
+        try {
+            switch (w[0]) {
+                case "show": return Show();
+                case "quit": Application.Quit(); return string.Empty;
+                case "wait": Wait(Number(w[1])); return string.Empty;
+                case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true)); break;
+                case "click": return Click(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null);
+                case "slider": ((Slider)Control(w[1])).value = Number(w[2]); break;
+                case "toggle": ((Toggle)Control(w[1])).isOn = w[2] == "on"; break;
+                case "tap": Tap(new Vector3(Number(w[1]), 0f, Number(w[2]))); break;
+                case "drag": Drag(new Vector2(Number(w[1]), Number(w[2])), new Vector2(Number(w[3]), Number(w[4]))); break;
+                default: return "Unknown command: " + w[0] + "\n";
+            }
+        } catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is InvalidOperationException) {
+            return "Cannot do that: " + line.Trim() + " (" + e.Message + ")\n";
+        }
+        Frames(5);
+        return string.Empty;
+    }
+
+    static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    static Type GameType(string name) {
+        Type t = typeof(Canvasmanager).Assembly.GetTypes().FirstOrDefault(x => x.Name == name);
+        if (t == null) throw new ArgumentException("no type " + name);
+        return t;
+    }
+
+    /// <summary>The active, enabled component of that type.</summary>
+    static Component Active(Type t) {
+        Component c = Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Component>())
+            .FirstOrDefault(x => t.IsInstanceOfType(x) && (!(x is Behaviour) || ((Behaviour)x).enabled));
+        if (c == null) throw new InvalidOperationException("no active " + t.Name);
+        return c;
+    }
+
+    /// <summary>What a button's OnClick does: calls the public method on the active component of that type.</summary>
+    static string Click(string target, string arg) {
+        string[] parts = target.Split('.');
+        Component c = Active(GameType(parts[0]));
+        MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length == (arg == null ? 0 : 1));
+        if (m == null) throw new ArgumentException("no method " + target);
+        object[] args = arg == null ? new object[0] : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+        try { m.Invoke(c, args); } catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        Frames(5);
+        return string.Empty;
+    }
+
+    static Component Control(string target) {
+        string[] parts = target.Split('.');
+        Component c = Active(GameType(parts[0]));
+        FieldInfo f = c.GetType().GetField(parts[1]);
+        if (f == null) throw new ArgumentException("no field " + target);
+        return (Component)f.GetValue(c);
+    }
+
+    /// <summary>A touch that ends over the world point.</summary>
+    static void Tap(Vector3 world) {
+        Camera cam = Camera.main;
+        if (cam == null) throw new InvalidOperationException("no camera");
+        Vector3 screen = cam.WorldToScreenPoint(world);
+        Input.mousePosition = screen;
+        Input.AddTouch(new Touch { position = screen, phase = TouchPhase.Ended, tapCount = 1 });
+    }
+
+    /// <summary>A mouse drag across the screen, over a few frames.</summary>
+    static void Drag(Vector2 from, Vector2 to) {
+        const int steps = 10;
+        for (int i = 0; i <= steps; i++) {
+            Input.mousePosition = Vector2.Lerp(from, to, i / (float)steps);
+            Input.SetMouse(0, i == 0, i > 0 && i < steps, i == steps);
+            Engine.Frame(Step);
+        }
+    }
+
+    /// <summary>What the player sees: the open menus, active texts, pictures and buttons.</summary>
+    public static string Show() {
+        StringBuilder sb = new StringBuilder();
+        Canvasmanager cm = Canvasmanager.instance;
+        if (cm) {
+            var open = Enumerable.Range(0, cm.theMenus.Length).Where(i => cm.theMenus[i].gameObject.activeSelf).Select(i => i + " " + MenuScene.Menus[i]);
+            sb.AppendLine("[menus: " + string.Join(", ", open) + "]");
+        }
+        foreach (GameObject root in Engine.SceneObjects().Where(g => g.transform.parent == null && g.activeSelf)) Walk(root.transform, sb);
+        return sb.ToString();
+    }
+
+    static void Walk(Transform t, StringBuilder sb) {
+        if (!t.gameObject.activeSelf) return;
+        Graphic graphic = t.GetComponent<Graphic>();
+        if (graphic != null && graphic.color.a == 0f) return;
+        Text text = t.GetComponent<Text>();
+        if (text != null && text.enabled && text.text.Length > 0) sb.AppendLine(t.name + ": " + text.text.Replace("\n", " / "));
+        Image image = t.GetComponent<Image>();
+        if (image != null && image.enabled && image.sprite != null) sb.AppendLine(t.name + " [" + image.sprite.name + "]");
+        Button button = t.GetComponent<Button>();
+        string binding;
+        if (button != null && Ui.Bindings.TryGetValue(button, out binding))
+            sb.AppendLine("(" + binding + ")" + (button.enabled && button.interactable ? string.Empty : " off") + (Label(t) == null ? string.Empty : " " + Label(t)));
+        foreach (Transform child in t.children()) if (child.name != "Label") Walk(child, sb);
+    }
+
+    static string Label(Transform button) {
+        Transform label = button.Find("Label");
+        return label == null || !label.gameObject.activeSelf ? null : label.GetComponent<Text>().text;
+    }
+
+    static Transform[] children(this Transform t) { return Enumerable.Range(0, t.childCount).Select(t.GetChild).ToArray(); }
+}

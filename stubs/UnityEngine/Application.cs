@@ -1,0 +1,195 @@
+// Stand-in for Unity's static services: Application, PlayerPrefs, Resources, Time, Input, Screen,
+// Debug and the inspector attributes. Logs go to stderr; stdout is the game's screen.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown }
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+
+    public static class Application
+    {
+        public static int loadedLevel { get; internal set; }
+        public static string loadedLevelName { get; internal set; }
+        public static bool isEditor { get { return false; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static string persistentDataPath { get { return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData); } }
+
+        /// <summary>The machine's language, from the locale's environment variables.</summary>
+        public static SystemLanguage systemLanguage {
+            get {
+                string locale = new[] { "LC_ALL", "LC_MESSAGES", "LANG" }.Select(Environment.GetEnvironmentVariable)
+                    .FirstOrDefault(v => !string.IsNullOrEmpty(v)) ?? string.Empty;
+                switch (locale.Length >= 2 ? locale.Substring(0, 2).ToLowerInvariant() : locale) {
+                    case "de": return SystemLanguage.German;
+                    case "fr": return SystemLanguage.French;
+                    case "it": return SystemLanguage.Italian;
+                    default: return SystemLanguage.English;
+                }
+            }
+        }
+
+        public static void LoadLevel(int index) { Engine.RequestLevel(index); }
+        public static void Quit() { Engine.QuitRequested = true; }
+        public static void OpenURL(string url) { Console.WriteLine("Opening " + url); }
+    }
+
+    /// <summary>A dictionary, read from and written to a file at start and quit, as Unity does.</summary>
+    public static class PlayerPrefs
+    {
+        static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+
+        public static void SetInt(string key, int value) { prefs[key] = value; }
+        public static void SetFloat(string key, float value) { prefs[key] = value; }
+        public static void SetString(string key, string value) { prefs[key] = value; }
+        public static int GetInt(string key, int defaultValue = 0) { object v; return prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
+        public static float GetFloat(string key, float defaultValue = 0f) { object v; return prefs.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
+        public static string GetString(string key, string defaultValue = "") { object v; return prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
+        public static bool HasKey(string key) { return prefs.ContainsKey(key); }
+        public static void DeleteKey(string key) { prefs.Remove(key); }
+        public static void DeleteAll() { prefs.Clear(); }
+        public static void Save() { }
+        internal static void Clear() { prefs.Clear(); }
+
+        public static void Load(string file) {
+            prefs.Clear();
+            if (!File.Exists(file)) return;
+            foreach (KeyValuePair<string, JsonElement> e in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file))) {
+                string type = e.Value[0].GetString();
+                JsonElement v = e.Value[1];
+                prefs[e.Key] = type == "i" ? (object)v.GetInt32() : type == "f" ? (object)v.GetSingle() : v.GetString();
+            }
+        }
+        public static void Write(string file) {
+            Dictionary<string, object[]> data = prefs.ToDictionary(p => p.Key, p => new object[] { p.Value is int ? "i" : p.Value is float ? "f" : "s", p.Value });
+            string dir = Path.GetDirectoryName(Path.GetFullPath(file));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(file, JsonSerializer.Serialize(data));
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        public string text { get; private set; }
+        public TextAsset(string text) { this.text = text; }
+    }
+
+    public static class Resources
+    {
+        /// <summary>A text file under the output's Resources folder; null where there is none.</summary>
+        public static Object Load(string path) {
+            string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? string.Empty);
+            string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault(f => f.EndsWith(".txt") || f.EndsWith(".bytes") || f.EndsWith(".json")) : null;
+            return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+        }
+        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+    }
+
+    public static class Time
+    {
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get { return deltaTime; } }
+        public static float fixedDeltaTime { get { return deltaTime; } set { } }
+        public static float timeScale { get; set; } = 1f;
+        public static float realtimeSinceStartup { get { return time; } }
+        public static int frameCount { get; private set; }
+        internal static void Advance(float dt) { deltaTime = dt * timeScale; time += deltaTime; frameCount++; }
+        internal static void Reset() { time = 0f; deltaTime = 0f; frameCount = 0; timeScale = 1f; }
+    }
+
+    public enum KeyCode { None, Escape, Menu, Home, Space, Return, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Mouse0, Mouse1, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position, deltaPosition;
+        public TouchPhase phase;
+        public int tapCount;
+    }
+
+    /// <summary>The input of one frame, set by the host before the frame and cleared after it.</summary>
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly bool[] mouseDown = new bool[3], mouseHeld = new bool[3], mouseUp = new bool[3];
+        static readonly List<Touch> touches = new List<Touch>();
+        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        public static Vector3 mousePosition { get; set; }
+
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+        public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
+        public static bool GetMouseButton(int button) { return mouseHeld[button] || mouseDown[button]; }
+        public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }
+        public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
+        public static int touchCount { get { return touches.Count; } }
+        public static Touch GetTouch(int index) { return touches[index]; }
+        public static bool anyKeyDown { get { return down.Count > 0 || mouseDown.Any(b => b); } }
+
+        public static void PressKey(KeyCode key) { down.Add(key); }
+        public static void ReleaseKey(KeyCode key) { up.Add(key); }
+        public static void SetMouse(int button, bool isDown, bool isHeld, bool isUp) { mouseDown[button] = isDown; mouseHeld[button] = isHeld; mouseUp[button] = isUp; }
+        public static void AddTouch(Touch touch) { touches.Add(touch); }
+        public static void SetAxis(string name, float value) { axes[name] = value; }
+        internal static void EndFrame() {
+            down.Clear(); up.Clear(); touches.Clear(); axes.Clear();
+            for (int i = 0; i < 3; i++) { mouseDown[i] = false; mouseUp[i] = false; }
+        }
+    }
+
+    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1280;
+        public static int height { get; set; } = 720;
+        public static int sleepTimeout { get; set; }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) { Console.Error.WriteLine(message); }
+        public static void Log(object message, Object context) { Log(message); }
+        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
+        public static void LogWarning(object message, Object context) { LogWarning(message); }
+        public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+        public static void LogError(object message, Object context) { LogError(message); }
+        public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
+        public static void DrawRay(Vector3 start, Vector3 dir) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+        public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
+    }
+
+    // Inspector attributes: markers only; SerializeField also marks what Instantiate copies.
+    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } public RequireComponent(Type a, Type b) { } }
+    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
+}

@@ -1,0 +1,297 @@
+// Stand-in for Unity's built-in components: rendering, audio, particles, colliders, rigidbodies,
+// the Animator with clips and animation events, the legacy Animation, and assets (materials,
+// textures, sprites, clips). They keep their state; nothing is drawn or heard.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Texture : Object { public int width, height; }
+    public class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } }
+    public class Font : Object { }
+    public class Mesh : Object { }
+
+    /// <summary>Art is absent: a sprite is a blank placeholder named after what it shows.</summary>
+    public class Sprite : Object
+    {
+        public Sprite() { }
+        public Sprite(string name) { this.name = name; }
+        public Texture2D texture { get; set; }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+        public Material() { }
+        public Material(Material source) { name = source.name; foreach (var p in source.properties) properties[p.Key] = p.Value; }
+        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+        public void SetTexture(string property, Texture texture) { properties[property] = texture; }
+        public Texture GetTexture(string property) { object v; return properties.TryGetValue(property, out v) ? v as Texture : null; }
+        public void SetColor(string property, Color value) { properties[property] = value; }
+        public Color GetColor(string property) { object v; return properties.TryGetValue(property, out v) && v is Color ? (Color)v : Color.white; }
+        public void SetFloat(string property, float value) { properties[property] = value; }
+        public float GetFloat(string property) { object v; return properties.TryGetValue(property, out v) && v is float ? (float)v : 0f; }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material sharedMaterial = new Material();
+        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+        public Material[] materials { get { return new[] { sharedMaterial }; } set { if (value.Length > 0) sharedMaterial = value[0]; } }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+    }
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
+    public class MeshFilter : Component { public Mesh mesh; }
+
+    public class LineRenderer : Renderer
+    {
+        public Vector3[] points = new Vector3[2];
+        public float startWidth, endWidth;
+        public Color startColor, endColor;
+        public bool useWorldSpace = true;
+        public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
+        public void SetVertexCount(int count) { positionCount = count; }
+        public void SetPosition(int index, Vector3 position) { points[index] = position; }
+        public Vector3 GetPosition(int index) { return points[index]; }
+        public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
+        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+    }
+
+    public class TrailRenderer : Renderer { public float time; public void Clear() { } }
+
+    public class AudioClip : Object { public float length = 1f; }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f, pitch = 1f;
+        public bool mute, loop, playOnAwake;
+        float endsAt = -1f;
+        public bool isPlaying { get { return endsAt >= 0f && (loop || Time.time < endsAt); } }
+        public void Play() { endsAt = Time.time + (clip != null ? clip.length : 0f); }
+        public void PlayDelayed(float delay) { Play(); }
+        public void Stop() { endsAt = -1f; }
+        public void Pause() { endsAt = -1f; }
+        public void PlayOneShot(AudioClip oneShot) { }
+        public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
+    }
+    public class AudioListener : Behaviour { public static float volume = 1f; }
+
+    public class ParticleSystem : Component
+    {
+        bool playing;
+        public bool loop;
+        public bool playOnAwake = true;
+        public bool isPlaying { get { return playing; } }
+        public bool isStopped { get { return !playing; } }
+        public bool enableEmission = true;
+        public void Play() { playing = true; }
+        public void Play(bool withChildren) { playing = true; }
+        public void Stop() { playing = false; }
+        public void Stop(bool withChildren) { playing = false; }
+        public void Pause() { playing = false; }
+        public void Clear() { }
+        public void Emit(int count) { }
+    }
+
+    public class Light : Behaviour { public float intensity = 1f, range = 10f; public Color color = Color.white; }
+    public class Canvas : Behaviour { }
+    public class CanvasGroup : Component { public float alpha = 1f; public bool interactable = true, blocksRaycasts = true; }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity;
+        public bool isKinematic, useGravity = true, freezeRotation;
+        public float mass = 1f, drag;
+        public void AddForce(Vector3 force) { velocity += force / mass; }
+        public void MovePosition(Vector3 position) { transform.position = position; }
+    }
+
+    // Colliders are axis-aligned volumes in world space.
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+        protected Vector3 Scaled(Vector3 v) { Vector3 s = transform.lossyScale; return new Vector3(Mathf.Abs(v.x * s.x), Mathf.Abs(v.y * s.y), Mathf.Abs(v.z * s.z)); }
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        public Vector3 ClosestPointOnBounds(Vector3 position) { Bounds b = bounds; return Vector3.Max(b.min, Vector3.Min(b.max, position)); }
+        public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) {
+            float d;
+            hit = new RaycastHit();
+            if (!bounds.IntersectRay(ray, out d) || d > maxDistance) return false;
+            hit = new RaycastHit { collider = this, distance = d, point = ray.GetPoint(d) };
+            return true;
+        }
+    }
+    public class BoxCollider : Collider
+    {
+        public Vector3 center, size = Vector3.one;
+        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Scaled(size)); } }
+    }
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Scaled(Vector3.one * radius * 2f)); } }
+    }
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f, height = 2f;
+        public int direction = 1;
+        public override Bounds bounds {
+            get {
+                Vector3 size = Vector3.one * radius * 2f;
+                size[direction] = Mathf.Max(height, radius * 2f);
+                return new Bounds(transform.TransformPoint(center), Scaled(size));
+            }
+        }
+    }
+    public class MeshCollider : BoxCollider { }
+
+    public struct RaycastHit
+    {
+        public Collider collider;
+        public Vector3 point, normal;
+        public float distance;
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
+    }
+
+    public struct LayerMask
+    {
+        public int value;
+        public static implicit operator int(LayerMask m) { return m.value; }
+        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+        public static int NameToLayer(string name) { return -1; }
+    }
+
+    // The Animator: parameters, and clips the host binds to a trigger or bool, whose events call
+    // SendMessage on the animator's object at their time, as Unity's animation events do.
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+        public int intParameter;
+        public float floatParameter;
+        public string stringParameter;
+        public object Argument { get { return stringParameter ?? (object)(floatParameter != 0f ? floatParameter : (object)intParameter); } }
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length = 1f;
+        public bool loop;
+        public string trigger, boolParameter;
+        public AnimationEvent[] events = new AnimationEvent[0];
+        public StateMachineBehaviour[] behaviours = new StateMachineBehaviour[0];
+        public void AddEvent(AnimationEvent e) { events = events.Concat(new[] { e }).ToArray(); }
+    }
+
+    public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips; }
+
+    public struct AnimatorStateInfo
+    {
+        internal string name;
+        public float normalizedTime, length;
+        public bool IsName(string stateName) { return name == stateName; }
+        public bool loop;
+    }
+
+    public abstract class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    public class Animator : Behaviour
+    {
+        public Dictionary<string, object> parameters = new Dictionary<string, object>();
+        public List<AnimationClip> clips = new List<AnimationClip>();
+        public float speed = 1f;
+        public bool applyRootMotion;
+        public Vector3 rootPosition { get { return transform.position; } }
+        public RuntimeAnimatorController runtimeAnimatorController { get { return new RuntimeAnimatorController { animationClips = clips.ToArray() }; } }
+        AnimationClip current;
+        float clipTime;
+
+        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
+        public void SetTrigger(string name) { parameters["trigger:" + name] = true; }
+        public void ResetTrigger(string name) { parameters.Remove("trigger:" + name); }
+        public void Play(string stateName) { Play(stateName, 0); }
+        public void Play(string stateName, int layer) { AnimationClip c = clips.FirstOrDefault(x => x.name == stateName); if (c != null) Enter(c); }
+        public void Rebind() { }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) {
+            return new AnimatorStateInfo {
+                name = current == null ? "Idle" : current.name, length = current == null ? 1f : current.length,
+                normalizedTime = current == null ? 0f : clipTime / Mathf.Max(current.length, 0.0001f), loop = current != null && current.loop
+            };
+        }
+
+        void Enter(AnimationClip c) {
+            Exit();
+            current = c;
+            clipTime = 0f;
+            foreach (StateMachineBehaviour b in c.behaviours) b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
+            Fire(-1f, 0f);
+        }
+        void Exit() {
+            if (current == null) return;
+            AnimatorStateInfo info = GetCurrentAnimatorStateInfo(0);
+            AnimationClip c = current;
+            current = null;
+            foreach (StateMachineBehaviour b in c.behaviours) b.OnStateExit(this, info, 0);
+        }
+        void Fire(float from, float to) {
+            AnimationClip c = current;
+            foreach (AnimationEvent e in c.events)
+                if (e.time > from && e.time <= to && current == c && !destroyed)
+                    gameObject.SendMessage(e.functionName, e.Argument, SendMessageOptions.DontRequireReceiver);
+        }
+
+        /// <summary>Advances the playing clip; a set trigger or bool starts its clip.</summary>
+        internal void Tick(float dt) {
+            foreach (AnimationClip c in clips) {
+                if (c.trigger != null && parameters.ContainsKey("trigger:" + c.trigger)) { parameters.Remove("trigger:" + c.trigger); Enter(c); break; }
+                if (c.boolParameter != null && GetBool(c.boolParameter) && current != c) { Enter(c); break; }
+            }
+            if (current == null) return;
+            float from = clipTime;
+            clipTime += dt * speed;
+            Fire(from, clipTime);
+            if (current == null || clipTime < current.length) return;
+            if (current.boolParameter != null && GetBool(current.boolParameter)) { clipTime = 0f; Fire(-1f, 0f); return; }
+            Exit();
+        }
+    }
+
+    /// <summary>The legacy Animation: named clips with a length; Play runs one for its length.</summary>
+    public class Animation : Behaviour
+    {
+        public AnimationClip clip;
+        public List<AnimationClip> clips = new List<AnimationClip>();
+        public bool playAutomatically;
+        float endsAt = -1f;
+        public bool isPlaying { get { return endsAt >= 0f && Time.time < endsAt; } }
+        public AnimationClip GetClip(string name) { return clips.FirstOrDefault(c => c.name == name); }
+        public void AddClip(AnimationClip c, string name) { c.name = name; clips.Add(c); }
+        public bool Play() { if (clip == null) return false; endsAt = Time.time + clip.length; return true; }
+        public bool Play(string name) { AnimationClip c = GetClip(name); if (c == null) return false; clip = c; return Play(); }
+        public void Stop() { endsAt = -1f; }
+        public bool IsPlaying(string name) { return isPlaying && clip != null && clip.name == name; }
+    }
+}

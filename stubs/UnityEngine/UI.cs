@@ -1,0 +1,143 @@
+// Stand-in for Unity's UI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems): the
+// controls keep their state; nothing is drawn. The host reads them for `show`.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T>(T arg);
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+        public void AddListener(UnityAction call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+    }
+
+    public class UnityEvent<T>
+    {
+        readonly List<UnityAction<T>> listeners = new List<UnityAction<T>>();
+        public void AddListener(UnityAction<T> call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction<T> call) { listeners.Remove(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public void Invoke(T arg) { foreach (UnityAction<T> a in listeners.ToArray()) a(arg); }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour { }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+        void OnEnable() { current = this; }
+        /// <summary>Nothing is drawn, so no UI element lies under a pointer.</summary>
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+    }
+
+    public class PointerEventData
+    {
+        public Vector2 position;
+        public PointerEventData(EventSystem eventSystem) { }
+    }
+
+    public struct RaycastResult { public GameObject gameObject; }
+}
+
+namespace UnityEngine.UI
+{
+    using UnityEngine.Events;
+    using UnityEngine.EventSystems;
+
+    public class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+    }
+    public class MaskableGraphic : Graphic { }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = string.Empty;
+        public Font font;
+        public int fontSize = 14;
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public Sprite sprite;
+        public Type type;
+        public float fillAmount = 1f;
+        public bool preserveAspect;
+    }
+    public class RawImage : MaskableGraphic { public Texture texture; }
+
+    public struct ColorBlock
+    {
+        public Color normalColor, highlightedColor, pressedColor, disabledColor;
+        public float colorMultiplier, fadeDuration;
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public ColorBlock colors;
+        public Graphic targetGraphic;
+        public Image image { get { return targetGraphic as Image ?? GetComponent<Image>(); } set { targetGraphic = value; } }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        bool on = true;
+        public bool isOn {
+            get { return on; }
+            set { if (on == value) return; on = value; onValueChanged.Invoke(value); }
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged = new SliderEvent();
+        float min, max = 1f, current;
+        public bool wholeNumbers;
+        public float minValue { get { return min; } set { min = value; this.value = current; } }
+        public float maxValue { get { return max; } set { max = value; this.value = current; } }
+        /// <summary>Clamped to min and max (and whole where set), as Unity's slider does.</summary>
+        public float value {
+            get { return current; }
+            set {
+                float v = Mathf.Clamp(value, min, max);
+                if (wholeNumbers) v = Mathf.Round(v);
+                if (v == current) return;
+                current = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+        public float normalizedValue { get { return Mathf.InverseLerp(min, max, current); } set { this.value = Mathf.Lerp(min, max, value); } }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public RectTransform content;
+        public float verticalNormalizedPosition = 1f, horizontalNormalizedPosition;
+        public bool vertical = true, horizontal;
+    }
+
+    public class Scrollbar : Selectable { public float value, size = 1f; }
+    public class LayoutElement : UIBehaviour { public float preferredWidth, preferredHeight; }
+    public class Outline : UIBehaviour { public Color effectColor; }
+}
