@@ -55,7 +55,7 @@ public static class Game {
                 case "drag": Drag(new Vector2(Number(w[1]), Number(w[2])), new Vector2(Number(w[3]), Number(w[4]))); break;
                 default: return "Unknown command: " + w[0] + "\n";
             }
-        } catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is InvalidOperationException) {
+        } catch (Exception e) {
             return "Cannot do that: " + line.Trim() + " (" + e.Message + ")\n";
         }
         Frames(5);
@@ -80,6 +80,14 @@ public static class Game {
 
     /// <summary>What a button's OnClick does: calls the public method on the active component of that type.</summary>
     static string Click(string target, string arg) {
+        string call = target + (arg == null ? string.Empty : " " + arg);
+        Button pressed = Ui.Bindings.Keys.FirstOrDefault(b => b && b.gameObject.activeInHierarchy && (Ui.Bindings[b] == call || Ui.Bindings[b].StartsWith(call + ";")));
+        if (pressed != null) {
+            if (!pressed.enabled || !pressed.interactable) return "That button is off.\n";
+            pressed.onClick.Invoke();
+            Frames(5);
+            return string.Empty;
+        }
         string[] parts = target.Split('.');
         Component c = Active(GameType(parts[0]));
         MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length == (arg == null ? 0 : 1));
@@ -137,11 +145,23 @@ public static class Game {
         if (text != null && text.enabled && text.text.Length > 0) sb.AppendLine(t.name + ": " + text.text.Replace("\n", " / "));
         Image image = t.GetComponent<Image>();
         if (image != null && image.enabled && image.sprite != null) sb.AppendLine(t.name + " [" + image.sprite.name + "]");
+        PlayerGraphicsManager hero = t.GetComponent<PlayerGraphicsManager>();
+        if (hero != null && SaveGame.instance) sb.AppendLine("hero " + t.name + ": " + Looks(t));
+        HeroJob worker = t.GetComponent<HeroJob>();
+        if (worker != null && SaveGame.instance) sb.AppendLine("hero " + t.name + ": " + Looks(t) + ", job " + worker.checkJobType);
         Button button = t.GetComponent<Button>();
         string binding;
         if (button != null && Ui.Bindings.TryGetValue(button, out binding))
             sb.AppendLine("(" + binding + ")" + (button.enabled && button.interactable ? string.Empty : " off") + (Label(t) == null ? string.Empty : " " + Label(t)));
         foreach (Transform child in t.children()) if (child.name != "Label") Walk(child, sb);
+    }
+
+    /// <summary>The hero's visible looks: which body and hair are shown, and the skin tone of the save.</summary>
+    static string Looks(Transform hero) {
+        bool male = hero.Find("ModelMale").gameObject.activeSelf;
+        Transform model = hero.Find(male ? "ModelMale" : "ModelFemale");
+        int hair = Enumerable.Range(0, 5).FirstOrDefault(i => model.Find("Hair" + (male ? "Male" : "Female") + i).gameObject.activeSelf);
+        return (male ? "male" : "female") + ", hair " + hair + ", skin " + SaveGame.instance.GetSkinColor(SaveGame.instance.CurrentSaveSlot);
     }
 
     static string Label(Transform button) {

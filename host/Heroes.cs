@@ -19,7 +19,10 @@ public static class Heroes {
         player.PGM = graphics;
         player.preBufferTimes = new float[] { 0.3f, 0.3f, 0.3f, 0.3f };
         graphics.thePlayerScript = player;
+        player.thisSeeker = go.AddComponent<Seeker>();
+        player.myAstarMovement = go.AddComponent<AIPath>();
         Body(go, player, graphics);
+        player.theAnimation = player.playerAnimatorMale;
         foreach (string type in weaponTypes) {
             GameObject weapon = new GameObject(type);
             weapon.tag = type;

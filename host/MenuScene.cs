@@ -84,12 +84,9 @@ public static class MenuScene {
         Press("Back", "UI_Pause_End", cm, "DisplayMenu", 0);
         cm.charaMaker = Ui.Node("charaMaker", menu, false);
         menu = cm.charaMaker.transform;
-        Press("Male", "UI_Creator_Gender", cm, "ClickACreatorButton", 0);
-        Press("Female", "UI_Creator_Gender", cm, "ClickACreatorButton", 1);
-        Press("HairMinus", "UI_Creator_Hair", cm, "ClickACreatorButton", 2);
-        Press("HairPlus", "UI_Creator_Hair", cm, "ClickACreatorButton", 3);
-        Press("SkinMinus", "UI_Creator_Skin", cm, "ClickACreatorButton", 4);
-        Press("SkinPlus", "UI_Creator_Skin", cm, "ClickACreatorButton", 5);
+        string[] creator = { "Male", "Female", "HairMinus", "HairPlus", "SkinMinus", "SkinPlus" };
+        string[] creatorLabels = { "UI_Creator_Gender", "UI_Creator_Gender", "UI_Creator_Hair", "UI_Creator_Hair", "UI_Creator_Skin", "UI_Creator_Skin" };
+        for (int i = 0; i < creator.Length; i++) Ui.Bind(Press(creator[i], creatorLabels[i], cm, "ClickACreatorButton", i), cm, "TempSaveCreation");
         Press("Save", "UI_Creator_Save", cm, "SaveCharaCreation");
         Press("Abort", "UI_Creator_Abort", cm, "AbortCharaCreation");
 

@@ -46,12 +46,14 @@ public static class Ui {
 
     public static void Bind(Button b, Component target, string method, object arg = null) {
         b.onClick.AddListener(() => Call(target, method, arg));
-        Bindings[b] = target.GetType().Name + "." + method + (arg == null ? string.Empty : " " + arg);
+        string call = target.GetType().Name + "." + method + (arg == null ? string.Empty : " " + arg);
+        Bindings[b] = Bindings.ContainsKey(b) ? Bindings[b] + "; " + call : call;
     }
 
     public static void Call(Component target, string method, object arg) {
         MethodInfo m = target.GetType().GetMethods().First(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
-        m.Invoke(target, arg == null ? new object[0] : new[] { arg });
+        try { m.Invoke(target, arg == null ? new object[0] : new[] { arg }); }
+        catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
     }
 
     /// <summary>

@@ -68,7 +68,7 @@ namespace UnityEngine
             MonoBehaviour[] list = pending.ToArray();
             pending.Clear();
             foreach (MonoBehaviour mb in list)
-                if (!mb.destroyed && mb.gameObject.activeInHierarchy) Awaken(mb);
+                if (!mb.destroyed && mb.gameObject.activeInHierarchy && !Doomed(mb.gameObject)) Awaken(mb);
         }
 
         public static void RegisterScene(int index, string name, Action build) { scenes[index] = new KeyValuePair<string, Action>(name, build); }
@@ -76,6 +76,7 @@ namespace UnityEngine
 
         public static void LoadScene(int index) {
             pendingLevel = -1;
+            if (!scenes.ContainsKey(index)) { Debug.LogError("Level " + index + " couldn't be loaded because it is not added to the build settings."); return; }
             foreach (GameObject g in objects.ToArray())
                 if (!g.destroyed && !g.isAsset && g.transform.parent == null && !g.kept) DestroyNow(g);
             KeyValuePair<string, Action> scene = scenes[index];
@@ -228,7 +229,15 @@ namespace UnityEngine
         }
 
         // Destroying: after the frame, or after its delay.
-        internal static void ScheduleDestroy(Object obj, float t) { destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
+        internal static void ScheduleDestroy(Object obj, float t) {
+            destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+            if (t <= 0f && obj is GameObject) ((GameObject)obj).doomed = true;
+        }
+        /// <summary>A scene object destroyed while its scene loads (a duplicate) wakes no further scripts.</summary>
+        static bool Doomed(GameObject go) {
+            for (Transform t = go.transform; t != null; t = t.parent) if (t.gameObject.doomed) return true;
+            return false;
+        }
 
         internal static void DestroyNow(Object obj) {
             if (obj.destroyed) return;
