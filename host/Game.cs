@@ -18,6 +18,7 @@ public static class Game {
     /// <summary>A fresh world with the prefs of that file (null: kept in memory), at scene 0.</summary>
     public static void Boot(string prefs) {
         Engine.Reset();
+        Ui.Bindings.Clear();
         prefsFile = prefs;
         if (prefs != null) PlayerPrefs.Load(prefs);
         Engine.RegisterScene(0, "Menu", () => MenuScene.Build(true));
@@ -145,6 +146,9 @@ public static class Game {
         if (text != null && text.enabled && text.text.Length > 0) sb.AppendLine(t.name + ": " + text.text.Replace("\n", " / "));
         Image image = t.GetComponent<Image>();
         if (image != null && image.enabled && image.sprite != null) sb.AppendLine(t.name + " [" + image.sprite.name + "]");
+        HistoryBar bar = t.GetComponent<HistoryBar>();
+        if (bar != null && bar.positiveBar.rectTransform.sizeDelta.y + bar.negativeBar.rectTransform.sizeDelta.y > 0f)
+            sb.AppendLine(t.name + ": bar " + (bar.positiveBar.rectTransform.sizeDelta.y > 0f ? "up " + bar.positiveBar.rectTransform.sizeDelta.y.ToString("0.#") : "down " + bar.negativeBar.rectTransform.sizeDelta.y.ToString("0.#")) + "%");
         PlayerGraphicsManager hero = t.GetComponent<PlayerGraphicsManager>();
         if (hero != null && SaveGame.instance) sb.AppendLine("hero " + t.name + ": " + Looks(t));
         HeroJob worker = t.GetComponent<HeroJob>();
@@ -153,7 +157,7 @@ public static class Game {
         string binding;
         if (button != null && Ui.Bindings.TryGetValue(button, out binding))
             sb.AppendLine("(" + binding + ")" + (button.enabled && button.interactable ? string.Empty : " off") + (Label(t) == null ? string.Empty : " " + Label(t)));
-        foreach (Transform child in t.children()) if (child.name != "Label") Walk(child, sb);
+        foreach (Transform child in t.children()) if (child.name != "Label" && (bar == null || child.GetComponent<Image>() == null)) Walk(child, sb);
     }
 
     /// <summary>The hero's visible looks: which body and hair are shown, and the skin tone of the save.</summary>

@@ -138,8 +138,16 @@ public static class MenuScene {
         cm.shopSideRepairButton = cm.shopSideRepairButtonScript.image;
         cm.shopSideEquipButtonScript = Press("shopSideEquipButton", "UI_Shop_Equip", cm, "ClickAnEquipButton");
         cm.shopSideEquipButton = cm.shopSideEquipButtonScript.image;
-        cm.sideDetails = Ui.Node("sideDetails", menu).AddComponent<ItemSidebar>();
-        Ui.Fill(cm.sideDetails, cm.sideDetails.transform, null, new Dictionary<string, int> { { "attackBullets", 10 }, { "durabilityBullets", 10 }, { "statBonusBullets", 10 } });
+        ItemSidebar side = cm.sideDetails = Ui.Node("sideDetails", menu).AddComponent<ItemSidebar>();
+        Dictionary<string, Transform> groups = new Dictionary<string, Transform>();
+        string[][] parts = { new[] { "attackBonusGO", "attackBonusName", "attackBonusValue", "attackBullets" }, new[] { "nrOfUsesGO", "durabilityName", "durabilityValue", "durabilityBullets" },
+            new[] { "costPerUsageGO", "costPerUsageName", "costText" }, new[] { "statBonusGO", "statName", "statValue", "statBonusBullets" }, new[] { "durationDescriptionGO", "durationName", "durationValue" }, new[] { "blankTextGO", "blankText" } };
+        foreach (string[] group in parts) {
+            GameObject go = Ui.Node(group[0], side.transform);
+            typeof(ItemSidebar).GetField(group[0]).SetValue(side, go);
+            foreach (string f in group.Skip(1)) groups[f] = go.transform;
+        }
+        Ui.Fill(side, side.transform, groups, new Dictionary<string, int> { { "attackBullets", 10 }, { "durabilityBullets", 10 }, { "statBonusBullets", 10 } });
         menu = menus[4];
         Press("Continue", "UI_Shop_Continue", cm, "DisplayMenu", 9);
         Press("Back", "UI_Map_Title", cm, "DisplayMenu", 3);
@@ -197,6 +205,7 @@ public static class MenuScene {
         place(9, new[] { "notenSchnittText", "notenSchnittProgress", "notenSchnittDeadline", "nebenJobText", "nebenJobProgress", "stundenSatz" });
         TimeScheduleScreen planner = menu.gameObject.AddComponent<TimeScheduleScreen>();
         Ui.Fill(planner, menu, null, new Dictionary<string, int> { { "secondHourTextures", 1 }, { "firstHourTextures", 1 } });
+        planner.waitingTimeScale = 20f;
         planner.missionSlider.onValueChanged.AddListener(v => planner.UpdateSlider());
         planner.learnSidejobSlider.onValueChanged.AddListener(v => planner.UpdateSlider());
         planner.waitingPanel.SetActive(false);

@@ -6,7 +6,7 @@ using System.IO;
 /// </summary>
 public static class Program {
     public static int Main(string[] args) {
-        string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "FinanceMissionHeroes", "prefs.json");
+        string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "StudentHero", "prefs.json");
         for (int i = 0; i + 1 < args.Length; i++) if (args[i] == "--prefs") prefs = args[i + 1];
         Game.Boot(prefs);
         string line;

@@ -57,7 +57,7 @@ namespace UnityEngine
 
         public static void Load(string file) {
             prefs.Clear();
-            if (!File.Exists(file)) return;
+            if (!File.Exists(file) || new FileInfo(file).Length == 0) return;
             foreach (KeyValuePair<string, JsonElement> e in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file))) {
                 string type = e.Value[0].GetString();
                 JsonElement v = e.Value[1];

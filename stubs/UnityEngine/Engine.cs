@@ -42,7 +42,10 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
 
         public static void Reset() {
-            foreach (GameObject g in objects.ToArray()) g.destroyed = true;
+            foreach (GameObject g in objects.ToArray()) {
+                g.destroyed = true;
+                foreach (Component c in g.components) c.destroyed = true;
+            }
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); scenes.Clear(); pending.Clear();
             building = 0; pendingLevel = -1; assetMode = false; QuitRequested = false; Physics.Reset();
             Time.Reset(); Input.EndFrame(); PlayerPrefs.Clear();
