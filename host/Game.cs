@@ -23,6 +23,8 @@ public static class Game {
         if (prefs != null) PlayerPrefs.Load(prefs);
         Engine.RegisterScene(0, "Menu", () => MenuScene.Build(true));
         Engine.RegisterScene(2, "Menu", () => MenuScene.Build(false));
+        Engine.RegisterScene(1, "Mission", () => MissionScene.Build(false));
+        Engine.RegisterScene(3, "Tutorial", () => MissionScene.Build(true));
         Engine.LoadScene(0);
         Frames(3);
     }
@@ -52,7 +54,7 @@ public static class Game {
                 case "click": return Click(w[1], w.Length > 2 ? string.Join(" ", w.Skip(2)) : null);
                 case "slider": ((Slider)Control(w[1])).value = Number(w[2]); break;
                 case "toggle": ((Toggle)Control(w[1])).isOn = w[2] == "on"; break;
-                case "tap": Tap(new Vector3(Number(w[1]), 0f, Number(w[2]))); break;
+                case "tap": Tap(new Vector3(Number(w[1]), 0f, Number(w[2]))); Frames(1); Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); break;
                 case "drag": Drag(new Vector2(Number(w[1]), Number(w[2])), new Vector2(Number(w[3]), Number(w[4]))); break;
                 default: return "Unknown command: " + w[0] + "\n";
             }
@@ -135,7 +137,29 @@ public static class Game {
             sb.AppendLine("[menus: " + string.Join(", ", open) + "]");
         }
         foreach (GameObject root in Engine.SceneObjects().Where(g => g.transform.parent == null && g.activeSelf)) Walk(root.transform, sb);
+        if (GameObject.FindWithTag("PLR") != null) Level(sb);
         return sb.ToString();
+    }
+
+    static string At(Component c) { return "at " + c.transform.position.x.ToString("0.0", CultureInfo.InvariantCulture) + " " + c.transform.position.z.ToString("0.0", CultureInfo.InvariantCulture); }
+
+    /// <summary>In a mission: the player, enemies, boss, loot, chests, keys, doors, exits and the vending machine.</summary>
+    static void Level(StringBuilder sb) {
+        GameManager gm = GameManager.instance;
+        sb.AppendLine("[mission: " + gm.myState + ", camera " + At(Camera.main) + "]");
+        PrototypePlayer player = GameObject.FindWithTag("PLR").GetComponent<PrototypePlayer>();
+        sb.AppendLine("player " + At(player) + " hp " + player.hitPoints + "/" + player.maxHitPoints + (player.isInvisible ? " invisible" : string.Empty));
+        foreach (PrototypeEnemy e in UnityEngine.Object.FindObjectsOfType<PrototypeEnemy>())
+            sb.AppendLine((e.CompareTag("BSS") ? "boss " : "enemy ") + e.name.Replace("(Clone)", string.Empty) + " " + e.tag + " " + At(e) + " hp " + e.hitPoints + " " + e.myState + (e.hasCard ? " key" : string.Empty) + (e.isInvisible ? " invisible" : string.Empty));
+        foreach (LootChest c in UnityEngine.Object.FindObjectsOfType<LootChest>()) sb.AppendLine("chest " + At(c));
+        foreach (LootPile l in UnityEngine.Object.FindObjectsOfType<LootPile>()) sb.AppendLine("coins " + At(l) + " x" + l.coinCount);
+        foreach (Reward r in UnityEngine.Object.FindObjectsOfType<Reward>()) sb.AppendLine("coin " + At(r) + " " + r.myValue);
+        foreach (DoorKey k in UnityEngine.Object.FindObjectsOfType<DoorKey>()) sb.AppendLine("key " + At(k));
+        foreach (BridgeDoor d in UnityEngine.Object.FindObjectsOfType<BridgeDoor>().Where(d => d.myDoorVis.transform.parent.gameObject.activeSelf))
+            sb.AppendLine("door " + At(d.myDoor.transform) + (d.myDoor.activeSelf ? " closed" : " open"));
+        foreach (Elevator e in UnityEngine.Object.FindObjectsOfType<Elevator>()) sb.AppendLine("elevator " + At(e));
+        foreach (EmergencyExit e in UnityEngine.Object.FindObjectsOfType<EmergencyExit>()) sb.AppendLine("emergency exit " + At(e));
+        foreach (VendingMachine v in UnityEngine.Object.FindObjectsOfType<VendingMachine>()) sb.AppendLine("vending machine " + At(v));
     }
 
     static void Walk(Transform t, StringBuilder sb) {

@@ -80,7 +80,7 @@ public static class Ui {
         }
     }
 
-    static readonly Type[] made = { typeof(Text), typeof(Image), typeof(Button), typeof(Toggle), typeof(Slider), typeof(ScrollRect), typeof(GameObject), typeof(RectTransform), typeof(Transform), typeof(Sprite) };
+    static readonly Type[] made = { typeof(Text), typeof(Image), typeof(Button), typeof(Toggle), typeof(Slider), typeof(ScrollRect), typeof(GameObject), typeof(RectTransform), typeof(Transform), typeof(Sprite), typeof(ParticleSystem) };
     static bool Makes(Type t) { return made.Contains(t); }
 
     static object Make(Type t, string name, Transform parent) {

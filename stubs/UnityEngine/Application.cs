@@ -42,6 +42,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+        static readonly JsonSerializerOptions json = new JsonSerializerOptions { NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowNamedFloatingPointLiterals };
 
         public static void SetInt(string key, int value) { prefs[key] = value; }
         public static void SetFloat(string key, float value) { prefs[key] = value; }
@@ -58,17 +59,17 @@ namespace UnityEngine
         public static void Load(string file) {
             prefs.Clear();
             if (!File.Exists(file) || new FileInfo(file).Length == 0) return;
-            foreach (KeyValuePair<string, JsonElement> e in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file))) {
+            foreach (KeyValuePair<string, JsonElement> e in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(file), json)) {
                 string type = e.Value[0].GetString();
                 JsonElement v = e.Value[1];
-                prefs[e.Key] = type == "i" ? (object)v.GetInt32() : type == "f" ? (object)v.GetSingle() : v.GetString();
+                prefs[e.Key] = type == "i" ? (object)v.GetInt32() : type == "f" ? (object)v.Deserialize<float>(json) : v.GetString();
             }
         }
         public static void Write(string file) {
             Dictionary<string, object[]> data = prefs.ToDictionary(p => p.Key, p => new object[] { p.Value is int ? "i" : p.Value is float ? "f" : "s", p.Value });
             string dir = Path.GetDirectoryName(Path.GetFullPath(file));
             Directory.CreateDirectory(dir);
-            File.WriteAllText(file, JsonSerializer.Serialize(data));
+            File.WriteAllText(file, JsonSerializer.Serialize(data, json));
         }
     }
 

@@ -66,7 +66,10 @@ namespace UnityEngine
 
         internal static void Reset() { touching.Clear(); }
 
-        /// <summary>Each frame: overlaps where one side is a trigger send OnTriggerEnter once, and OnTriggerExit on leaving, to both objects.</summary>
+        /// <summary>
+        /// Each frame: overlaps where one side is a trigger, and one side has a Rigidbody, send
+        /// OnTriggerEnter once, and OnTriggerExit on leaving, to both objects.
+        /// </summary>
         internal static void Step() {
             Collider[] all = Active();
             HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
@@ -75,6 +78,7 @@ namespace UnityEngine
                 Bounds b = all[i].bounds;
                 for (int j = 0; j < all.Length; j++) {
                     if (i == j || all[j].gameObject == all[i].gameObject || (all[j].isTrigger && j < i)) continue;
+                    if (all[i].attachedRigidbody == null && all[j].attachedRigidbody == null) continue;
                     if (b.Intersects(all[j].bounds)) now.Add(new KeyValuePair<Collider, Collider>(all[i], all[j]));
                 }
             }
