@@ -148,7 +148,8 @@ public static class Game {
         GameManager gm = GameManager.instance;
         sb.AppendLine("[mission: " + gm.myState + ", camera " + At(Camera.main) + "]");
         PrototypePlayer player = GameObject.FindWithTag("PLR").GetComponent<PrototypePlayer>();
-        sb.AppendLine("player " + At(player) + " hp " + player.hitPoints + "/" + player.maxHitPoints + (player.isInvisible ? " invisible" : string.Empty));
+        sb.AppendLine("player " + At(player) + " hp " + player.hitPoints + "/" + player.maxHitPoints + (player.isInvisible ? " invisible" : string.Empty)
+            + (player.moveQuad.position.x < 999f ? ", marker " + At(player.moveQuad) : string.Empty));
         foreach (PrototypeEnemy e in UnityEngine.Object.FindObjectsOfType<PrototypeEnemy>())
             sb.AppendLine((e.CompareTag("BSS") ? "boss " : "enemy ") + e.name.Replace("(Clone)", string.Empty) + " " + e.tag + " " + At(e) + " hp " + e.hitPoints + " " + e.myState + (e.hasCard ? " key" : string.Empty) + (e.isInvisible ? " invisible" : string.Empty));
         foreach (LootChest c in UnityEngine.Object.FindObjectsOfType<LootChest>()) sb.AppendLine("chest " + At(c));

@@ -162,7 +162,8 @@ public static class MenuScene {
         cm.detailWeaPanel = Ui.Node("detailWeaPanel", menu, false);
         cm.detailArmPanel = Ui.Node("detailArmPanel", menu, false);
         foreach (string w in new[] { "warning_Time", "warning_Health", "warning_Weapon", "warning_Armor" })
-            typeof(Canvasmanager).GetField(w).SetValue(cm, Ui.Node(w, menu, false));
+            typeof(Canvasmanager).GetField(w).SetValue(cm, Ui.Picture(w, menu, w.Replace("_", " ").ToLower()).gameObject);
+        foreach (string w in new[] { "warning_Time", "warning_Health", "warning_Weapon", "warning_Armor" }) ((GameObject)typeof(Canvasmanager).GetField(w).GetValue(cm)).SetActive(false);
         cm.tutorialSkipObject = Ui.Node("tutorialSkipObject", menu, false);
         Ui.Press("Skip", cm.tutorialSkipObject.transform, "UI_Tutorial_Skip", cm, "SkipTutorial");
         Press("Pause", "UI_Pause_Title", cm, "EnterPauseScreen");
@@ -285,6 +286,11 @@ public static class MenuScene {
             { "gameMenuTexts", 17 }, { "gameMenuBars", 3 }, { "allKeyCards", 4 }, { "missionButtonGraphics", 10 }, { "missionButtonLocks", 10 },
             { "missionSideHeroes", 3 }, { "allBossSprites", 10 }, { "missionSideMedals", 3 }, { "enemyAmmounts", 6 }, { "enemyGraphics", 6 },
             { "shopSideStats1", 10 }, { "shopSideStats2", 10 }, { "attackBar", 10 }, { "defenseBar", 10 }, { "speedBar", 10 }, { "bossNrs", 10 }, { "bossNames", 10 } });
+        // The HUD keeps health, gear, the clock and the quick slots; spending, income and repair costs sit on the detail panels.
+        foreach (int i in new[] { 0, 1, 2 }) cm.gameMenuTexts[i].transform.SetParent(cm.detailPanel1.transform, false);
+        foreach (int i in new[] { 3, 4, 5, 6, 10, 11 }) cm.gameMenuTexts[i].transform.SetParent(cm.detailPanel2.transform, false);
+        cm.gameMenuTexts[15].transform.SetParent(cm.detailWeaPanel.transform, false);
+        cm.gameMenuTexts[16].transform.SetParent(cm.detailArmPanel.transform, false);
         foreach (int i in new[] { 0, 3 }) {
             Effect_CountItUp count = cm.gameMenuTexts[i].gameObject.AddComponent<Effect_CountItUp>();
             count.theText = cm.gameMenuTexts[i];

@@ -130,6 +130,8 @@ public static class MissionScene {
         body.center = new Vector3(0f, 1f, 0f);
         go.AddComponent<Rigidbody>().isKinematic = true;
         Ui.Fill(player, go.transform, null, new Dictionary<string, int> { { "lootplaces", 3 } });
+        player.moveQuad.SetParent(null);
+        player.attackQuad.SetParent(null);
         player.moveQuad.gameObject.AddComponent<MeshRenderer>();
         player.moveQuad.position = new Vector3(1000f, 0.1f, 1000f);
         player.attackQuad.gameObject.AddComponent<MeshRenderer>();
@@ -210,7 +212,7 @@ public static class MissionScene {
     }
 
     static GameObject Chest() {
-        GameObject go = Solid("Chest", null, Vector3.zero, new Vector3(1.5f, 1f, 1.5f), true);
+        GameObject go = Solid("Chest", null, Vector3.zero, new Vector3(2f, 2f, 2f), true);
         LootChest chest = go.AddComponent<LootChest>();
         chest.openanim = Clips(go, "Open");
         chest.loot = Prefabs.Coins();
@@ -224,7 +226,7 @@ public static class MissionScene {
     }
 
     static GameObject Emergency() {
-        GameObject go = Solid("EmergencyExit", null, Vector3.zero, new Vector3(2f, 2f, 1f), true);
+        GameObject go = Solid("EmergencyExit", null, Vector3.zero, new Vector3(3f, 2f, 3f), true);
         EmergencyExit exit = go.AddComponent<EmergencyExit>();
         exit._myAnim = Clips(go, "OpenEmergency");
         exit._exiTarget = go.transform;
@@ -232,7 +234,7 @@ public static class MissionScene {
     }
 
     static GameObject Vending() {
-        GameObject go = Solid("VendingMachine", null, Vector3.zero, new Vector3(2f, 2f, 1.5f), true);
+        GameObject go = Solid("VendingMachine", null, Vector3.zero, new Vector3(3f, 2f, 3f), true);
         VendingMachine machine = go.AddComponent<VendingMachine>();
         machine.itemIDs = new[] { "CO_HEA_01", "CO_ATK_01", "CO_DEF_01" };
         machine.prices = new[] { 15, 20, 20 };

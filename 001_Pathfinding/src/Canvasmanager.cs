@@ -252,20 +252,18 @@ public class Canvasmanager : MonoBehaviour {
     private int currentActiveItem = 99;
 
     /// <summary>
-    /// The tag count is read after instance is set, so a duplicate GUI object that destroys itself
-    /// still leaves instance pointing at itself for the rest of this frame.
+    /// A duplicate GUI object destroys itself and leaves instance on the persistent one.
     /// </summary>
     void Awake () {
         MoPub.reportApplicationOpen(null);
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
-        instance = this;
 
         // More than one object tagged GUI means a persistent canvas already exists from an earlier
         // scene, so this copy removes itself.
         GameObject[] objs = GameObject.FindGameObjectsWithTag("GUI");
         if (objs.Length > 1) {
             Destroy(this.gameObject);
-        }
+        } else instance = this;
     }
 
 	// Use this for initialization

@@ -25,8 +25,8 @@ public class SmallShopScreen : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Like the big shop's buy button, a buy needs money that covers the price. BuyFromVending
-	/// refuses a full stack, so only what it booked is shown as spent.
+	/// Like the big shop's buy button, a buy needs money that covers the price; the bought item goes
+	/// into a quick slot. BuyFromVending refuses a full stack, so only what it booked is shown as spent.
 	/// </summary>
 	public void ButtonBuy (int slot) {
 		SaveGame sg = SaveGame.instance;
@@ -34,6 +34,7 @@ public class SmallShopScreen : MonoBehaviour {
 		if (sg.playermoney >= price) {
 			int spentBefore = sg.SpentInLevel;
 			sg.BuyFromVending(currentMachine.itemIDs[slot], price);
+			sg.EquipAConsumable(currentMachine.itemIDs[slot]);
 			GameManager.instance.RegisterMoneyLoss(sg.SpentInLevel - spentBefore);
 		}
 		ShowGoods();
