@@ -15,8 +15,12 @@ public class TutorialManager : MonoBehaviour {
 
 	private int currentBox = 0;
 
+	/// <summary>
+	/// No evening was planned before the tutorial, so its mission gets the whole evening.
+	/// </summary>
 	void Awake () {
 		instance = this;
+		SaveGame.instance.MissionTime = GameManager.instance.totalTime;
 	}
 
 	void Start () {

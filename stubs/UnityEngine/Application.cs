@@ -121,7 +121,8 @@ namespace UnityEngine
         static readonly bool[] mouseDown = new bool[3], mouseHeld = new bool[3], mouseUp = new bool[3];
         static readonly List<Touch> touches = new List<Touch>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        public static Vector3 mousePosition { get; set; }
+        /// <summary>The mouse rests in the middle of the screen until moved.</summary>
+        public static Vector3 mousePosition { get; set; } = new Vector3(640f, 360f, 0f);
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKey(KeyCode key) { return held.Contains(key) || down.Contains(key); }
