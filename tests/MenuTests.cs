@@ -63,18 +63,19 @@ public class MenuTests {
     public void ShopBuysWhatTheMoneyCoversAndKeepsTwoConsumables() {
         World.HeroOnMap();
         SaveGame sg = SaveGame.instance;
-        World.Do("click Canvasmanager.ClickMissionSelectButton", "click Canvasmanager.ClickAShopItem 22", "click Canvasmanager.ClickABuyButton");
+        World.Do("click Canvasmanager.ClickMissionSelectButton", "click Canvasmanager.SwitchATab 3", "click Canvasmanager.ClickAShopItem 22", "click Canvasmanager.ClickABuyButton");
         Assert.Equal(10, sg.playermoney);
-        World.Do("click Canvasmanager.ClickAShopItem 1", "click Canvasmanager.ClickABuyButton");
+        World.Do("click Canvasmanager.SwitchATab 1", "click Canvasmanager.ClickAShopItem 1", "click Canvasmanager.ClickABuyButton");
         Assert.Equal(10, sg.playermoney);
         Assert.Equal(Item.ItemShopStatus.Buyable, sg.itempool[1].MyShopStatus);
         sg.playermoney = 1000;
         sg.playertier = 3;
         sg.MakeStatusArray();
+        World.Do("click Canvasmanager.SwitchATab 3");
         foreach (int item in new[] { 22, 24, 25 }) World.Do("click Canvasmanager.ClickAShopItem " + item, "click Canvasmanager.ClickABuyButton", "click Canvasmanager.ClickAnEquipButton");
         Assert.Equal(new[] { "CO_DEF_01", "CO_ATK_01" }, sg.EquipedConsumables.Select(i => i.myID));
         sg.itempool[0].curDurability = 50;
-        World.Do("click Canvasmanager.ClickAShopItem 0");
+        World.Do("click Canvasmanager.SwitchATab 1", "click Canvasmanager.ClickAShopItem 0");
         Assert.Contains("shopSideRepairTotal: 5.-", Game.Show());
         World.Do("click Canvasmanager.ClickARepairButton");
         Assert.Equal(1000 - 10 - 15 - 15 - 5, sg.playermoney);
@@ -94,7 +95,7 @@ public class MenuTests {
         Assert.True(SaveGame.instance.Grades > 4.5f);
         World.Do("click EndScreen.ButtonEndEvening");
         Assert.Contains("missionCurrentMoney: 29", Game.Show());
-        World.Do("click Canvasmanager.DisplayMenu 7");
+        World.Do("click Canvasmanager.DisplayMenu 0", "click Canvasmanager.DisplayMenu 7");
         Assert.Contains("historyRenditeBalken49: bar up 9%", Game.Show());
     }
 
@@ -111,18 +112,18 @@ public class MenuTests {
     public void MenuTutorialShowsOnce() {
         World.HeroOnMap();
         Assert.Contains("[menus: 3 Map, 11 TutorialBox]", Game.Show());
-        World.Do("click Canvasmanager.HideTutorialBox", "click Canvasmanager.DisplayMenu 0", "click Canvasmanager.DisplayMenu 3");
+        World.Do("click Canvasmanager.HideTutorialBox", "click Canvasmanager.ClickMissionSelectButton", "click Canvasmanager.HideTutorialBox", "click Canvasmanager.DisplayMenu 3");
         Assert.Contains("[menus: 3 Map]", Game.Show());
     }
 
     [Fact]
     public void ResetDeletesBothHeroesAndAboutOpensTheWebsite() {
         World.HeroOnMap();
-        World.Do("click Canvasmanager.DisplayMenu 8", "click Canvasmanager.ButtonReset");
+        World.Do("click Canvasmanager.DisplayMenu 0", "click Canvasmanager.DisplayMenu 8", "click Canvasmanager.ButtonReset");
         Assert.False(SaveGame.instance.HasPlayerSave(0));
         StringWriter output = new StringWriter();
         System.Console.SetOut(output);
-        World.Do("click Canvasmanager.DisplayMenu 12", "click Canvasmanager.GoToWebsite " + MenuScene.Website, "click Canvasmanager.QuitGame");
+        World.Do("click Canvasmanager.DisplayMenu 12", "click Canvasmanager.GoToWebsite " + MenuScene.Website, "click Canvasmanager.DisplayMenu 0", "click Canvasmanager.QuitGame");
         System.Console.SetOut(new StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
         Assert.Contains("Opening " + MenuScene.Website, output.ToString());
         Assert.True(Game.Quitting);
