@@ -254,6 +254,8 @@ public static class MenuScene {
         Ui.Label("Title", menu, "UI_End_Title");
         EndScreen end = menu.gameObject.AddComponent<EndScreen>();
         Ui.Fill(end, menu);
+        end.repairEquipToggle.onValueChanged.AddListener(v => end.SetValues());
+        end.repairCostumeToggle.onValueChanged.AddListener(v => end.SetValues());
         cm.tipObject = Ui.Node("tipObject", menu, false);
         cm.tipText = Ui.Label("tipText", cm.tipObject.transform);
         Press("EndEvening", "UI_End_Continue", end, "ButtonEndEvening");

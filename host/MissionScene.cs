@@ -157,8 +157,8 @@ public static class MissionScene {
     /// <summary>
     /// A square piece of floor, lanes 0 to 2 from north to south; a wall closes each lane's
     /// entrance and exit until a bridge opens it. Middle pieces carry a chest spot, an
-    /// emergency spot, enemy spawn points and, some, a wall block in the middle and a spot for the
-    /// vending machine; the arena carries the boss spawner.
+    /// emergency spot, enemy spawn points, a spot for the vending machine and, some, a wall block
+    /// in the middle; the arena carries the boss spawner.
     /// </summary>
     static GameObject Segment(string name, int nr, bool[] entrances, bool[] exits, int spawns, bool block) {
         GameObject go = new GameObject(name);
@@ -176,7 +176,7 @@ public static class MissionScene {
         seg.myEmergencySpot = new GameObject("EmergencySpot");
         seg.myEmergencySpot.transform.SetParent(go.transform, false);
         seg.myEmergencySpot.transform.localPosition = new Vector3(4f, 0f, -8.5f);
-        if (block) {
+        if (spawns > 0) {
             GameObject spot = new GameObject("VendingSpot");
             spot.tag = "VendingMachine";
             spot.transform.SetParent(go.transform, false);

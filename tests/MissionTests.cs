@@ -1,0 +1,163 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The mission jobs, from the start, with taps and waits.</summary>
+public class MissionTests {
+    static PrototypePlayer Player { get { return GameObject.FindWithTag("PLR").GetComponent<PrototypePlayer>(); } }
+
+    [Fact]
+    public void LevelGrowsWithTheMissionAndHoldsItsPieces() {
+        World.Mission(0);
+        LevelBuilder builder = World.Find<LevelBuilder>();
+        Assert.Equal(4, builder.madeLevel.Length);
+        Assert.Single(Object.FindObjectsOfType<LootChest>());
+        Assert.Equal(GameManager.GameStatus.running, GameManager.instance.myState);
+        string screen = Game.Show();
+        Assert.Contains("boss Boss1 BSS", screen);
+        Assert.Contains("enemy Enemy2 ENE2", screen);
+        Assert.Contains("elevator at -6.0 0.0", screen);
+        World.Mission(5);
+        Assert.Equal(9, World.Find<LevelBuilder>().madeLevel.Length);
+        Assert.InRange(Object.FindObjectsOfType<LootChest>().Length, 3, 4);
+        Assert.Contains("emergency exit", Game.Show());
+        Assert.Contains("boss Boss6", Game.Show());
+    }
+
+    [Fact]
+    public void TappedFloorWalksTheHeroAroundWallsAndOutsideIsIgnored() {
+        World.Mission(0);
+        World.Do("tap 200 0", "wait 2");
+        Assert.True(Vector3.Distance(Player.transform.position, new Vector3(-1f, 0f, 0f)) < 1f);
+        World.Do("tap 8 8");
+        Assert.Contains("marker at 8.0 8.0", Game.Show());
+        World.Do("wait 4");
+        Assert.True(Vector3.Distance(Player.transform.position, new Vector3(8f, 0f, 8f)) < 1f);
+    }
+
+    [Fact]
+    public void OpenedChestDropsCoinsThatPayTheChestMoney() {
+        World.Mission(0);
+        World.OpenDoors();
+        World.Tap(World.Find<LootChest>());
+        World.Do("wait 14");
+        LootPile[] coins = Object.FindObjectsOfType<LootPile>();
+        Assert.Equal(3, coins.Length);
+        foreach (LootPile pile in coins) World.Do("tap " + pile.transform.position.x + " " + pile.transform.position.z, "wait 2");
+        Assert.Equal(3, GameManager.instance.newMoneyChests);
+        Assert.Equal("003", Canvasmanager.instance.gameMenuTexts[6].text);
+    }
+
+    [Fact]
+    public void DragMovesTheViewWithinItsBounds() {
+        World.Mission(0);
+        float x = Camera.main.transform.position.x;
+        World.Do("drag 900 360 500 360");
+        Assert.True(Camera.main.transform.position.x > x + 10f);
+        World.Do("drag 100 360 1200 360", "drag 100 360 1200 360");
+        Assert.Equal(x - 20f, Camera.main.transform.position.x, 1);
+    }
+
+    [Fact]
+    public void ClockRunsFromSixAndWarnsNearTheEnd() {
+        World.Mission(0);
+        Assert.StartsWith("18:0", Canvasmanager.instance.gameMenuTexts[12].text);
+        World.Do("wait 300");
+        Assert.True(Canvasmanager.instance.warning_Time.activeSelf);
+    }
+
+    [Fact]
+    public void VendingMachinePausesSellsIntoAQuickSlotAndResumes() {
+        World.Mission(0);
+        World.OpenDoors();
+        SaveGame.instance.playermoney = 25;
+        World.Tap(World.Find<VendingMachine>(), 1f);
+        World.Do("wait 14");
+        Assert.Contains("[menus: 14 SmallShop]", Game.Show());
+        Assert.Equal(GameManager.GameStatus.paused, GameManager.instance.myState);
+        World.Do("click SmallShopScreen.ButtonBuy 0", "click SmallShopScreen.ButtonBuy 0");
+        Assert.Equal(10, SaveGame.instance.playermoney);
+        Assert.Contains("goodsCounts0: 1/3", Game.Show());
+        World.Do("click SmallShopScreen.ButtonLeave");
+        Assert.Equal(GameManager.GameStatus.running, GameManager.instance.myState);
+        Assert.Contains("item1Description: Small Smoothie", Game.Show());
+    }
+
+    [Fact]
+    public void ElevatorAsksBeforeItEndsTheMission() {
+        World.Mission(0);
+        World.Do("tap -6 0", "wait 2");
+        Assert.Contains("[menus: 6 WalkExit", Game.Show());
+        World.Do("click Canvasmanager.CloseGameMenu", "tap 3 0", "wait 2", "tap -6 0", "wait 2", "click Canvasmanager.GoHomeExit", "wait 3");
+        Assert.Contains("[menus: 13 EndScreen]", Game.Show());
+    }
+
+    [Fact]
+    public void TimeOverWalksTheHeroToTheElevatorAndEnds() {
+        World.Mission(0);
+        World.Do("tap 8 8", "wait 320");
+        Assert.Contains("[menus: 13 EndScreen]", Game.Show());
+        Assert.True(GameManager.instance.dg.lockOnTarget);
+        Assert.True(Vector3.Distance(Player.transform.position, new Vector3(-1f, 0f, 0f)) < 1.5f);
+    }
+
+    [Fact]
+    public void EndingTheEveningBooksRepairsAndIncomeAndSavesHistory() {
+        World.Mission(0);
+        Item weapon = GameManager.instance.MainWeapon;
+        weapon.curDurability = 50;
+        GameManager.instance.newMoneyChests = 7;
+        World.Do("tap -6 0", "wait 2", "click Canvasmanager.GoHomeExit", "wait 3");
+        Assert.Contains("repairEquipText: - 5.–", Game.Show());
+        World.Do("toggle EndScreen.repairEquipToggle off");
+        string end = Game.Show();
+        Assert.Contains("repairEquipText: - 0.–", end);
+        Assert.Contains("moneyFromChestsText: 7.–", end);
+        Assert.Contains("totalText: 27.–", end);
+        World.Do("toggle EndScreen.repairEquipToggle on", "click EndScreen.ButtonEndEvening");
+        Assert.Equal(20 + 7 - 5, SaveGame.instance.playermoney);
+        Assert.Equal(100, weapon.curDurability);
+        Assert.StartsWith("2/22/", SaveGame.instance.LoadHistory(0)[0]);
+        Assert.Contains("[menus: 3 Map", Game.Show());
+    }
+
+    [Fact]
+    public void PauseStopsTheClockAbortGoesToTheMapAndEndToAWorkingMainMenu() {
+        World.Mission(0);
+        World.Do("click Canvasmanager.EnterPauseScreen", "click Canvasmanager.HideTutorialBox");
+        string clock = Canvasmanager.instance.gameMenuTexts[12].text;
+        World.Do("wait 20");
+        Assert.Equal(clock, Canvasmanager.instance.gameMenuTexts[12].text);
+        World.Do("click Canvasmanager.ClosePauseScreen", "click Canvasmanager.ToggleDetails");
+        Assert.Contains("gameMenuTexts0:", Game.Show());
+        World.Do("click Canvasmanager.EnterPauseScreen", "click Canvasmanager.AbortMission", "wait 1");
+        Assert.Contains("[menus: 3 Map", Game.Show());
+        World.Do("click Canvasmanager.ClickMissionSelectButton", "click Canvasmanager.DisplayMenu 9", "click TimeScheduleScreen.ButtonContinue", "wait 16",
+            "click Canvasmanager.EnterPauseScreen", "click Canvasmanager.EndMission", "wait 1", "click Canvasmanager.DisplayMenu 2", "click StoryScreen.ButtonContinue");
+        Assert.Contains("[menus: 1 Chooser]", Game.Show());
+    }
+
+    [Fact]
+    public void FirstPickPlaysTheTutorialBoxByBoxAndSkipGoesToTheMap() {
+        World.Start();
+        World.Do("click Canvasmanager.DisplayMenu 1", "click Canvasmanager.SelectCharaSlot 0", "click Canvasmanager.SaveCharaCreation", "click Canvasmanager.SelectCharaSlot 0", "wait 3");
+        Assert.Equal("Tutorial", Application.loadedLevelName);
+        Assert.Contains("tutorialMessage: Welcome", Game.Show());
+        Assert.Equal(GameManager.GameStatus.paused, GameManager.instance.myState);
+        World.Do("click Canvasmanager.HideTutorialBox", "wait 1");
+        Assert.Contains("tutorialMessage: Tap the floor", Game.Show());
+        World.Do("click Canvasmanager.HideTutorialBox", "click Canvasmanager.SkipTutorial", "wait 1");
+        Assert.Contains("[menus: 3 Map", Game.Show());
+    }
+
+    [Fact]
+    public void MissionStartAndStatsAreRecordedAndAReviewIsAsked() {
+        World.Mission(0);
+        Assert.Contains(Facebook.Unity.FB.Calls, c => c.ToString().Contains("fb_success=male"));
+        World.Do("tap -6 0", "wait 2", "click Canvasmanager.GoHomeExit", "wait 3", "click EndScreen.ButtonEndEvening");
+        Assert.Contains(GoogleAnalyticsV3.Hits, h => h.Category == "MissionStats");
+        Assert.NotEmpty(Prime31.EtceteraAndroid.ReviewRequests);
+        for (int i = 1; i < 25; i++) SaveGame.instance.SaveHistory(i);
+        Assert.Contains(GoogleAnalyticsV3.Hits, h => h.Category == "MissionHistory");
+    }
+}
