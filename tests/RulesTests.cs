@@ -28,3 +28,42 @@ public class RulesTests {
         Assert.Throws<ArgumentOutOfRangeException>(() => list.Replace(5, 1));
     }
 }
+
+/// <summary>The save's rules that the end of a mission rests on.</summary>
+public class SaveRulesTests {
+    [Fact]
+    public void BossKillRaisesTierMedalAndLevelButNotPastTheLastTier() {
+        World.Start();
+        SaveGame sg = SaveGame.instance;
+        sg.UpdateMissionFinish(0, true, false);
+        Assert.Equal(new[] { 2, 1, 2 }, new[] { sg.playertier, sg.missionmedals[0], sg.playerlvl });
+        sg.UpdateMissionFinish(0, false, true);
+        Assert.Equal(new[] { 2, 1, 2 }, new[] { sg.playertier, sg.missionmedals[0], sg.playerlvl });
+        sg.playertier = 10;
+        for (int i = 0; i < 4; i++) sg.UpdateMissionFinish(9, true, false);
+        Assert.Equal(new[] { 10, 3, 5 }, new[] { sg.playertier, sg.missionmedals[9], sg.playerlvl });
+    }
+
+    [Fact]
+    public void RepairCostsTheMissingShareOrTheFactorWhenDestroyed() {
+        World.Start();
+        Item weapon = SaveGame.instance.itempool[1];
+        weapon.curDurability = 40;
+        Assert.Equal(15, SaveGame.instance.GetRepairCost(weapon.myID));
+        weapon.curDurability = 0;
+        Assert.Equal(25, SaveGame.instance.GetRepairCost(weapon.myID));
+        weapon.curDurability = 100;
+        Assert.Equal(0, SaveGame.instance.GetRepairCost(weapon.myID));
+    }
+
+    [Fact]
+    public void TipComesFromWhatWentWrong() {
+        World.Start();
+        SaveGame.instance.SideJobTime = 60f;
+        Assert.Null(TipCalculator.Calculate(false, 10f));
+        Assert.Equal(Localization.LocalizationManager.getLocalizedString("TIPS2", "-"), TipCalculator.Calculate(true, 10f));
+        Assert.Equal(Localization.LocalizationManager.getLocalizedString("TIPS3", "-"), TipCalculator.Calculate(false, 100f));
+        SaveGame.instance.SideJobTime = 0f;
+        Assert.Equal(Localization.LocalizationManager.getLocalizedString("TIPS4", "-"), TipCalculator.Calculate(false, 0f));
+    }
+}
