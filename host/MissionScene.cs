@@ -204,7 +204,7 @@ public static class MissionScene {
         Clips(door.myDoorVis, "OpenDoor");
         door.myDoorOpener = Solid("DoorOpener", go.transform, new Vector3(-0.5f, 1f, 0f), new Vector3(2f, 2f, 4f), true);
         door.myDoorOpener.AddComponent<DoorOpener>();
-        GameObject key = Solid("Key", null, Vector3.zero, new Vector3(1f, 1f, 1f), true);
+        GameObject key = Solid("Key", null, Vector3.zero, new Vector3(1.5f, 4f, 1.5f), true);
         key.AddComponent<MeshRenderer>();
         key.AddComponent<DoorKey>();
         door.keyPrefab = key;

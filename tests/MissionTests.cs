@@ -161,3 +161,29 @@ public class MissionTests {
         Assert.Contains(GoogleAnalyticsV3.Hits, h => h.Category == "MissionHistory");
     }
 }
+
+public class DoorTests {
+    [Fact]
+    public void KeyFromTheCarrierShowsTheCardAndOpensItsDoor() {
+        BridgeDoor door = null;
+        for (int seed = 1; door == null; seed++) {
+            Random.InitState(seed);
+            World.Mission(3);
+            door = Object.FindObjectsOfType<BridgeDoor>().FirstOrDefault(d => d.myDoor.activeSelf);
+        }
+        PrototypeEnemy carrier = Object.FindObjectsOfType<PrototypeEnemy>().First(e => e.hasCard);
+        Vector3 behind = door.myDoor.transform.position + new Vector3(3f, -1f, 0f);
+        Assert.False(Pathfinding.PathUtilities.IsPathPossible(AstarPath.active.GetNearest(carrier.transform.position).node, AstarPath.active.GetNearest(behind).node));
+        carrier.MetronomSaysHit(1000);
+        World.Do("wait 1");
+        World.Tap(World.Find<DoorKey>());
+        World.Do("wait 20");
+        Assert.Null(World.Find<DoorKey>());
+        Assert.Contains(Canvasmanager.instance.allKeyCards, c => c.gameObject.activeSelf);
+        World.Tap(door.myDoorOpener.transform);
+        World.Do("wait 20");
+        Assert.False(door.myDoor.activeSelf);
+        Assert.DoesNotContain(Canvasmanager.instance.allKeyCards, c => c.gameObject.activeSelf);
+        Assert.True(Pathfinding.PathUtilities.IsPathPossible(AstarPath.active.GetNearest(carrier.transform.position).node, AstarPath.active.GetNearest(behind).node));
+    }
+}
