@@ -120,12 +120,16 @@ public static class Game {
         Input.AddTouch(new Touch { position = screen, phase = TouchPhase.Ended, tapCount = 1 });
     }
 
-    /// <summary>A mouse drag across the screen, over a few frames.</summary>
+    /// <summary>A mouse drag across the screen, over a few frames; the mouse axes follow it.</summary>
     static void Drag(Vector2 from, Vector2 to) {
         const int steps = 10;
         for (int i = 0; i <= steps; i++) {
             Input.mousePosition = Vector2.Lerp(from, to, i / (float)steps);
             Input.SetMouse(0, i == 0, i > 0 && i < steps, i == steps);
+            if (i > 0) {
+                Input.SetAxis("Mouse X", (to.x - from.x) / steps * 0.1f);
+                Input.SetAxis("Mouse Y", (to.y - from.y) / steps * 0.1f);
+            }
             Engine.Frame(Step);
         }
     }
