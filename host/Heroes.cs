@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The hero's model as the scripts expect it: a male and a female body with an animator, suit,
-/// head, cape and five hair styles each, and weapon models tagged by type with one child per
+/// head, cape and five hair styles each (the hero's models also carry PlayerEventManager and the
+/// attack clip), and weapon models tagged by type with one child per
 /// level tagged "W" plus the level. Art is absent; the parts only carry their renderers.
 /// </summary>
 public static class Heroes {
@@ -23,6 +24,10 @@ public static class Heroes {
         player.myAstarMovement = go.AddComponent<AIPath>();
         Body(go, player, graphics);
         player.theAnimation = player.playerAnimatorMale;
+        foreach (Animator animator in new[] { player.playerAnimatorMale, player.playerAnimatorFemale }) {
+            animator.gameObject.AddComponent<PlayerEventManager>().pp = player;
+            Fighting.HeroClips(animator);
+        }
         foreach (string type in weaponTypes) {
             GameObject weapon = new GameObject(type);
             weapon.tag = type;

@@ -125,11 +125,13 @@ public static class MissionScene {
         go.transform.position = position;
         player.theMetronom = metronom;
         player.rvoController = go.AddComponent<Pathfinding.RVO.RVOController>();
+        player.endReachedEnemy = 1.5f;
         player.myAstarMovement.endReachedDistance = player.endReachedNormal;
+        metronom.effects = new[] { Prefabs.Effect("Hit") };
         CapsuleCollider body = go.AddComponent<CapsuleCollider>();
         body.center = new Vector3(0f, 1f, 0f);
         go.AddComponent<Rigidbody>().isKinematic = true;
-        Ui.Fill(player, go.transform, null, new Dictionary<string, int> { { "lootplaces", 3 } });
+        Ui.Fill(player, go.transform, null, new Dictionary<string, int> { { "lootplaces", player.maxLoot } });
         player.moveQuad.SetParent(null);
         player.attackQuad.SetParent(null);
         player.moveQuad.gameObject.AddComponent<MeshRenderer>();
@@ -138,7 +140,7 @@ public static class MissionScene {
         player.invisibleHeadMale.SetActive(false);
         player.invisibleHeadFemale.SetActive(false);
         player.coinDummy = Prefabs.Coins();
-        for (int i = 0; i < player.lootplaces.Length; i++) player.lootplaces[i].localPosition = new Vector3(i - 1f, 0f, -1.5f);
+        for (int i = 0; i < player.lootplaces.Length; i++) player.lootplaces[i].localPosition = new Vector3(i % 3 - 1f, 0f, -1.5f - i / 3);
         return player;
     }
 

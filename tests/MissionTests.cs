@@ -14,14 +14,14 @@ public class MissionTests {
         Assert.Single(Object.FindObjectsOfType<LootChest>());
         Assert.Equal(GameManager.GameStatus.running, GameManager.instance.myState);
         string screen = Game.Show();
-        Assert.Contains("boss Boss1 BSS", screen);
-        Assert.Contains("enemy Enemy2 ENE2", screen);
+        Assert.Contains("boss BouncerBoss BSS", screen);
+        Assert.Contains("enemy TinyRobo ENE2", screen);
         Assert.Contains("elevator at -6.0 0.0", screen);
         World.Mission(5);
         Assert.Equal(9, World.Find<LevelBuilder>().madeLevel.Length);
         Assert.InRange(Object.FindObjectsOfType<LootChest>().Length, 3, 4);
         Assert.Contains("emergency exit", Game.Show());
-        Assert.Contains("boss Boss6", Game.Show());
+        Assert.Contains("boss Titan", Game.Show());
     }
 
     [Fact]

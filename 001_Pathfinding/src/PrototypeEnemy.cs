@@ -1284,11 +1284,11 @@ public class PrototypeEnemy : MonoBehaviour {
 			laserObject = Instantiate(laserPrefab, instantiationPos, instatiationRot) as GameObject;
 			laserObject2 = Instantiate(laserPrefab, instantiationPos2, instatiationRot2) as GameObject;
 			
-			// As with rockets, the laser's SetUp is applied to laserPrefab, not to the two spawned
-			// instances.
-			LaserShot shotScript = laserPrefab.GetComponent<LaserShot>();
+			foreach(LaserShot shotScript in new LaserShot[]{laserObject.GetComponent<LaserShot>(), laserObject2.GetComponent<LaserShot>()})
+			{
 			shotScript.initiator = gameObject;
 			shotScript.SetUp(internAtk, 0f);
+			}
 			
 			laserObject.transform.SetParent(bulletOrigin);
 			laserObject2.transform.SetParent(bulletOrigin2);
@@ -1482,9 +1482,7 @@ public class PrototypeEnemy : MonoBehaviour {
 				GameObject newRocket = Instantiate(rocketPrefab, player.position, Quaternion.identity) as GameObject;
 				
 				
-				// SetUp is called on the prefab asset rather than on the spawned rocket, so the
-				// attack value and initiator are written to the shared prefab.
-				RocketShotMain shotScript = rocketPrefab.GetComponent<RocketShotMain>();
+				RocketShotMain shotScript = newRocket.GetComponent<RocketShotMain>();
 				shotScript.initiator = gameObject;
 				shotScript.SetUp(internAtk, bulletSpeed);
 				

@@ -69,7 +69,7 @@ public class AIPath : MonoBehaviour {
 	/// <summary>
 	/// Sets where to walk. With searchNow the path is searched at once; otherwise the next Update
 	/// searches when the destination has moved and repathRate seconds have passed since the last
-	/// search.
+	/// search, unless the walk is held (Stop): a held walker keeps its path and targetReached.
 	/// </summary>
 	public void SetDestination(Vector3 newDestination, bool searchNow = false) {
 		destinationPoint = newDestination;
@@ -135,7 +135,7 @@ public class AIPath : MonoBehaviour {
 			destinationPoint = target.position;
 			hasDestinationPoint = true;
 		}
-		if (canSearch && canSearchAgain && hasDestinationPoint && Time.time - lastRepath >= repathRate
+		if (canMove && canSearch && canSearchAgain && hasDestinationPoint && Time.time - lastRepath >= repathRate
 			&& (path == null || XZDistance(destinationPoint, searchedPoint) > 0.01f)) {
 			SearchPath();
 		}

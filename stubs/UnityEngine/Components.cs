@@ -173,7 +173,7 @@ namespace UnityEngine
         public static int NameToLayer(string name) { return -1; }
     }
 
-    // The Animator: parameters, and clips the host binds to a trigger or bool, whose events call
+    // The Animator: parameters, and clips the host binds to a trigger, a bool or both, whose events call
     // SendMessage on the animator's object at their time, as Unity's animation events do.
     public class AnimationEvent
     {
@@ -263,18 +263,23 @@ namespace UnityEngine
                     gameObject.SendMessage(e.functionName, e.Argument, SendMessageOptions.DontRequireReceiver);
         }
 
-        /// <summary>Advances the playing clip; a set trigger or bool starts its clip.</summary>
+        /// <summary>
+        /// Advances the playing clip. A set trigger starts the first clip bound to it whose bool (if
+        /// it has one) holds; a bool alone starts its clip when no trigger's clip plays, and that
+        /// clip loops while the bool holds.
+        /// </summary>
         internal void Tick(float dt) {
             foreach (AnimationClip c in clips) {
-                if (c.trigger != null && parameters.ContainsKey("trigger:" + c.trigger)) { parameters.Remove("trigger:" + c.trigger); Enter(c); break; }
-                if (c.boolParameter != null && GetBool(c.boolParameter) && current != c) { Enter(c); break; }
+                bool start = c.trigger != null ? parameters.ContainsKey("trigger:" + c.trigger) && (c.boolParameter == null || GetBool(c.boolParameter))
+                    : c.boolParameter != null && GetBool(c.boolParameter) && current != c && (current == null || current.trigger == null);
+                if (start) { parameters.Remove("trigger:" + c.trigger); Enter(c); break; }
             }
             if (current == null) return;
             float from = clipTime;
             clipTime += dt * speed;
             Fire(from, clipTime);
             if (current == null || clipTime < current.length) return;
-            if (current.boolParameter != null && GetBool(current.boolParameter)) { clipTime = 0f; Fire(-1f, 0f); return; }
+            if (current.trigger == null && current.boolParameter != null && GetBool(current.boolParameter)) { clipTime = 0f; Fire(-1f, 0f); return; }
             Exit();
         }
     }
