@@ -154,10 +154,12 @@ public static class Game {
         GameManager gm = GameManager.instance;
         sb.AppendLine("[mission: " + gm.myState + ", camera " + At(Camera.main) + "]");
         PrototypePlayer player = GameObject.FindWithTag("PLR").GetComponent<PrototypePlayer>();
-        sb.AppendLine("player " + At(player) + " hp " + player.hitPoints + "/" + player.maxHitPoints + (player.isInvisible ? " invisible" : string.Empty)
+        sb.AppendLine("player " + At(player) + " hp " + player.hitPoints + "/" + player.maxHitPoints + " atk " + player.atk + " def " + player.def + " spd " + player.spd + (player.isInvisible ? " invisible" : string.Empty)
             + (player.moveQuad.position.x < 999f ? ", marker " + At(player.moveQuad) : string.Empty));
         foreach (PrototypeEnemy e in UnityEngine.Object.FindObjectsOfType<PrototypeEnemy>())
             sb.AppendLine((e.CompareTag("BSS") ? "boss " : "enemy ") + e.name.Replace("(Clone)", string.Empty) + " " + e.tag + " " + At(e) + " hp " + e.hitPoints + " " + e.myState + (e.hasCard ? " key" : string.Empty) + (e.isInvisible ? " invisible" : string.Empty));
+        foreach (UICardVis bar in UnityEngine.Object.FindObjectsOfType<UICardVis>().Where(b => b.target != null))
+            sb.AppendLine((bar is UIHealthBar ? "bar " + bar.target.name.Replace("(Clone)", string.Empty) + " " + bar.mySlider.value + "/" + bar.mySlider.maxValue : "card " + bar.target.name.Replace("(Clone)", string.Empty)));
         foreach (LootChest c in UnityEngine.Object.FindObjectsOfType<LootChest>()) sb.AppendLine("chest " + At(c));
         foreach (LootPile l in UnityEngine.Object.FindObjectsOfType<LootPile>()) sb.AppendLine("coins " + At(l) + " x" + l.coinCount);
         foreach (Reward r in UnityEngine.Object.FindObjectsOfType<Reward>()) sb.AppendLine("coin " + At(r) + " " + r.myValue);

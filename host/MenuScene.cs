@@ -312,10 +312,16 @@ public static class MenuScene {
         heroMenu.AddComponent<HeroMenu>();
         cm.heroMenu = heroMenu;
         cm.menuHero = Enumerable.Range(0, 4).Select(i => Heroes.Player("menuHero" + i, heroMenu.transform, true).gameObject).ToArray();
-        foreach (GameObject h in cm.menuHero) h.SetActive(false);
+        Camera heroCamera = Ui.Node("HeroCamera", heroMenu.transform).AddComponent<Camera>();
+        foreach (GameObject h in cm.menuHero) {
+            h.SetActive(false);
+            h.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
+            h.AddComponent<ObjectRotator>().rayCam = heroCamera;
+        }
         BossShower shower = Ui.Node("BossShower", root.transform).AddComponent<BossShower>();
         shower.bossCamera = Ui.Node("bossCamera", shower.transform, false);
         shower.bosses = Enumerable.Range(1, 10).Select(i => Ui.Node("Boss" + i, shower.transform, false)).ToArray();
+        shower.bossCamera.AddComponent<MouseOrbitImproved>().target = shower.transform;
         Workcams cams = Ui.Node("Workcams", root.transform).AddComponent<Workcams>();
         cams.parentVisual1 = Ui.Node("WindowCleaning", cams.transform, false);
         cams.parentVisual2 = Ui.Node("ChestnutStand", cams.transform, false);

@@ -46,6 +46,7 @@ public static class MissionScene {
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>().orthographicSize = 12f;
+        cam.AddComponent<Screenshake>();
         cam.transform.SetParent(cameraParent.transform, false);
         cam.transform.localPosition = new Vector3(0f, 20f, 0f);
         DragCamera drag = cameraParent.AddComponent<DragCamera>();

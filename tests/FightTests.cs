@@ -157,10 +157,12 @@ public class FightTests {
         PrototypeEnemy robo = Nearest(hero, "ENE2");
         World.Do(Tap(robo.transform.position));
         hero.hitPoints = 1;
+        GameManager.instance.newmoneyEnemies = 9;
         Until(() => hero.hitPoints <= 0, 10);
         Assert.Equal(GameManager.GameStatus.ending, GameManager.instance.myState);
         Game.Wait(6.5f);
         Assert.Contains("[menus: 13 EndScreen]", Game.Show());
+        Assert.Contains("moneyFromEnemiesText: 0.–", Game.Show());
     }
 
     [Fact]

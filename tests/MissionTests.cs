@@ -187,3 +187,32 @@ public class DoorTests {
         Assert.True(Pathfinding.PathUtilities.IsPathPossible(AstarPath.active.GetNearest(carrier.transform.position).node, AstarPath.active.GetNearest(behind).node));
     }
 }
+
+public class BossKillTests {
+    static void KillTheBoss() {
+        World.OpenDoors();
+        PrototypeEnemy boss = Object.FindObjectsOfType<PrototypeEnemy>().Single(e => e.CompareTag("BSS"));
+        boss.MetronomSaysHit(10000);
+        World.Do("wait 10");
+    }
+
+    [Fact]
+    public void BossKillEndsWithItsRewardAMedalATierAndALevel() {
+        World.Mission(0);
+        KillTheBoss();
+        Assert.Contains("moneyFromEnemiesText: 25.–", Game.Show());
+        Assert.True(GameManager.instance.dg.lockOnTarget);
+        World.Do("click EndScreen.ButtonEndEvening");
+        SaveGame sg = SaveGame.instance;
+        Assert.Equal(new[] { 2, 1, 2 }, new[] { sg.playertier, sg.missionmedals[0], sg.playerlvl });
+        Assert.Contains("[menus: 3 Map", Game.Show());
+    }
+
+    [Fact]
+    public void FirstKillOfTheLastBossOpensTheCalculator() {
+        World.Mission(9);
+        KillTheBoss();
+        World.Do("click EndScreen.ButtonEndEvening");
+        Assert.Contains("[menus: 10 Calculator", Game.Show());
+    }
+}
