@@ -84,8 +84,8 @@ public static class Game {
     /// <summary>What a button's OnClick does: calls the public method on the active component of that type.</summary>
     static string Click(string target, string arg) {
         string call = target + (arg == null ? string.Empty : " " + arg);
-        Button[] bound = Ui.Bindings.Keys.Where(b => b && (Ui.Bindings[b] == call || Ui.Bindings[b].StartsWith(call + ";"))).ToArray();
-        Button pressed = bound.FirstOrDefault(b => b.gameObject.activeInHierarchy);
+        Button[] bound = Ui.Bindings.Keys.Where(b => b && Ui.Bindings[b].Split(new[] { "; " }, StringSplitOptions.None).Any(c => c == target || c.StartsWith(target + " "))).ToArray();
+        Button pressed = bound.FirstOrDefault(b => b.gameObject.activeInHierarchy && (Ui.Bindings[b] == call || Ui.Bindings[b].StartsWith(call + ";")));
         if (bound.Length > 0 && pressed == null) return "No such button on the screen.\n";
         if (pressed != null) {
             if (!pressed.enabled || !pressed.interactable) return "That button is off.\n";

@@ -37,7 +37,7 @@ public class MenuTests {
     [Fact]
     public void CreatedHeroIsKeptAndAnAbortedOneFreesTheSlot() {
         World.Start();
-        World.Do("click Canvasmanager.DisplayMenu 1", "click Canvasmanager.SelectCharaSlot 1", "click Canvasmanager.ClickACreatorButton 1",
+        World.Do("click Canvasmanager.DisplayMenu 2", "click StoryScreen.ButtonContinue", "click Canvasmanager.SelectCharaSlot 1", "click Canvasmanager.ClickACreatorButton 1",
             "click Canvasmanager.ClickACreatorButton 3", "click Canvasmanager.SaveCharaCreation");
         Assert.Contains("selectButton2Text: Choose hero 2", Game.Show());
         Assert.Contains("hero menuHero1: female, hair 1", Game.Show());

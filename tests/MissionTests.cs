@@ -140,7 +140,7 @@ public class MissionTests {
     [Fact]
     public void FirstPickPlaysTheTutorialBoxByBoxAndSkipGoesToTheMap() {
         World.Start();
-        World.Do("click Canvasmanager.DisplayMenu 1", "click Canvasmanager.SelectCharaSlot 0", "click Canvasmanager.SaveCharaCreation", "click Canvasmanager.SelectCharaSlot 0", "wait 3");
+        World.Do("click Canvasmanager.DisplayMenu 2", "click StoryScreen.ButtonContinue", "click Canvasmanager.SelectCharaSlot 0", "click Canvasmanager.SaveCharaCreation", "click Canvasmanager.SelectCharaSlot 0", "wait 3");
         Assert.Equal("Tutorial", Application.loadedLevelName);
         Assert.Contains("tutorialMessage: Welcome", Game.Show());
         Assert.Equal(GameManager.GameStatus.paused, GameManager.instance.myState);

@@ -45,7 +45,7 @@ public static class World {
     /// <summary>A saved hero in slot 0 whose tutorial is done, on the mission map.</summary>
     public static void HeroOnMap() {
         Start();
-        Do("click Canvasmanager.DisplayMenu 1", "click Canvasmanager.SelectCharaSlot 0", "click Canvasmanager.SaveCharaCreation");
+        Do("click Canvasmanager.DisplayMenu 2", "click StoryScreen.ButtonContinue", "click Canvasmanager.SelectCharaSlot 0", "click Canvasmanager.SaveCharaCreation");
         PlayerPrefs.SetInt("HasPlayedTutorial", 1);
         Do("click Canvasmanager.SelectCharaSlot 0");
     }
