@@ -93,9 +93,32 @@ public class MissionTests {
     }
 
     [Fact]
+    public void EmergencyExitAsksToo() {
+        World.Mission(5);
+        World.OpenDoors();
+        World.Tap(World.Find<EmergencyExit>());
+        World.Do("wait 30");
+        Assert.Contains("[menus: 6 WalkExit", Game.Show());
+        World.Do("click Canvasmanager.GoHomeExit", "wait 3");
+        Assert.Contains("[menus: 13 EndScreen]", Game.Show());
+    }
+
+    [Fact]
+    public void WholeEveningPlaysLearningAndTheJobThenTheMission() {
+        World.HeroOnMap();
+        World.Do("click Canvasmanager.ClickMissionSelectButton", "click Canvasmanager.DisplayMenu 9", "slider TimeScheduleScreen.missionSlider 200",
+            "slider TimeScheduleScreen.learnSidejobSlider 100", "click TimeScheduleScreen.ButtonContinue", "wait 4");
+        Assert.Contains("waitingText: Study time", Game.Show());
+        World.Do("wait 8");
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.True(SaveGame.instance.MoneyEarned > 0);
+        Assert.True(SaveGame.instance.Grades > 4.5f);
+    }
+
+    [Fact]
     public void TimeOverWalksTheHeroToTheElevatorAndEnds() {
         World.Mission(0);
-        World.Do("tap 8 8", "wait 320");
+        World.Do("tap 8 8", "wait 330");
         Assert.Contains("[menus: 13 EndScreen]", Game.Show());
         Assert.True(GameManager.instance.dg.lockOnTarget);
         Assert.True(Vector3.Distance(Player.transform.position, new Vector3(-1f, 0f, 0f)) < 1.5f);

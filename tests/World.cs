@@ -27,7 +27,9 @@ public static class World {
         if (mission > 0) Do("key M", "click Canvasmanager.ClickMissionSelectButton", "click Canvasmanager.HideTutorialBox", "click Canvasmanager.DisplayMenu 3");
         Do("click Canvasmanager.ClickMissionButton " + mission, "click Canvasmanager.ClickMissionSelectButton", "click Canvasmanager.HideTutorialBox",
             "click Canvasmanager.DisplayMenu 9", "click Canvasmanager.HideTutorialBox", "slider TimeScheduleScreen.missionSlider 0",
-            "slider TimeScheduleScreen.learnSidejobSlider 0", "click TimeScheduleScreen.ButtonContinue", "wait 16", "click Canvasmanager.HideTutorialBox");
+            "slider TimeScheduleScreen.learnSidejobSlider 0", "click TimeScheduleScreen.ButtonContinue", "wait 12");
+        for (int i = 0; i < 60 && GameManager.instance.myState != GameManager.GameStatus.running; i++) Do("wait 1");
+        Do("click Canvasmanager.HideTutorialBox");
     }
 
     /// <summary>Opens every door on the level, as a used key would, so the whole level is reachable.</summary>
