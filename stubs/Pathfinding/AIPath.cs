@@ -48,14 +48,6 @@ public class AIPath : MonoBehaviour {
 		get { return destinationPoint; }
 	}
 
-	public bool hasDestination {
-		get { return hasDestinationPoint; }
-	}
-
-	public Path CurrentPath {
-		get { return path; }
-	}
-
 	public virtual void Start() {
 		FindComponents();
 	}

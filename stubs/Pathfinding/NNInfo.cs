@@ -12,9 +12,5 @@ namespace Pathfinding {
 			this.node = node;
 			this.position = position;
 		}
-
-		public Vector3 clampedPosition {
-			get { return position; }
-		}
 	}
 }

@@ -9,8 +9,6 @@ namespace UnityEngine
 {
     public class Texture : Object { public int width, height; }
     public class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } }
-    public class Font : Object { }
-    public class Mesh : Object { }
 
     /// <summary>Art is absent: a sprite is a blank placeholder named after what it shows.</summary>
     public class Sprite : Object
@@ -40,30 +38,18 @@ namespace UnityEngine
         public bool enabled = true;
         public Material sharedMaterial = new Material();
         public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-        public Material[] materials { get { return new[] { sharedMaterial }; } set { if (value.Length > 0) sharedMaterial = value[0]; } }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
-    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
-    public class MeshFilter : Component { public Mesh mesh; }
 
     public class LineRenderer : Renderer
     {
         public Vector3[] points = new Vector3[2];
-        public float startWidth, endWidth;
         public Color startColor, endColor;
-        public bool useWorldSpace = true;
-        public int positionCount { get { return points.Length; } set { Array.Resize(ref points, value); } }
-        public void SetVertexCount(int count) { positionCount = count; }
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public Vector3 GetPosition(int index) { return points[index]; }
-        public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
     }
-
-    public class TrailRenderer : Renderer { public float time; public void Clear() { } }
 
     public class AudioClip : Object { public float length = 1f; }
 
@@ -71,46 +57,32 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool mute, loop, playOnAwake;
+        public bool mute, loop;
         float endsAt = -1f;
         public bool isPlaying { get { return endsAt >= 0f && (loop || Time.time < endsAt); } }
         public void Play() { endsAt = Time.time + (clip != null ? clip.length : 0f); }
-        public void PlayDelayed(float delay) { Play(); }
         public void Stop() { endsAt = -1f; }
         public void Pause() { endsAt = -1f; }
-        public void PlayOneShot(AudioClip oneShot) { }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
     }
-    public class AudioListener : Behaviour { public static float volume = 1f; }
 
     public class ParticleSystem : Component
     {
         bool playing;
-        public bool loop;
-        public bool playOnAwake = true;
         public bool isPlaying { get { return playing; } }
-        public bool isStopped { get { return !playing; } }
-        public bool enableEmission = true;
         public void Play() { playing = true; }
         public void Play(bool withChildren) { playing = true; }
         public void Stop() { playing = false; }
         public void Stop(bool withChildren) { playing = false; }
         public void Pause() { playing = false; }
         public void Clear() { }
-        public void Emit(int count) { }
     }
 
-    public class Light : Behaviour { public float intensity = 1f, range = 10f; public Color color = Color.white; }
     public class Canvas : Behaviour { }
-    public class CanvasGroup : Component { public float alpha = 1f; public bool interactable = true, blocksRaycasts = true; }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
-        public bool isKinematic, useGravity = true, freezeRotation;
-        public float mass = 1f, drag;
-        public void AddForce(Vector3 force) { velocity += force / mass; }
-        public void MovePosition(Vector3 position) { transform.position = position; }
+        public Vector3 velocity;
+        public bool isKinematic, freezeRotation;
     }
 
     // Colliders are axis-aligned volumes in world space.
@@ -121,7 +93,6 @@ namespace UnityEngine
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         protected Vector3 Scaled(Vector3 v) { Vector3 s = transform.lossyScale; return new Vector3(Mathf.Abs(v.x * s.x), Mathf.Abs(v.y * s.y), Mathf.Abs(v.z * s.z)); }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-        public Vector3 ClosestPointOnBounds(Vector3 position) { Bounds b = bounds; return Vector3.Max(b.min, Vector3.Min(b.max, position)); }
         public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) {
             float d;
             hit = new RaycastHit();
@@ -154,7 +125,6 @@ namespace UnityEngine
             }
         }
     }
-    public class MeshCollider : BoxCollider { }
 
     public struct RaycastHit
     {
@@ -163,14 +133,6 @@ namespace UnityEngine
         public float distance;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
         public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-    }
-
-    public struct LayerMask
-    {
-        public int value;
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-        public static int NameToLayer(string name) { return -1; }
     }
 
     // The Animator: parameters, and clips the host binds to a trigger, a bool or both, whose events call
@@ -192,7 +154,6 @@ namespace UnityEngine
         public string trigger, boolParameter;
         public AnimationEvent[] events = new AnimationEvent[0];
         public StateMachineBehaviour[] behaviours = new StateMachineBehaviour[0];
-        public void AddEvent(AnimationEvent e) { events = events.Concat(new[] { e }).ToArray(); }
     }
 
     public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips; }
@@ -201,7 +162,6 @@ namespace UnityEngine
     {
         internal string name;
         public float normalizedTime, length;
-        public bool IsName(string stateName) { return name == stateName; }
         public bool loop;
     }
 
@@ -209,7 +169,6 @@ namespace UnityEngine
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
     public class Animator : Behaviour
@@ -217,7 +176,6 @@ namespace UnityEngine
         public Dictionary<string, object> parameters = new Dictionary<string, object>();
         public List<AnimationClip> clips = new List<AnimationClip>();
         public float speed = 1f;
-        public bool applyRootMotion;
         public Vector3 rootPosition { get { return transform.position; } }
         public RuntimeAnimatorController runtimeAnimatorController { get { return new RuntimeAnimatorController { animationClips = clips.ToArray() }; } }
         AnimationClip current;
@@ -226,14 +184,12 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
         public void SetTrigger(string name) { parameters["trigger:" + name] = true; }
         public void ResetTrigger(string name) { parameters.Remove("trigger:" + name); }
         public void Play(string stateName) { Play(stateName, 0); }
         public void Play(string stateName, int layer) { AnimationClip c = clips.FirstOrDefault(x => x.name == stateName); if (c != null) Enter(c); }
-        public void Rebind() { }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) {
             return new AnimatorStateInfo {
@@ -289,7 +245,6 @@ namespace UnityEngine
     {
         public AnimationClip clip;
         public List<AnimationClip> clips = new List<AnimationClip>();
-        public bool playAutomatically;
         float endsAt = -1f;
         public bool isPlaying { get { return endsAt >= 0f && Time.time < endsAt; } }
         public AnimationClip GetClip(string name) { return clips.FirstOrDefault(c => c.name == name); }
@@ -297,6 +252,5 @@ namespace UnityEngine
         public bool Play() { if (clip == null) return false; endsAt = Time.time + clip.length; return true; }
         public bool Play(string name) { AnimationClip c = GetClip(name); if (c == null) return false; clip = c; return Play(); }
         public void Stop() { endsAt = -1f; }
-        public bool IsPlaying(string name) { return isPlaying && clip != null && clip.name == name; }
     }
 }

@@ -24,7 +24,7 @@ namespace UnityEngine
         internal Coroutine waitFor;
     }
 
-    internal class Invocation { internal MonoBehaviour owner; internal string method; internal float time, repeat; }
+    internal class Invocation { internal MonoBehaviour owner; internal string method; internal float time; }
 
     /// <summary>The driver the host (and the tests) use: scenes, frames and a fresh world.</summary>
     public static class Engine
@@ -228,8 +228,8 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines) if (co.owner == owner && which(co)) co.stopped = true;
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) {
-            invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time, repeat = repeat });
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time) {
+            invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time });
         }
 
         // Destroying: after the frame, or after its delay.
@@ -297,7 +297,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Running()) if (mb.started && Alive(mb)) Send(mb, "LateUpdate", null, false);
             foreach (Invocation inv in invokes.ToArray()) {
                 if (Time.time + 0.0001f < inv.time || !invokes.Contains(inv)) continue;
-                if (inv.repeat > 0f) inv.time += inv.repeat; else invokes.Remove(inv);
+                invokes.Remove(inv);
                 if (!inv.owner.destroyed && inv.owner.gameObject.activeInHierarchy) Send(inv.owner, inv.method, null, false);
             }
             PumpCoroutines(true);

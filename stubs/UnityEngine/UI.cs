@@ -11,8 +11,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
@@ -20,8 +18,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T>> listeners = new List<UnityAction<T>>();
         public void AddListener(UnityAction<T> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T arg) { foreach (UnityAction<T> a in listeners.ToArray()) a(arg); }
     }
 }
@@ -55,7 +51,6 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
     public class MaskableGraphic : Graphic { }
@@ -63,8 +58,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = string.Empty;
-        public Font font;
-        public int fontSize = 14;
     }
 
     public class Image : MaskableGraphic
@@ -72,15 +65,11 @@ namespace UnityEngine.UI
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
         public Type type;
-        public float fillAmount = 1f;
-        public bool preserveAspect;
     }
-    public class RawImage : MaskableGraphic { public Texture texture; }
 
     public struct ColorBlock
     {
         public Color normalColor, highlightedColor, pressedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
     }
 
     public class Selectable : UIBehaviour
@@ -113,31 +102,23 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         float min, max = 1f, current;
-        public bool wholeNumbers;
         public float minValue { get { return min; } set { min = value; this.value = current; } }
         public float maxValue { get { return max; } set { max = value; this.value = current; } }
-        /// <summary>Clamped to min and max (and whole where set), as Unity's slider does.</summary>
+        /// <summary>Clamped to min and max, as Unity's slider does.</summary>
         public float value {
             get { return current; }
             set {
                 float v = Mathf.Clamp(value, min, max);
-                if (wholeNumbers) v = Mathf.Round(v);
                 if (v == current) return;
                 current = v;
                 onValueChanged.Invoke(v);
             }
         }
-        public float normalizedValue { get { return Mathf.InverseLerp(min, max, current); } set { this.value = Mathf.Lerp(min, max, value); } }
     }
 
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content;
-        public float verticalNormalizedPosition = 1f, horizontalNormalizedPosition;
-        public bool vertical = true, horizontal;
+        public float verticalNormalizedPosition = 1f;
     }
 
-    public class Scrollbar : Selectable { public float value, size = 1f; }
-    public class LayoutElement : UIBehaviour { public float preferredWidth, preferredHeight; }
-    public class Outline : UIBehaviour { public Color effectColor; }
 }
