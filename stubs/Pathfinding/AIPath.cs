@@ -18,7 +18,6 @@ public class AIPath : MonoBehaviour {
 	public bool canMove = true;
 	/// <summary>Units a second.</summary>
 	public float speed = 3f;
-	public float turningSpeed = 5f;
 	public float slowdownDistance = 0.6f;
 	public float pickNextWaypointDist = 2f;
 	public float forwardLook = 1f;

@@ -42,14 +42,5 @@ namespace Pathfinding {
 		public void MarkDone() {
 			done = true;
 		}
-
-		/// <summary>Length of the waypoint line.</summary>
-		public float GetTotalLength() {
-			float length = 0f;
-			for (int i = 1; i < vectorPath.Count; i++) {
-				length += Vector3.Distance(vectorPath[i - 1], vectorPath[i]);
-			}
-			return length;
-		}
 	}
 }

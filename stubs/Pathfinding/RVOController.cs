@@ -24,11 +24,6 @@ namespace Pathfinding.RVO {
 		}
 
 		/// <summary>Places the object at once, without a velocity.</summary>
-		public void Teleport(Vector3 position) {
-			transform.position = position;
-			currentVelocity = Vector3.zero;
-		}
-
 		/// <summary>Without a Move this frame the object stands: its velocity falls to zero.</summary>
 		public void LateUpdate() {
 			if (!movedThisFrame) currentVelocity = Vector3.zero;

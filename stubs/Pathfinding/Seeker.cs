@@ -9,7 +9,6 @@ public class Seeker : MonoBehaviour {
 	/// <summary>Called with every completed path, after the callback given to StartPath.</summary>
 	[System.NonSerialized] public OnPathDelegate pathCallback;
 
-	private Path lastPath;
 	private bool pending;
 
 	public Path StartPath(Vector3 start, Vector3 end) {
@@ -18,7 +17,6 @@ public class Seeker : MonoBehaviour {
 
 	public Path StartPath(Vector3 start, Vector3 end, OnPathDelegate callback) {
 		Path p = new Path(start, end, callback);
-		lastPath = p;
 		pending = true;
 		if (AstarPath.active == null) {
 			p.Fail("No AstarPath object in the scene");
@@ -31,10 +29,6 @@ public class Seeker : MonoBehaviour {
 		if (callback != null) callback(p);
 		if (pathCallback != null) pathCallback(p);
 		return p;
-	}
-
-	public Path GetCurrentPath() {
-		return lastPath;
 	}
 
 	/// <summary>True when no path request of this seeker is being computed.</summary>

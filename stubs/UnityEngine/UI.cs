@@ -67,10 +67,7 @@ namespace UnityEngine.UI
         public Type type;
     }
 
-    public struct ColorBlock
-    {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
-    }
+    public struct ColorBlock { }
 
     public class Selectable : UIBehaviour
     {
@@ -102,7 +99,6 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         float min, max = 1f, current;
-        public float minValue { get { return min; } set { min = value; this.value = current; } }
         public float maxValue { get { return max; } set { max = value; this.value = current; } }
         /// <summary>Clamped to min and max, as Unity's slider does.</summary>
         public float value {
