@@ -81,24 +81,13 @@ public static class Game {
         return c;
     }
 
-    /// <summary>What a button's OnClick does: calls the public method on the active component of that type.</summary>
+    /// <summary>Presses the button on the screen whose OnClick calls that method.</summary>
     static string Click(string target, string arg) {
         string call = target + (arg == null ? string.Empty : " " + arg);
-        Button[] bound = Ui.Bindings.Keys.Where(b => b && Ui.Bindings[b].Split(new[] { "; " }, StringSplitOptions.None).Any(c => c == target || c.StartsWith(target + " "))).ToArray();
-        Button pressed = bound.FirstOrDefault(b => b.gameObject.activeInHierarchy && (Ui.Bindings[b] == call || Ui.Bindings[b].StartsWith(call + ";")));
-        if (bound.Length > 0 && pressed == null) return "No such button on the screen.\n";
-        if (pressed != null) {
-            if (!pressed.enabled || !pressed.interactable) return "That button is off.\n";
-            pressed.onClick.Invoke();
-            Frames(5);
-            return string.Empty;
-        }
-        string[] parts = target.Split('.');
-        Component c = Active(GameType(parts[0]));
-        MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length == (arg == null ? 0 : 1));
-        if (m == null) throw new ArgumentException("no method " + target);
-        object[] args = arg == null ? new object[0] : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-        try { m.Invoke(c, args); } catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        Button pressed = Ui.Bindings.Keys.FirstOrDefault(b => b && b.gameObject.activeInHierarchy && (Ui.Bindings[b] == call || Ui.Bindings[b].StartsWith(call + ";")));
+        if (pressed == null) return "No such button on the screen.\n";
+        if (!pressed.enabled || !pressed.interactable) return "That button is off.\n";
+        pressed.onClick.Invoke();
         Frames(5);
         return string.Empty;
     }
@@ -123,10 +112,10 @@ public static class Game {
     /// <summary>A mouse drag across the screen, over a few frames; the mouse axes follow it.</summary>
     static void Drag(Vector2 from, Vector2 to) {
         const int steps = 10;
-        for (int i = 0; i <= steps; i++) {
+        for (int i = 0; i <= steps + 1; i++) {
             Input.mousePosition = Vector2.Lerp(from, to, i / (float)steps);
-            Input.SetMouse(0, i == 0, i > 0 && i < steps, i == steps);
-            if (i > 0) {
+            Input.SetMouse(0, i == 0, i > 0 && i <= steps, i > steps);
+            if (i > 0 && i <= steps) {
                 Input.SetAxis("Mouse X", (to.x - from.x) / steps * 0.1f);
                 Input.SetAxis("Mouse Y", (to.y - from.y) / steps * 0.1f);
             }
@@ -178,7 +167,9 @@ public static class Game {
         Text text = t.GetComponent<Text>();
         if (text != null && text.enabled && text.text.Length > 0) sb.AppendLine(t.name + ": " + text.text.Replace("\n", " / "));
         Image image = t.GetComponent<Image>();
-        if (image != null && image.enabled && image.sprite != null) sb.AppendLine(t.name + " [" + image.sprite.name + "]");
+        if (image != null && image.enabled && image.sprite != null) sb.AppendLine(t.name + " [" + image.sprite.name + "]" + (image.color.a < 1f ? " faded" : string.Empty));
+        if (image != null && Canvasmanager.instance && (image == Canvasmanager.instance.notenSchnittProgress || image == Canvasmanager.instance.nebenJobProgress))
+            sb.AppendLine(t.name + ": bar " + (image.rectTransform.sizeDelta.x / 1.72f).ToString("0.#") + "%");
         HistoryBar bar = t.GetComponent<HistoryBar>();
         if (bar != null && bar.positiveBar.rectTransform.sizeDelta.y + bar.negativeBar.rectTransform.sizeDelta.y > 0f)
             sb.AppendLine(t.name + ": bar " + (bar.positiveBar.rectTransform.sizeDelta.y > 0f ? "up " + bar.positiveBar.rectTransform.sizeDelta.y.ToString("0.#") : "down " + bar.negativeBar.rectTransform.sizeDelta.y.ToString("0.#")) + "%");
@@ -193,12 +184,16 @@ public static class Game {
         foreach (Transform child in t.children()) if (child.name != "Label" && (bar == null || child.GetComponent<Image>() == null)) Walk(child, sb);
     }
 
-    /// <summary>The hero's visible looks: which body and hair are shown, and the skin tone of the save.</summary>
+    /// <summary>
+    /// The hero's visible looks: which body and hair are shown, and the skin tone of its save: the
+    /// chooser's heroes 0 and 1 stand for slots 0 and 1, the others for the current slot.
+    /// </summary>
     static string Looks(Transform hero) {
         bool male = hero.Find("ModelMale").gameObject.activeSelf;
         Transform model = hero.Find(male ? "ModelMale" : "ModelFemale");
         int hair = Enumerable.Range(0, 5).FirstOrDefault(i => model.Find("Hair" + (male ? "Male" : "Female") + i).gameObject.activeSelf);
-        return (male ? "male" : "female") + ", hair " + hair + ", skin " + SaveGame.instance.GetSkinColor(SaveGame.instance.CurrentSaveSlot);
+        int slot = Canvasmanager.instance ? Array.IndexOf(Canvasmanager.instance.menuHero, hero.gameObject) : -1;
+        return (male ? "male" : "female") + ", hair " + hair + ", skin " + SaveGame.instance.GetSkinColor(slot == 0 || slot == 1 ? slot : SaveGame.instance.CurrentSaveSlot);
     }
 
     static string Label(Transform button) {

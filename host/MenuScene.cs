@@ -48,7 +48,9 @@ public static class MenuScene {
         Canvasmanager cm = root.AddComponent<Canvasmanager>();
         root.AddComponent<AudioSource>();
         root.AddComponent<AudioSource>();
-        root.AddComponent<MusicController>().mainMenu = true;
+        GameObject music = Ui.Node("Music", root.transform);
+        music.AddComponent<AudioSource>();
+        music.AddComponent<MusicController>().mainMenu = true;
         root.AddComponent<FacebookController>();
         Transform pool = Ui.Node("Itempool", root.transform).transform;
         Item[] items = Items.Build(pool);
@@ -205,11 +207,14 @@ public static class MenuScene {
         Ui.Label("Title", menu, "UI_Schedule_Title");
         place(9, new[] { "notenSchnittText", "notenSchnittProgress", "notenSchnittDeadline", "nebenJobText", "nebenJobProgress", "stundenSatz" });
         TimeScheduleScreen planner = menu.gameObject.AddComponent<TimeScheduleScreen>();
-        Ui.Fill(planner, menu, null, new Dictionary<string, int> { { "secondHourTextures", 1 }, { "firstHourTextures", 1 } });
+        planner.selectorPanel = Ui.Node("selectorPanel", menu);
+        planner.waitingPanel = Ui.Node("waitingPanel", menu, false);
+        Dictionary<string, Transform> plannerPanels = new[] { "missionSlider", "learnSidejobSlider", "learnText", "jobText", "learnTextResult", "jobTextResult", "missionText" }.ToDictionary(f => f, f => planner.selectorPanel.transform);
+        foreach (string f in new[] { "waitingText", "waitingValue", "waitingSlider", "largeClockText" }) plannerPanels[f] = planner.waitingPanel.transform;
+        Ui.Fill(planner, menu, plannerPanels, new Dictionary<string, int> { { "secondHourTextures", 1 }, { "firstHourTextures", 1 } });
         planner.waitingTimeScale = 20f;
         planner.missionSlider.onValueChanged.AddListener(v => planner.UpdateSlider());
         planner.learnSidejobSlider.onValueChanged.AddListener(v => planner.UpdateSlider());
-        planner.waitingPanel.SetActive(false);
         planner.waitingHero = Enumerable.Range(0, 3).Select(i => Heroes.Worker("waitingHero" + i, planner.workScenes.transform).gameObject).ToArray();
         Ui.Press("Continue", planner.continueButton.transform, "UI_Schedule_Continue", planner, "ButtonContinue");
         Ui.Press("Start", planner.startGameButton.transform, "UI_Schedule_Mission", planner, "ButtonStartGame");
@@ -297,7 +302,12 @@ public static class MenuScene {
             Effect_CountItUp count = cm.gameMenuTexts[i].gameObject.AddComponent<Effect_CountItUp>();
             count.theText = cm.gameMenuTexts[i];
         }
-        foreach (Image card in cm.allKeyCards) card.gameObject.SetActive(false);
+        foreach (Image card in cm.allKeyCards) {
+            card.sprite = new Sprite("key card");
+            card.gameObject.SetActive(false);
+        }
+        foreach (Image medal in cm.missionSideMedals) medal.sprite = new Sprite("medal");
+        foreach (Image hero in cm.missionSideHeroes) hero.sprite = new Sprite("hero question mark");
         for (int i = 0; i < 10; i++) {
             cm.allBossSprites[i].sprite = new Sprite("boss " + (i + 1));
             cm.bossNrs[i].SetActive(false);
@@ -306,9 +316,8 @@ public static class MenuScene {
         for (int i = 0; i < 6; i++) cm.enemyGraphics[i].sprite = new Sprite("enemy " + (i + 1));
         cm.clockObject.SetActive(false);
 
-        // The 3D heroes of the menus, the bosses of the stinger, the planner's work scenes.
+        // The 3D heroes of the menus and the bosses of the stinger (root objects that keep themselves), the planner's work scenes.
         GameObject heroMenu = new GameObject("HeroMenu");
-        heroMenu.transform.SetParent(root.transform, false);
         heroMenu.AddComponent<HeroMenu>();
         cm.heroMenu = heroMenu;
         cm.menuHero = Enumerable.Range(0, 4).Select(i => Heroes.Player("menuHero" + i, heroMenu.transform, true).gameObject).ToArray();
@@ -318,7 +327,7 @@ public static class MenuScene {
             h.AddComponent<CapsuleCollider>().center = new Vector3(0f, 1f, 0f);
             h.AddComponent<ObjectRotator>().rayCam = heroCamera;
         }
-        BossShower shower = Ui.Node("BossShower", root.transform).AddComponent<BossShower>();
+        BossShower shower = Ui.Node("BossShower", null).AddComponent<BossShower>();
         shower.bossCamera = Ui.Node("bossCamera", shower.transform, false);
         shower.bosses = Enumerable.Range(1, 10).Select(i => Ui.Node("Boss" + i, shower.transform, false)).ToArray();
         shower.bossCamera.AddComponent<MouseOrbitImproved>().target = shower.transform;

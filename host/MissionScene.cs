@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Scene 1, a mission, and scene 3, the same mission named "Tutorial" with its TutorialManager:
 /// LevelBuilder with its segment, bridge, chest, exit, vending-machine and enemy prefabs, the
-/// player, the camera, the elevator and the health-bar canvas. Layers: the floor lies on layer 10
+/// player, the camera, the elevator, the event system and the health-bar canvas. Layers: the floor lies on layer 10
 /// and the enemies on 11, both in GameManager's tap mask.
 /// </summary>
 public static class MissionScene {
@@ -58,12 +58,13 @@ public static class MissionScene {
         vignette.tag = "VIG";
         Clips(vignette, "Vignette");
 
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         GameObject canvas = new GameObject("HealthBars", typeof(RectTransform));
         canvas.tag = "HBP";
         HealthBarManager bars = canvas.AddComponent<HealthBarManager>();
-        bars.barPrefab = Engine.Asset(() => Bar("EnemyBar"));
-        bars.playerBarPrefab = Engine.Asset(() => Bar("PlayerBar"));
-        bars.cardPrefab = Engine.Asset(() => Bar("KeyCard"));
+        bars.barPrefab = Engine.Asset(() => Bar<UIHealthBar>("EnemyBar"));
+        bars.playerBarPrefab = Engine.Asset(() => Bar<UIHealthBar>("PlayerBar"));
+        bars.cardPrefab = Engine.Asset(() => Bar<UICardVis>("KeyCard"));
 
         LevelBuilder builder = new GameObject("LevelBuilder").AddComponent<LevelBuilder>();
         builder.inGame = true;
@@ -146,9 +147,9 @@ public static class MissionScene {
     }
 
     /// <summary>A floating bar: a slider over two images, placed on screen above its target.</summary>
-    static UIHealthBar Bar(string name) {
+    static T Bar<T>(string name) where T : UICardVis {
         GameObject go = new GameObject(name, typeof(RectTransform));
-        UIHealthBar bar = go.AddComponent<UIHealthBar>();
+        T bar = go.AddComponent<T>();
         bar.myRect = (RectTransform)go.transform;
         bar.mySlider = go.AddComponent<Slider>();
         bar.sliderBack = Ui.Picture("Back", go.transform);

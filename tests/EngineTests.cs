@@ -44,6 +44,7 @@ public class EngineTests {
         Game.Boot(file);
         File.Delete(file);
         Assert.False(MusicManager.GetMusicSetting());
-        Assert.Equal(0f, Canvasmanager.instance.GetComponent<AudioSource>().volume);
+        Assert.Equal(0f, World.Find<MusicController>().GetComponent<AudioSource>().volume);
+        Assert.Equal(1f, Canvasmanager.instance.GetComponent<AudioSource>().volume);
     }
 }

@@ -108,7 +108,9 @@ public class MissionTests {
         World.HeroOnMap();
         World.Do("click Canvasmanager.ClickMissionSelectButton", "click Canvasmanager.DisplayMenu 9", "slider TimeScheduleScreen.missionSlider 200",
             "slider TimeScheduleScreen.learnSidejobSlider 100", "click TimeScheduleScreen.ButtonContinue", "wait 4");
-        Assert.Contains("waitingText: Study time", Game.Show());
+        string evening = Game.Show();
+        Assert.Contains("waitingText: Study time", evening);
+        Assert.DoesNotContain("learnText:", evening);
         World.Do("wait 8");
         Assert.Equal(1, Application.loadedLevel);
         Assert.True(SaveGame.instance.MoneyEarned > 0);
@@ -157,7 +159,11 @@ public class MissionTests {
         Assert.Contains("[menus: 3 Map", Game.Show());
         World.Do("click Canvasmanager.ClickMissionSelectButton", "click Canvasmanager.DisplayMenu 9", "click TimeScheduleScreen.ButtonContinue", "wait 16",
             "click Canvasmanager.EnterPauseScreen", "click Canvasmanager.EndMission", "wait 1", "click Canvasmanager.DisplayMenu 2", "click StoryScreen.ButtonContinue");
-        Assert.Contains("[menus: 1 Chooser]", Game.Show());
+        string chooser = Game.Show();
+        Assert.Contains("[menus: 1 Chooser]", chooser);
+        Assert.Contains("hero menuHero0:", chooser);
+        World.Do("click Canvasmanager.SelectCharaSlot 0");
+        Assert.Contains("missionCurrentMoney: " + PlayerPrefs.GetInt("0_playermoney"), Game.Show());
     }
 
     [Fact]

@@ -62,7 +62,8 @@ public class SaveGame : MonoBehaviour {
     private List<Item> _equipedConsumables = new List<Item>(); 
 
     private void Awake() {
-        instance = this;
+        // A duplicate GUI object destroys itself, so instance stays on the persistent one.
+        if (GameObject.FindGameObjectsWithTag("GUI").Length == 1) instance = this;
         CurrentSaveSlot = 0; 
     }
     /// <summary>

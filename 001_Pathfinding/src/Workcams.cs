@@ -13,7 +13,8 @@ public class Workcams : MonoBehaviour {
 	public GameObject parentVisual3;
 
 	void Awake () {
-		instance = this;
+		// A duplicate GUI object (the first scene loaded again) leaves instance on the kept one.
+		if (instance == null) instance = this;
 	}
 
 	public void SetCam (int camnr) {

@@ -72,7 +72,7 @@ namespace UnityEngine
             MonoBehaviour[] list = pending.ToArray();
             pending.Clear();
             foreach (MonoBehaviour mb in list)
-                if (!mb.destroyed && mb.gameObject.activeInHierarchy && !Doomed(mb.gameObject)) Awaken(mb);
+                if (!mb.destroyed && mb.gameObject.activeInHierarchy) Awaken(mb);
         }
 
         public static void RegisterScene(int index, string name, Action build) { scenes[index] = new KeyValuePair<string, Action>(name, build); }
@@ -235,12 +235,6 @@ namespace UnityEngine
         // Destroying: after the frame, or after its delay.
         internal static void ScheduleDestroy(Object obj, float t) {
             destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
-            if (t <= 0f && obj is GameObject) ((GameObject)obj).doomed = true;
-        }
-        /// <summary>A scene object destroyed while its scene loads (a duplicate) wakes no further scripts.</summary>
-        static bool Doomed(GameObject go) {
-            for (Transform t = go.transform; t != null; t = t.parent) if (t.gameObject.doomed) return true;
-            return false;
         }
 
         internal static void DestroyNow(Object obj) {

@@ -50,7 +50,7 @@ namespace UnityEngine
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool isAsset, kept, doomed, active = true;
+        internal bool isAsset, kept, active = true;
         Transform _transform;
 
         public string tag = "Untagged";

@@ -28,8 +28,10 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
+        /// <summary>The enabled event system, as in Unity: set on enable, cleared on disable.</summary>
         public static EventSystem current { get; set; }
         void OnEnable() { current = this; }
+        void OnDisable() { if (current == this) current = null; }
         /// <summary>Nothing is drawn, so no UI element lies under a pointer.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
     }
