@@ -45,19 +45,24 @@ public class FightTests {
     }
 
     [Fact]
-    public void TappedEnemyIsStruckOnTheBeatWhileWeaponAndArmourWear() {
+    public void TappedEnemyIsStruckOnArrivalThenOnTheBeatWhileWeaponAndArmourWear() {
         PrototypePlayer hero = Mission(0);
         PrototypeEnemy robo = Nearest(hero, "ENE2");
+        BattleMetronom beat = BattleMetronom.instance;
         int hit = hero.atk + hero.ATKBonus - robo.def, hp = robo.hitPoints;
         World.Do(Tap(robo.transform.position));
-        Until(() => Strikes() == 1, 20);
+        Until(() => !hero.moving, 20);
+        float arrived = Time.time;
+        Until(() => Strikes() == 1, 2);
+        Assert.InRange(Time.time - arrived, 0f, 0.5f);
         Assert.InRange(Vector3.Distance(hero.transform.position, robo.transform.position), 0f, hero.reach);
         Assert.Equal(hp - hit, robo.hitPoints);
         Assert.Contains("gameMenuTexts8: 98", Game.Show());
         Until(() => Strikes() == 3, 5);
+        Assert.Equal(beat.taktFrequenz / 4f, beat.tact, 1);
         float third = Time.time;
         Until(() => Strikes() == 4, 3);
-        Assert.Equal(BattleMetronom.instance.taktFrequenz, Time.time - third, 1);
+        Assert.Equal(beat.taktFrequenz, Time.time - third, 1);
         Until(() => hero.hitPoints < hero.maxHitPoints, 4);
         Item armour = GameManager.instance.MainArmor;
         Assert.InRange(armour.curDurability, 0, armour.maxDurability - armour.durabilityUse);
@@ -81,6 +86,19 @@ public class FightTests {
         Until(() => { if (drone) last = drone.transform.position; return drone == null; }, 30);
         Assert.True(drone == null);
         Assert.Equal(FactSheet.EnemyRewardPiles[0], UnityEngine.Object.FindObjectsOfType<LootPile>().Count(l => Vector3.Distance(l.transform.position, last) < 1.5f));
+    }
+
+    [Fact]
+    public void RocketBossHurtsTheHeroWithTheRocketsItSpawned() {
+        PrototypePlayer hero = Mission(3);
+        World.OpenDoors();
+        PrototypeEnemy boss = UnityEngine.Object.FindObjectsOfType<PrototypeEnemy>().Single(e => e.CompareTag("BSS"));
+        hero.def = boss.atk - hero.DEFBonus;
+        boss.spAtk = boss.atk + 4;
+        World.Do(Tap(boss.transform.position + new Vector3(-7.5f, 0f, 0f)));
+        Until(() => UnityEngine.Object.FindObjectOfType<RocketShotMain>() != null, 40);
+        Until(() => hero.hitPoints < hero.maxHitPoints, 3);
+        Assert.Equal(hero.maxHitPoints - (boss.spAtk - boss.atk), hero.hitPoints);
     }
 
     [Fact]
@@ -205,21 +223,5 @@ public class FightTests {
         for (int i = 1; i < 4; i++) Assert.Equal(i <= free, beat.AskMetronomForEnemySlot(enemies[i], hero.gameObject));
         beat.ActorDied(enemies[0]);
         Assert.DoesNotContain(enemies[0], beat.battleSlotObjects);
-    }
-
-    [Fact]
-    public void TheHeroStrikesFirstOnArrivalThenWhenSlotZeroComesRound() {
-        PrototypePlayer hero = Mission(0);
-        PrototypeEnemy robo = Nearest(hero, "ENE2");
-        BattleMetronom beat = BattleMetronom.instance;
-        World.Do(Tap(robo.transform.position));
-        Until(() => !hero.moving, 20);
-        float arrived = Time.time;
-        Until(() => Strikes() == 1, 2);
-        Assert.InRange(Time.time - arrived, 0f, 0.5f);
-        for (int n = 3; n <= 4; n++) {
-            Until(() => Strikes() == n, 5);
-            Assert.Equal(beat.taktFrequenz / 4f, beat.tact, 1);
-        }
     }
 }

@@ -25,7 +25,7 @@ public class MissionTests {
     }
 
     [Fact]
-    public void TappedFloorWalksTheHeroAroundWallsAndOutsideIsIgnored() {
+    public void TappedFloorWalksTheHeroThereAndATapOutsideIsIgnored() {
         World.Mission(0);
         World.Do("tap 200 0", "wait 2");
         Assert.True(Vector3.Distance(Player.transform.position, new Vector3(-1f, 0f, 0f)) < 1f);
@@ -125,7 +125,7 @@ public class MissionTests {
     }
 
     [Fact]
-    public void EndingTheEveningBooksRepairsAndIncomeAndSavesHistory() {
+    public void EndingTheEveningBooksRepairsAndIncomeAndSavesHistoryOnce() {
         World.Mission(0);
         Item weapon = GameManager.instance.MainWeapon;
         weapon.curDurability = 50;
@@ -141,6 +141,7 @@ public class MissionTests {
         Assert.Equal(20 + 7 - 5, SaveGame.instance.playermoney);
         Assert.Equal(100, weapon.curDurability);
         Assert.StartsWith("2/22/", SaveGame.instance.LoadHistory(0)[0]);
+        Assert.Equal(new[] { 1, 7 }, new[] { SaveGame.instance.HistoryPlayedMissions, SaveGame.instance.HistoryMoneyChests });
         Assert.Contains("[menus: 3 Map", Game.Show());
     }
 
@@ -189,11 +190,12 @@ public class DoorTests {
     [Fact]
     public void KeyFromTheCarrierShowsTheCardAndOpensItsDoor() {
         BridgeDoor door = null;
-        for (int seed = 1; door == null; seed++) {
+        for (int seed = 1; door == null && seed < 50; seed++) {
             Random.InitState(seed);
             World.Mission(3);
             door = Object.FindObjectsOfType<BridgeDoor>().FirstOrDefault(d => d.myDoor.activeSelf);
         }
+        Assert.NotNull(door);
         PrototypeEnemy carrier = Object.FindObjectsOfType<PrototypeEnemy>().First(e => e.hasCard);
         Vector3 behind = door.myDoor.transform.position + new Vector3(3f, -1f, 0f);
         Assert.False(Pathfinding.PathUtilities.IsPathPossible(AstarPath.active.GetNearest(carrier.transform.position).node, AstarPath.active.GetNearest(behind).node));

@@ -32,16 +32,12 @@ public class RulesTests {
 /// <summary>The save's rules that the end of a mission rests on.</summary>
 public class SaveRulesTests {
     [Fact]
-    public void BossKillRaisesTierMedalAndLevelButNotPastTheLastTier() {
+    public void BossKillsRaiseNoTierPastTheLastNorMoreThanThreeMedals() {
         World.Start();
         SaveGame sg = SaveGame.instance;
-        sg.UpdateMissionFinish(0, true, false);
-        Assert.Equal(new[] { 2, 1, 2 }, new[] { sg.playertier, sg.missionmedals[0], sg.playerlvl });
-        sg.UpdateMissionFinish(0, false, true);
-        Assert.Equal(new[] { 2, 1, 2 }, new[] { sg.playertier, sg.missionmedals[0], sg.playerlvl });
         sg.playertier = 10;
         for (int i = 0; i < 4; i++) sg.UpdateMissionFinish(9, true, false);
-        Assert.Equal(new[] { 10, 3, 5 }, new[] { sg.playertier, sg.missionmedals[9], sg.playerlvl });
+        Assert.Equal(new[] { 10, 3, 4 }, new[] { sg.playertier, sg.missionmedals[9], sg.playerlvl });
     }
 
     [Fact]

@@ -71,6 +71,7 @@ public class EndScreen : MonoBehaviour {
 	int balanceBeforeMission;						// balance before what has been done in the level
 	int balanceSpent;								// balance spent in the level
 	int balanceIncome;								// balance earned in the level in except of the sidejob income
+	int newMoneyEnemies, newMoneyChests, sidejobIncome;	// parts of the income, booked into the history by Setup
 
 
 	int boughtInLevel;								// money spent in powerup shop
@@ -95,9 +96,10 @@ public class EndScreen : MonoBehaviour {
 	{
 		this.bossKill = bossKill;
 		this.playerKill = playerKill;
-		// Values must be set before the review prompt; SetValues also writes income history into
-		// the save.
+		// Values must be set before the review prompt; the income is booked into the history here,
+		// once, as the toggles run SetValues again.
 		SetValues ();
+		SaveGame.instance.SetHistoryTotal(newMoneyEnemies, newMoneyChests, sidejobIncome);
 		AskForReview();
 	}
 
@@ -142,7 +144,7 @@ public class EndScreen : MonoBehaviour {
 	{
 
 		// income from enemies
-		int newMoneyEnemies = 0;
+		newMoneyEnemies = 0;
 		// A player who was killed gets no enemy money, but a boss kill still adds the boss reward.
 		if (!playerKill) 
 		{
@@ -155,17 +157,15 @@ public class EndScreen : MonoBehaviour {
 		moneyFromEnemiesText.text = AddSigns(newMoneyEnemies, false);
 		
 		// income from side jobs
-		int sidejobIncome = SaveGame.instance.MoneyEarned;
+		sidejobIncome = SaveGame.instance.MoneyEarned;
 		sideJobIncomeText.text = AddSigns(sidejobIncome, false);
 		
 		// income from chests
-		int newMoneyChests = GameManager.instance.newMoneyChests;
+		newMoneyChests = GameManager.instance.newMoneyChests;
 		moneyFromChestsText.text = AddSigns(newMoneyChests, false);
 		
 		balanceIncome = newMoneyEnemies + sidejobIncome + newMoneyChests;
 		balanceIncomeText.text = AddSigns(balanceIncome, false);
-		// This runs each time SetValues is called, so calling it twice records the history twice.
-		SaveGame.instance.SetHistoryTotal(newMoneyEnemies, newMoneyChests, sidejobIncome);
 	}
 
 	private void SetTotalValues()

@@ -1286,8 +1286,8 @@ public class PrototypeEnemy : MonoBehaviour {
 			
 			foreach(LaserShot shotScript in new LaserShot[]{laserObject.GetComponent<LaserShot>(), laserObject2.GetComponent<LaserShot>()})
 			{
-			shotScript.initiator = gameObject;
-			shotScript.SetUp(internAtk, 0f);
+				shotScript.initiator = gameObject;
+				shotScript.SetUp(internAtk, 0f);
 			}
 			
 			laserObject.transform.SetParent(bulletOrigin);
