@@ -161,9 +161,11 @@ public static class MenuScene {
         cm.detailPanel2 = Ui.Node("detailPanel2", menu, false);
         cm.detailWeaPanel = Ui.Node("detailWeaPanel", menu, false);
         cm.detailArmPanel = Ui.Node("detailArmPanel", menu, false);
-        foreach (string w in new[] { "warning_Time", "warning_Health", "warning_Weapon", "warning_Armor" })
-            typeof(Canvasmanager).GetField(w).SetValue(cm, Ui.Picture(w, menu, w.Replace("_", " ").ToLower()).gameObject);
-        foreach (string w in new[] { "warning_Time", "warning_Health", "warning_Weapon", "warning_Armor" }) ((GameObject)typeof(Canvasmanager).GetField(w).GetValue(cm)).SetActive(false);
+        foreach (string w in new[] { "warning_Time", "warning_Health", "warning_Weapon", "warning_Armor" }) {
+            GameObject warning = Ui.Picture(w, menu, w.Replace("_", " ").ToLower()).gameObject;
+            typeof(Canvasmanager).GetField(w).SetValue(cm, warning);
+            warning.SetActive(false);
+        }
         cm.tutorialSkipObject = Ui.Node("tutorialSkipObject", menu, false);
         Ui.Press("Skip", cm.tutorialSkipObject.transform, "UI_Tutorial_Skip", cm, "SkipTutorial");
         Press("Pause", "UI_Pause_Title", cm, "EnterPauseScreen");

@@ -86,7 +86,6 @@ public static class MissionScene {
             builder.chestPool = new[] { Chest() };
             builder.emergencyPool = new[] { Emergency() };
             builder.vendingMachinePrefab = Vending();
-            return 0;
         });
         builder.startScriptsPool = builder.startPool.Select(s => s.GetComponent<LevelSegment>()).ToArray();
         builder.levelSegmentScriptsPool = builder.levelSegmentPool.Select(s => s.GetComponent<LevelSegment>()).ToArray();

@@ -36,21 +36,13 @@ public class GoogleAnalyticsV3 {
 
 	private static GoogleAnalyticsV3 instance;
 
-	public bool SessionStarted { get; private set; }
-
 	public static GoogleAnalyticsV3 getInstance() {
 		if (instance == null) instance = new GoogleAnalyticsV3();
 		return instance;
 	}
 
 	public void StartSession() {
-		SessionStarted = true;
 		Record(new Hit { Kind = "StartSession" });
-	}
-
-	public void StopSession() {
-		SessionStarted = false;
-		Record(new Hit { Kind = "StopSession" });
 	}
 
 	public void LogEvent(EventHitBuilder builder) {

@@ -12,9 +12,6 @@ public class AIPath : MonoBehaviour {
 
 	/// <summary>Seconds between two searches toward a destination that keeps moving.</summary>
 	public float repathRate = 0.5f;
-	/// <summary>Where set, the destination follows this transform.</summary>
-	public Transform target;
-	public bool canSearch = true;
 	public bool canMove = true;
 	/// <summary>Units a second.</summary>
 	public float speed = 3f;
@@ -43,10 +40,6 @@ public class AIPath : MonoBehaviour {
 		get { return targetReached; }
 	}
 
-	public Vector3 destination {
-		get { return destinationPoint; }
-	}
-
 	public virtual void Start() {
 		FindComponents();
 	}
@@ -65,7 +58,7 @@ public class AIPath : MonoBehaviour {
 	public void SetDestination(Vector3 newDestination, bool searchNow = false) {
 		destinationPoint = newDestination;
 		hasDestinationPoint = true;
-		if (searchNow && canSearch) SearchPath();
+		if (searchNow) SearchPath();
 	}
 
 	/// <summary>Holds the walk where it is; Resume continues it.</summary>
@@ -122,11 +115,7 @@ public class AIPath : MonoBehaviour {
 	}
 
 	public virtual void Update() {
-		if (target != null) {
-			destinationPoint = target.position;
-			hasDestinationPoint = true;
-		}
-		if (canMove && canSearch && canSearchAgain && hasDestinationPoint && Time.time - lastRepath >= repathRate
+		if (canMove && canSearchAgain && hasDestinationPoint && Time.time - lastRepath >= repathRate
 			&& (path == null || XZDistance(destinationPoint, searchedPoint) > 0.01f)) {
 			SearchPath();
 		}

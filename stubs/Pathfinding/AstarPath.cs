@@ -16,14 +16,12 @@ public class AstarPath : MonoBehaviour {
 	public string floorTag = "FLR";
 	/// <summary>How far above the floor a solid collider blocks a node.</summary>
 	public float collisionHeight = 2f;
-	public bool scanOnStartup = true;
-	public bool logScans = true;
 
 	[System.NonSerialized] public GridGraph graph;
 
 	public void Awake() {
 		active = this;
-		if (scanOnStartup) Scan();
+		Scan();
 	}
 
 	public void OnDestroy() {
@@ -35,11 +33,9 @@ public class AstarPath : MonoBehaviour {
 		GridGraph g = new GridGraph(nodeSize);
 		g.Scan(floorTag, collisionHeight);
 		graph = g;
-		if (logScans) {
-			int walkable = 0;
-			foreach (GraphNode n in g.nodes) if (n.Walkable) walkable++;
-			Debug.Log("AstarPath: scanned a " + g.width + "x" + g.depth + " grid, " + walkable + " walkable nodes in " + g.areaCount + " areas");
-		}
+		int walkable = 0;
+		foreach (GraphNode n in g.nodes) if (n.Walkable) walkable++;
+		Debug.Log("AstarPath: scanned a " + g.width + "x" + g.depth + " grid, " + walkable + " walkable nodes in " + g.areaCount + " areas");
 	}
 
 	/// <summary>The walkable node nearest the position (node null where the grid has none).</summary>
@@ -58,7 +54,7 @@ public class AstarPath : MonoBehaviour {
 	/// <summary>
 	/// Fills in the path: the nodes nearest its start and end points, A* between them, and the
 	/// waypoints. Where no walkable node exists or the two lie in different areas, the path is an
-	/// error. The path is marked done; calling back is the caller's part.
+	/// error. Calling back is the caller's part.
 	/// </summary>
 	public void ComputePath(Path p) {
 		if (graph == null) Scan();
@@ -76,7 +72,6 @@ public class AstarPath : MonoBehaviour {
 				p.vectorPath = BuildWaypoints(nodes, p.startPoint, p.endPoint);
 			}
 		}
-		p.MarkDone();
 	}
 
 	private List<Vector3> BuildWaypoints(List<GraphNode> nodes, Vector3 start, Vector3 end) {

@@ -13,9 +13,5 @@ namespace Pathfinding {
 		public int NodeIndex;
 		public int XCoordinateInGrid;
 		public int ZCoordinateInGrid;
-
-		public override string ToString() {
-			return "GraphNode(" + XCoordinateInGrid + ", " + ZCoordinateInGrid + ", " + (Walkable ? "walkable" : "blocked") + ", area " + Area + ")";
-		}
 	}
 }

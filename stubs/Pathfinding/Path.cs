@@ -18,18 +18,10 @@ namespace Pathfinding {
 		public List<Vector3> vectorPath = new List<Vector3>();
 		public bool error;
 		public string errorLog = "";
-		public OnPathDelegate callback;
 
-		private bool done;
-
-		public Path(Vector3 start, Vector3 end, OnPathDelegate callback) {
+		public Path(Vector3 start, Vector3 end) {
 			startPoint = start;
 			endPoint = end;
-			this.callback = callback;
-		}
-
-		public bool IsDone() {
-			return done;
 		}
 
 		public void Fail(string message) {
@@ -37,10 +29,6 @@ namespace Pathfinding {
 			errorLog = message;
 			path.Clear();
 			vectorPath.Clear();
-		}
-
-		public void MarkDone() {
-			done = true;
 		}
 	}
 }

@@ -1,19 +1,9 @@
 // Stand-in for the A* Pathfinding library's PathUtilities: whether a way exists between nodes, which
 // on the scanned grid means both are walkable and lie in the same connected area.
-using System.Collections.Generic;
-
 namespace Pathfinding {
 	public static class PathUtilities {
 		public static bool IsPathPossible(GraphNode n1, GraphNode n2) {
 			return n1 != null && n2 != null && n1.Walkable && n2.Walkable && n1.Area == n2.Area;
-		}
-
-		public static bool IsPathPossible(List<GraphNode> nodes) {
-			if (nodes == null || nodes.Count == 0) return true;
-			for (int i = 1; i < nodes.Count; i++) {
-				if (!IsPathPossible(nodes[0], nodes[i])) return false;
-			}
-			return nodes[0] != null && nodes[0].Walkable;
 		}
 	}
 }

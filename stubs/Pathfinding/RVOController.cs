@@ -23,7 +23,6 @@ namespace Pathfinding.RVO {
 			movedThisFrame = true;
 		}
 
-		/// <summary>Places the object at once, without a velocity.</summary>
 		/// <summary>Without a Move this frame the object stands: its velocity falls to zero.</summary>
 		public void LateUpdate() {
 			if (!movedThisFrame) currentVelocity = Vector3.zero;

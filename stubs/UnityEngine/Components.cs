@@ -7,30 +7,24 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Texture : Object { public int width, height; }
-    public class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } }
+    public class Texture : Object { }
+    public class Texture2D : Texture { public Texture2D(int width, int height) { } }
 
     /// <summary>Art is absent: a sprite is a blank placeholder named after what it shows.</summary>
     public class Sprite : Object
     {
-        public Sprite() { }
         public Sprite(string name) { this.name = name; }
-        public Texture2D texture { get; set; }
     }
 
     public class Material : Object
     {
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
-        public Material() { }
-        public Material(Material source) { name = source.name; foreach (var p in source.properties) properties[p.Key] = p.Value; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetTexture(string property, Texture texture) { properties[property] = texture; }
         public Texture GetTexture(string property) { object v; return properties.TryGetValue(property, out v) ? v as Texture : null; }
         public void SetColor(string property, Color value) { properties[property] = value; }
         public Color GetColor(string property) { object v; return properties.TryGetValue(property, out v) && v is Color ? (Color)v : Color.white; }
-        public void SetFloat(string property, float value) { properties[property] = value; }
-        public float GetFloat(string property) { object v; return properties.TryGetValue(property, out v) && v is float ? (float)v : 0f; }
     }
 
     public class Renderer : Component
@@ -38,50 +32,35 @@ namespace UnityEngine
         public bool enabled = true;
         public Material sharedMaterial = new Material();
         public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
 
     public class LineRenderer : Renderer
     {
-        public Vector3[] points = new Vector3[2];
-        public Color startColor, endColor;
-        public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+        public void SetPosition(int index, Vector3 position) { }
+        public void SetColors(Color start, Color end) { }
     }
 
-    public class AudioClip : Object { public float length = 1f; }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool mute, loop;
-        float endsAt = -1f;
-        public bool isPlaying { get { return endsAt >= 0f && (loop || Time.time < endsAt); } }
-        public void Play() { endsAt = Time.time + (clip != null ? clip.length : 0f); }
-        public void Stop() { endsAt = -1f; }
-        public void Pause() { endsAt = -1f; }
+        public bool loop;
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class ParticleSystem : Component
     {
-        bool playing;
-        public bool isPlaying { get { return playing; } }
-        public void Play() { playing = true; }
-        public void Play(bool withChildren) { playing = true; }
-        public void Stop() { playing = false; }
-        public void Stop(bool withChildren) { playing = false; }
-        public void Pause() { playing = false; }
-        public void Clear() { }
+        public void Play() { }
+        public void Stop() { }
     }
-
-    public class Canvas : Behaviour { }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity;
         public bool isKinematic, freezeRotation;
     }
 
@@ -129,10 +108,9 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point, normal;
+        public Vector3 point;
         public float distance;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     // The Animator: parameters, and clips the host binds to a trigger, a bool or both, whose events call
@@ -142,15 +120,11 @@ namespace UnityEngine
         public float time;
         public string functionName;
         public int intParameter;
-        public float floatParameter;
-        public string stringParameter;
-        public object Argument { get { return stringParameter ?? (object)(floatParameter != 0f ? floatParameter : (object)intParameter); } }
     }
 
     public class AnimationClip : Object
     {
         public float length = 1f;
-        public bool loop;
         public string trigger, boolParameter;
         public AnimationEvent[] events = new AnimationEvent[0];
         public StateMachineBehaviour[] behaviours = new StateMachineBehaviour[0];
@@ -158,12 +132,7 @@ namespace UnityEngine
 
     public class RuntimeAnimatorController : Object { public AnimationClip[] animationClips; }
 
-    public struct AnimatorStateInfo
-    {
-        internal string name;
-        public float normalizedTime, length;
-        public bool loop;
-    }
+    public struct AnimatorStateInfo { }
 
     public abstract class StateMachineBehaviour : ScriptableObject
     {
@@ -185,38 +154,27 @@ namespace UnityEngine
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
         public void SetTrigger(string name) { parameters["trigger:" + name] = true; }
         public void ResetTrigger(string name) { parameters.Remove("trigger:" + name); }
-        public void Play(string stateName) { Play(stateName, 0); }
-        public void Play(string stateName, int layer) { AnimationClip c = clips.FirstOrDefault(x => x.name == stateName); if (c != null) Enter(c); }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) {
-            return new AnimatorStateInfo {
-                name = current == null ? "Idle" : current.name, length = current == null ? 1f : current.length,
-                normalizedTime = current == null ? 0f : clipTime / Mathf.Max(current.length, 0.0001f), loop = current != null && current.loop
-            };
-        }
 
         void Enter(AnimationClip c) {
             Exit();
             current = c;
             clipTime = 0f;
-            foreach (StateMachineBehaviour b in c.behaviours) b.OnStateEnter(this, GetCurrentAnimatorStateInfo(0), 0);
+            foreach (StateMachineBehaviour b in c.behaviours) b.OnStateEnter(this, new AnimatorStateInfo(), 0);
             Fire(-1f, 0f);
         }
         void Exit() {
             if (current == null) return;
-            AnimatorStateInfo info = GetCurrentAnimatorStateInfo(0);
             AnimationClip c = current;
             current = null;
-            foreach (StateMachineBehaviour b in c.behaviours) b.OnStateExit(this, info, 0);
+            foreach (StateMachineBehaviour b in c.behaviours) b.OnStateExit(this, new AnimatorStateInfo(), 0);
         }
         void Fire(float from, float to) {
             AnimationClip c = current;
             foreach (AnimationEvent e in c.events)
                 if (e.time > from && e.time <= to && current == c && !destroyed)
-                    gameObject.SendMessage(e.functionName, e.Argument, SendMessageOptions.DontRequireReceiver);
+                    gameObject.SendMessage(e.functionName, e.intParameter, SendMessageOptions.DontRequireReceiver);
         }
 
         /// <summary>
@@ -250,7 +208,5 @@ namespace UnityEngine
         public AnimationClip GetClip(string name) { return clips.FirstOrDefault(c => c.name == name); }
         public void AddClip(AnimationClip c, string name) { c.name = name; clips.Add(c); }
         public bool Play() { if (clip == null) return false; endsAt = Time.time + clip.length; return true; }
-        public bool Play(string name) { AnimationClip c = GetClip(name); if (c == null) return false; clip = c; return Play(); }
-        public void Stop() { endsAt = -1f; }
     }
 }

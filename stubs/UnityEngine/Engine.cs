@@ -11,13 +11,11 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal IEnumerator routine;
         internal MonoBehaviour owner;
-        internal string method;
         internal bool stopped, done, endOfFrame;
         internal int resumeFrame;
         internal float waitUntil;
@@ -56,11 +54,12 @@ namespace UnityEngine
         public static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed && !g.isAsset).ToArray(); }
 
         /// <summary>Makes objects outside the scene: prefabs, used only through Instantiate.</summary>
-        public static T Asset<T>(Func<T> make) {
+        public static void Asset(Action make) {
             bool was = assetMode;
             assetMode = true;
-            try { return make(); } finally { assetMode = was; }
+            try { make(); } finally { assetMode = was; }
         }
+        public static T Asset<T>(Func<T> make) { T made = default(T); Asset(() => { made = make(); }); return made; }
 
         /// <summary>Builds objects as a scene does: their fields are set before Awake runs.</summary>
         public static void Build(Action build) {
@@ -160,7 +159,7 @@ namespace UnityEngine
             MethodInfo m = ms.FirstOrDefault(x => x.GetParameters().Length == (value == null ? 0 : 1)) ?? ms[0];
             object result = Invoke(c, m, value);
             MonoBehaviour mb = c as MonoBehaviour;
-            if (result is IEnumerator && mb != null) StartCoroutine(mb, (IEnumerator)result, name);
+            if (result is IEnumerator && mb != null) StartCoroutine(mb, (IEnumerator)result);
             return true;
         }
 
@@ -184,8 +183,8 @@ namespace UnityEngine
         }
 
         // Coroutines: run to the first yield at once, then resumed by the frame.
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method = null) {
-            Coroutine co = new Coroutine { routine = routine, owner = owner, method = method };
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
+            Coroutine co = new Coroutine { routine = routine, owner = owner };
             if (!owner.gameObject.activeInHierarchy) {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 co.done = true;
@@ -308,7 +307,7 @@ namespace UnityEngine
         }
 
         // Instantiate: a deep copy of the object tree and its components' serialized fields.
-        internal static Object Copy(Object original, Vector3? position, Quaternion? rotation, Transform parent) {
+        internal static Object Copy(Object original, Vector3? position, Quaternion? rotation) {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = null;
@@ -318,7 +317,6 @@ namespace UnityEngine
                 copy.name = source.name + "(Clone)";
                 foreach (KeyValuePair<Object, Object> pair in map.ToArray())
                     if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
-                if (parent != null) copy.transform.SetParent(parent, false);
                 if (position.HasValue) copy.transform.position = position.Value;
                 if (rotation.HasValue) copy.transform.rotation = rotation.Value;
             } finally { EndBuild(); }

@@ -39,9 +39,7 @@ namespace UnityEngine
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { return Raycast(new Ray(origin, direction), out hit, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask); }
         /// <summary>The nearest collider on the masked layers that the ray meets.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) {
             hit = new RaycastHit();
@@ -53,7 +51,6 @@ namespace UnityEngine
             }
             return found;
         }
-        public static bool Linecast(Vector3 start, Vector3 end) { RaycastHit hit; return Linecast(start, end, out hit); }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit) { return Linecast(start, end, out hit, DefaultRaycastLayers); }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit, int layerMask) {
             return Raycast(new Ray(start, end - start), out hit, Vector3.Distance(start, end), layerMask);

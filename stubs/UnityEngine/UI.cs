@@ -40,7 +40,7 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) { }
     }
 
-    public struct RaycastResult { public GameObject gameObject; }
+    public struct RaycastResult { }
 }
 
 namespace UnityEngine.UI
@@ -62,9 +62,7 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
-        public Type type;
     }
 
     public struct ColorBlock { }
@@ -72,7 +70,6 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public ColorBlock colors;
         public Graphic targetGraphic;
         public Image image { get { return targetGraphic as Image ?? GetComponent<Image>(); } set { targetGraphic = value; } }
     }
