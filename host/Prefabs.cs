@@ -237,7 +237,7 @@ public static class Prefabs {
         if (style == 'P') {
             enemy.noClose = true;
             enemy.transparentMat = new Material { name = "SpiderSkin", color = Color.white };
-            enemy.alphaTime = 0.05f;
+            enemy.alphaTime = 2.5f;
         }
         return go;
     }

@@ -195,16 +195,20 @@ public class MissionTests {
 public class DoorTests {
     [Fact]
     public void KeyFromTheCarrierShowsTheCardAndOpensItsDoor() {
+        // A level whose one door closes the only way on.
         BridgeDoor door = null;
+        PrototypeEnemy carrier = null;
+        Vector3 behind = Vector3.zero;
         for (int seed = 1; door == null && seed < 50; seed++) {
             Random.InitState(seed);
-            World.Mission(3);
-            door = Object.FindObjectsOfType<BridgeDoor>().FirstOrDefault(d => d.myDoor.activeSelf);
+            World.Mission(0);
+            BridgeDoor[] closed = Object.FindObjectsOfType<BridgeDoor>().Where(d => d.myDoor.activeSelf).ToArray();
+            if (closed.Length != 1) continue;
+            carrier = Object.FindObjectsOfType<PrototypeEnemy>().First(e => e.hasCard);
+            behind = closed[0].myDoor.transform.position + new Vector3(3f, -1f, 0f);
+            if (!Pathfinding.PathUtilities.IsPathPossible(AstarPath.active.GetNearest(carrier.transform.position).node, AstarPath.active.GetNearest(behind).node)) door = closed[0];
         }
         Assert.NotNull(door);
-        PrototypeEnemy carrier = Object.FindObjectsOfType<PrototypeEnemy>().First(e => e.hasCard);
-        Vector3 behind = door.myDoor.transform.position + new Vector3(3f, -1f, 0f);
-        Assert.False(Pathfinding.PathUtilities.IsPathPossible(AstarPath.active.GetNearest(carrier.transform.position).node, AstarPath.active.GetNearest(behind).node));
         carrier.MetronomSaysHit(1000);
         World.Do("wait 1");
         World.Tap(World.Find<DoorKey>());

@@ -33,7 +33,7 @@ public class RulesTests {
 public class SaveRulesTests {
     [Fact]
     public void BossKillsRaiseNoTierPastTheLastNorMoreThanThreeMedals() {
-        World.Start();
+        World.HeroOnMap();
         SaveGame sg = SaveGame.instance;
         sg.playertier = 10;
         for (int i = 0; i < 4; i++) sg.UpdateMissionFinish(9, true, false);

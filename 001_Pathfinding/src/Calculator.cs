@@ -215,7 +215,7 @@ public class Calculator : MonoBehaviour {
             hitsTaken += eHits;
         }
         for (int i = 0; i < killedEnemy6InMission ; i++) {
-            int pHits = Mathf.FloorToInt(robos[5].hitPoints * 0f / Mathf.Max( FactSheet.AtkBase[selectedStufe -1] + selectedWeapon.abilityATKmod - robos[5].def, 1f) ) +1;
+            int pHits = Mathf.FloorToInt(robos[5].hitPoints / Mathf.Max( FactSheet.AtkBase[selectedStufe -1] + selectedWeapon.abilityATKmod - robos[5].def, 1f) ) +1;
             int eHits = pHits - 1;
             hitsDone += pHits;
             hitsTaken += eHits;

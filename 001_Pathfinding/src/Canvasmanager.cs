@@ -287,9 +287,12 @@ public class Canvasmanager : MonoBehaviour {
         workBar3endPosition = workBar3.rectTransform.anchoredPosition.x;
 
         // The history and small-shop menus are opened once at start, before the main menu, so
-        // their setup code runs before the player reaches them.
+        // their setup code runs before the player reaches them. The history tutorial this shows
+        // is hidden again at once, so it still counts as unseen.
+        bool historyTutorialSeen = PlayerPrefs.HasKey("SeenUITutorial5");
         DisplayMenu(7);
         DisplayMenu(14);
+        if (!historyTutorialSeen) PlayerPrefs.DeleteKey("SeenUITutorial5");
 
         DisplayMenu(0);
 
@@ -1623,9 +1626,11 @@ public class Canvasmanager : MonoBehaviour {
 
     /// <summary>
     /// Puts the boss stinger back at its resting layout; does not stop the running coroutine.
+    /// Before the first stinger nothing has moved and no resting layout is known yet.
     /// </summary>
     void bossStingerAborter() {
         bossStinger.SetActive(false);
+        if (bossSize.x == 0f && bossSize.y == 0f) return;
         bossTexture.rectTransform.sizeDelta = new Vector2(bossSize.x, bossSize.y);
         bossBar0.rectTransform.sizeDelta = new Vector2(Screen.width, bossBar0.rectTransform.sizeDelta.y);
         bossBar1.rectTransform.anchoredPosition = new Vector2(bar1endPosition, bossBar1.rectTransform.anchoredPosition.y);

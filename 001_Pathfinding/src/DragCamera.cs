@@ -167,6 +167,9 @@ public class DragCamera : MonoBehaviour
 				{
 					introAnimation = false;
 					startposition = transform.position;
+					// A button still held from the intro drags from here.
+					hit_position = Input.mousePosition;
+					camera_position = transform.position;
 					startAnimation = false;
 					EndIntroAnimation();
 				}

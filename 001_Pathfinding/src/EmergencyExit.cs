@@ -18,8 +18,10 @@ public class EmergencyExit : MonoBehaviour, IExitPoint
 
 	void OnTriggerEnter (Collider col)
 	{
-		// Registers an exit attempt for any collider, with no tag check and no exit flag.
-		gm.RegisterPlayerExitAttempt(this, MyAnim);
+		// Only the player can leave; an emergency exit needs no flag to be an exit.
+		if (col.gameObject.tag == "PLR") {
+			gm.RegisterPlayerExitAttempt(this, MyAnim);
+		}
 	}
 
 	public void MakeExit ()

@@ -680,10 +680,10 @@ public class GameManager : MonoBehaviour
 
         // Each wear cost is the factor times the price per durability point times the points lost.
         // For example, 0.5 × (100/50) × 10 is 10. The ratio rounds weapon wear over armor wear,
-        // and if the armor is unworn it divides by zero.
+        // and is 0 while the armor is unworn.
         float tempDepre = repairpricefactor * ((MainWeapon.defaultPrice / MainWeapon.maxDurability) * (MainWeapon.maxDurability - MainWeapon.curDurability));
         float tempDepre2 = repairpricefactor * ((MainArmor.defaultPrice / MainArmor.maxDurability) * (MainArmor.maxDurability - MainArmor.curDurability));
-        var depreRatio = Mathf.RoundToInt(tempDepre / tempDepre2);
+        var depreRatio = tempDepre2 > 0f ? Mathf.RoundToInt(tempDepre / tempDepre2) : 0;
 
         TipText = TipCalculator.Calculate(playerkill, depreRatio);
 
@@ -769,8 +769,8 @@ public class GameManager : MonoBehaviour
             {
                 thePlayerScript.UseItem(itemInSlot1, itemslot);
             }
-            cm.SetGameMenuText((int)TextType.quickItem1, itemInSlot1.ammount);
-            return itemInSlot1.ammount;
+            cm.SetGameMenuText((int)TextType.quickItem1, ItemCountInSlot1);
+            return ItemCountInSlot1;
         }
         else
         {
@@ -778,8 +778,8 @@ public class GameManager : MonoBehaviour
             {
                 thePlayerScript.UseItem(itemInSlot2, itemslot);
             }
-            cm.SetGameMenuText((int)TextType.quickItem2, itemInSlot2.ammount);
-            return itemInSlot2.ammount;
+            cm.SetGameMenuText((int)TextType.quickItem2, itemCountInSlot2);
+            return itemCountInSlot2;
         }
     }
 
@@ -820,9 +820,8 @@ public class GameManager : MonoBehaviour
         if (cm != null)
         {
             int totalSpentMoney = sg.SpentInShop;
-            // This adds the saved earnings to the running new-money total. It is not an
-            // assignment, so each call adds the saved earnings again.
-            totalNewMoney += sg.MoneyEarned;
+            // The new-money total starts again from the saved earnings.
+            totalNewMoney = sg.MoneyEarned;
             totalNewSpendings = 0;
             cm.SetGameMenuText((int)TextType.total_money_spent, totalSpentMoney);
             cm.SetGameMenuText((int)TextType.money_spent_shop, sg.SpentInShop);

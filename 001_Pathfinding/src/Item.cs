@@ -98,7 +98,9 @@ public class Item : MonoBehaviour {
 					if(OnKeyCard != null)
 					{
 						// The charge is taken only when a door confirms it opened, not when the
-						// card is shown; with no listener on OnKeyCard nothing happens.
+						// card is shown; with no listener on OnKeyCard nothing happens. A card
+						// shown again still listens once.
+						DoorOpener.OnKeyCardOpened -= ConsumableUsed;
 						DoorOpener.OnKeyCardOpened += ConsumableUsed; // event to know when to consume the consumable after 'this' has subscribe to the event OnKeyCard(our event dispatcher like "PlayerMessenger)
 						OnKeyCard(); //alert nearby door openers
 					}

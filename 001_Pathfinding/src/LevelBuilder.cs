@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Pathfinding;
 using UnityEngine.UI;
 
@@ -108,7 +109,7 @@ public class LevelBuilder : MonoBehaviour
 		if(testing)
 		{
 			testTimer += Time.deltaTime;
-			timerText.text = "Time: " + testTimer.ToString("0:00");
+			timerText.text = "Time: " + Mathf.FloorToInt(testTimer / 60) + ":" + Mathf.FloorToInt(testTimer % 60).ToString("00");
 		}
 	}
 	/// <summary>
@@ -319,7 +320,7 @@ public class LevelBuilder : MonoBehaviour
 		LevelSegment endPieceScript = endPiece.GetComponent<LevelSegment>();
 		// The arena's first spawn point is its boss, set to the zero-based mission number.
 		BossSpawner bssspwn = endPieceScript.enemySpawns[0].GetComponent<BossSpawner>();
-		bssspwn.Initialize(currentLevel-1);
+		bssspwn.Initialize(tier-1);
 
 		int currentEnemyType = 5;
 		int[] currentArray = new int[6]; 
@@ -412,7 +413,7 @@ public class LevelBuilder : MonoBehaviour
 		}
 
 		// because the spawns are now randomly ordered, this will make sure that not all large enemies spawn in the emd, or at the start
-		spawnPointList.Sort((p1,p2) => Random.value.CompareTo(Random.value));
+		spawnPointList = spawnPointList.OrderBy(p => Random.value).ToList();
 
 		for (int i = 0; i < enemiesToSpawn.Count; i++)
 		{
@@ -420,8 +421,9 @@ public class LevelBuilder : MonoBehaviour
 			enemyList.Add(new KeyValuePair<GameObject, Vector3> (spwn.Initialize(enemiesToSpawn[i]), spawnPointList[i].transform.position)); // returns the enemy object to save in a dictionary abd coresponding position
 		}
 		
-		// Runs after enemies exist, since keys are given to spawned enemies.
-		StartCoroutine(SetDoorKeys());
+		// Runs after enemies exist, since keys are given to spawned enemies; the game starts
+		// once every door has its key.
+		yield return StartCoroutine(SetDoorKeys());
 
 		if(!inGame)
 		{
@@ -526,13 +528,14 @@ public class LevelBuilder : MonoBehaviour
 
 			//check if we can find a way to any of the remaining keys from player
 			bool canReach = false;
-			// Retries random enemies until one is reachable, rescanning the graph each try; with
-			// no enemies left the random index fails.
-			while(!canReach)
+			// Tries the enemies without a key in random order until one is reachable, rescanning
+			// the graph each try; a door that none of them can be reached for is left open.
+			List<KeyValuePair<GameObject, Vector3>> untried = new List<KeyValuePair<GameObject, Vector3>>(enemyListNoKeys);
+			while(!canReach && untried.Count > 0)
 			{
-				int randomNumber = Random.Range(0, enemyListNoKeys.Count);
+				int randomNumber = Random.Range(0, untried.Count);
 				//check if it's reachable
-				KeyValuePair<GameObject, Vector3> targetEnemy = enemyListNoKeys[randomNumber];
+				KeyValuePair<GameObject, Vector3> targetEnemy = untried[randomNumber];
 
 				//post search path
 				AstarPath.active.Scan();
@@ -551,13 +554,16 @@ public class LevelBuilder : MonoBehaviour
 					playerScript.cardEnemies.Add(targetEnemy.Key.gameObject);
 					targetEnemy.Key.GetComponent<PrototypeEnemy>().hasCard = true;
 					// Removed so one enemy never holds two keys.
-					enemyListNoKeys.RemoveAt(randomNumber);
+					enemyListNoKeys.Remove(targetEnemy);
 				}
 				else
 				{
+					untried.RemoveAt(randomNumber);
 					yield return new WaitForEndOfFrame();
 				}
 			}
+			if(!canReach)
+				doorList[i].ToggleDoor(false);
 		}
 		AstarPath.active.Scan();
 		yield return null;

@@ -62,7 +62,7 @@ public class LootChest : MonoBehaviour {
 			// Fraction of the flight done, from 0 to just under 1; e.g. 0.25 s into a 0.5 s flight
 			// gives 0.5.
 			float timepercentage = (1/speed) * myTimer;
-			Vector3 newPosition = Vector3.Slerp(startPosition, endPosition, timepercentage);
+			Vector3 newPosition = Vector3.Lerp(startPosition, endPosition, timepercentage);
 			
 			// The sine arc adds the full flyHeight of 1.5 at the midpoint and nothing at either
 			// end.

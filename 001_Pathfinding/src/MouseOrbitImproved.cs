@@ -52,11 +52,11 @@ public class MouseOrbitImproved : MonoBehaviour {
 			distance = Mathf.Clamp(distance - Input.GetAxis("Mouse ScrollWheel")*5 , distanceMin, distanceMax);
 
 			RaycastHit hit;
-			// When geometry lies between target and camera, the camera is pulled in by the hit
-			// distance so it stays in front.
+			// When geometry lies between target and camera, the camera is pulled in to the hit
+			// so it stays in front.
 			if (Physics.Linecast (target.position, transform.position, out hit))
 			{
-				distance -=hit.distance;
+				distance = hit.distance;
 			}
 			Vector3 negDistance = new Vector3(0.0f, 0.0f, -distance);
 			Vector3 position = rotation * negDistance + target.position;

@@ -1417,8 +1417,8 @@ public class PrototypeEnemy : MonoBehaviour {
 				if(bulletOrigin2 != null)
 				{
 					Vector3 instantiationPos2 = bulletOrigin2.position;
-					Quaternion preInstatiationRot2 = bulletOrigin.rotation * Quaternion.Euler(0, bulletInternRotation, 0f);
-					Quaternion instatiationRot2 = Quaternion.Euler(0, preInstatiationRot.eulerAngles.y, 0f);
+					Quaternion preInstatiationRot2 = bulletOrigin2.rotation * Quaternion.Euler(0, bulletInternRotation, 0f);
+					Quaternion instatiationRot2 = Quaternion.Euler(0, preInstatiationRot2.eulerAngles.y, 0f);
 					
 					GameObject newMuzzle2 = Instantiate(muzzleEffect, instantiationPos2, instatiationRot2) as GameObject;
 					GameObject newShot2 = Instantiate(bulletPrefab, instantiationPos2, instatiationRot2) as GameObject;
@@ -1743,7 +1743,8 @@ public class PrototypeEnemy : MonoBehaviour {
 		{
 			// An enemy struck while not in battle claims a metronome slot and, unless it is a
 			// spider, enters battle at once. A spider keeps its current state.
-			theMetronom.AskMetronomForEnemySlot(gameObject, player.gameObject);
+			if(theMetronom.AskMetronomForEnemySlot(gameObject, player.gameObject))
+				hasMetronomSlot = true;
 			
 			if(noClose == false)
 			{
@@ -1756,7 +1757,8 @@ public class PrototypeEnemy : MonoBehaviour {
 		// points, not -2.
 		hitPoints -= Mathf.Max(enemyAtk - def, 0);
 
-		myBar.DrawSlider(hitPoints);
+		if(myBar != null)
+			myBar.DrawSlider(hitPoints);
 
 			// Every call counts as a hit, even one blocked entirely by defence. The spider
 			// relocates once currentHits reaches maxHits.
@@ -1787,7 +1789,7 @@ public class PrototypeEnemy : MonoBehaviour {
     	
     	// Started on the GameManager, so the coroutine keeps running after this object is
     	// destroyed a few lines later.
-    	StartCoroutine(gm.RegisterDeath(gameObject));
+    	gm.StartCoroutine(gm.RegisterDeath(gameObject));
 
 
 		theMetronom.ActorDied(gameObject);
@@ -1920,7 +1922,7 @@ public class PrototypeEnemy : MonoBehaviour {
 		{
 		float alpha = transparentMat.color.a;
 		// Fades over 51 steps (t = 0, 0.02 … 1.0). When the current alpha differs from the target,
-		// each step waits alphaTime seconds, so with alphaTime 3 a full fade takes about 150
+		// each step waits a fiftieth of alphaTime, so with alphaTime 3 a full fade takes about 3
 		// seconds of game time. It is one shared material, so every enemy using transparentMat
 		// fades together.
 		for(float t = 0.0f; t <= 1.0f; t += 0.02f)
@@ -1939,13 +1941,15 @@ public class PrototypeEnemy : MonoBehaviour {
 			// flip on the first step, long before the alpha finishes changing.
 			if(targetAlpha != 1f)
 			{
-				myBar.ToggleVisibility(false);
+				if(myBar != null)
+					myBar.ToggleVisibility(false);
 				isInvisible = true;
 			}
 				else
 			if(targetAlpha == 1f)
 			{
-				myBar.ToggleVisibility(true);
+				if(myBar != null)
+					myBar.ToggleVisibility(true);
 				isInvisible = false;
 			}
 			
@@ -1957,7 +1961,7 @@ public class PrototypeEnemy : MonoBehaviour {
 			
 			if(alpha != targetAlpha)
 			{
-				yield return new WaitForSeconds(alphaTime);
+				yield return new WaitForSeconds(alphaTime * 0.02f);
 			}
 				else
 			{

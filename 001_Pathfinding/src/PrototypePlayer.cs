@@ -425,7 +425,7 @@ public class PrototypePlayer : MonoBehaviour {
             // Progress runs 0 to 1 over speed seconds; the sine adds an arc peaking at flyHeight
             // halfway.
             float timepercentage = (1f / speed) * myTimer;
-            Vector3 newPosition = Vector3.Slerp(startPosition, endPosition, timepercentage);
+            Vector3 newPosition = Vector3.Lerp(startPosition, endPosition, timepercentage);
             float newy = newPosition.y + flyHeight * Mathf.Sin(timepercentage * Mathf.PI);
             Vector3 archPosition = new Vector3(newPosition.x, newy, newPosition.z);
             theLoot.transform.position = archPosition;
@@ -625,7 +625,7 @@ public class PrototypePlayer : MonoBehaviour {
         else if(bonusActive[itemType]) {
 
             if(debugThis) print("PP: " + name + "Bonus is active, do nothing");
-            yield return null;
+            yield break;
         }
 
         yield return StartCoroutine(CustomWaitForSeconds(itemTime));

@@ -369,10 +369,11 @@ public class SaveGame : MonoBehaviour {
 
     /// <summary>
     /// First pass fills look entries for both slots, loading fully only slots with a save;
-    /// afterwards the remaining values load for whichever slot the loop ended on, which is slot 1.
+    /// afterwards the slot that was active before comes back and the remaining values load for it.
     /// </summary>
     private void NoSaveLoad() {
         _equipedConsumables.Clear();
+        int activeSlot = CurrentSaveSlot;
         for(int i = 0; i < 2; i++) {
             CurrentSaveSlot = i;
             if(!HasPlayerSave(i)) {
@@ -385,6 +386,7 @@ public class SaveGame : MonoBehaviour {
                 Load();
             }
         }
+        CurrentSaveSlot = activeSlot;
         playermoney = LoadPlayerMoney();
         playthrough = LoadPlaythrough();
         playwin = LoadPlayWin();

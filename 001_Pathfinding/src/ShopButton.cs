@@ -90,10 +90,11 @@ public class ShopButton : MonoBehaviour {
 		availableParent.SetActive(false);
 		boughtParent.SetActive(false);
 		equipedParent.SetActive(false);
+		gameObject.SetActive(newState != Item.ItemShopStatus.Hidden);
 
 		switch(newState) {
-		// Deactivating the whole object stops it from being laid out; only a later SwitchState
-		// call from outside, such as a state-change event, can show it again.
+		// Deactivating the whole object stops it from being laid out; a later SwitchState call
+		// from outside, such as a state-change event, shows it again.
 		case Item.ItemShopStatus.Hidden:
 			theButton.enabled = false;
 			gameObject.SetActive(false);

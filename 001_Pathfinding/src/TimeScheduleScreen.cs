@@ -200,7 +200,8 @@ public class TimeScheduleScreen : MonoBehaviour {
 		SaveGame.instance.MissionTime = MaxAvailableTime() - missionSlider.value;
 
 		// The job level is raised before the pay is calculated, so this evening's hours already
-		// count toward the level used for pay.
+		// count toward the level used for pay. The job is the one of the grades before tonight.
+		SetCurrentJob();
 		SetNewJobLevel();
 		
 		SaveGame.instance.MoneyEarned = CalculateMoneyEarned();
@@ -211,7 +212,6 @@ public class TimeScheduleScreen : MonoBehaviour {
 		backButton.SetActive(false);
 		continueButton.SetActive(false);
 
-		SetCurrentJob();
 		StartCoroutine("StartWaitingPeriod");
 	}
 	

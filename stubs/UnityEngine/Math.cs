@@ -36,18 +36,6 @@ namespace UnityEngine
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
-        /// <summary>As Unity's: the direction turns through the angle between the two, the length goes
-        /// linearly from one to the other; near-parallel (or zero) vectors are lerped.</summary>
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t) {
-            t = Mathf.Clamp01(t);
-            float ma = a.magnitude, mb = b.magnitude;
-            if (ma < 1e-5f || mb < 1e-5f) return LerpUnclamped(a, b, t);
-            float dot = Mathf.Clamp(Dot(a, b) / (ma * mb), -1f, 1f);
-            if (dot > 1f - 1e-5f) return LerpUnclamped(a, b, t);
-            // Opposite directions: any axis at right angles to a will do.
-            Vector3 axis = dot < -1f + 1e-5f ? Cross(a, Mathf.Abs(a.x) < 0.9f * ma ? right : up) : Cross(a, b);
-            return Quaternion.AngleAxis(Mathf.Acos(dot) * Mathf.Rad2Deg * t, axis) * (a / ma) * (ma + (mb - ma) * t);
-        }
         public static float Angle(Vector3 from, Vector3 to) {
             float d = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
             return d < 1e-15f ? 0f : Mathf.Acos(Mathf.Clamp(Dot(from, to) / d, -1f, 1f)) * Mathf.Rad2Deg;
