@@ -153,8 +153,15 @@ public class FightTests {
             case Item.ConsumableType.CardFind: Assert.All(hero.cardEnemies, e => Assert.Same(e.transform, e.GetComponent<PrototypeEnemy>().myCard.target)); break;
         }
         if (copies > 1) {
+            // A second use while the bonus runs is ignored, and so is its timer: the next bonus
+            // lasts its own time.
+            Game.Wait(item.itemTime / 2f);
             World.Do("click Canvasmanager.UseAnItem 1");
             Assert.Equal(1, item.ammount);
+            Assert.Equal(atk + boost, hero.atk);
+            Game.Wait(item.itemTime / 2f + 0.5f);
+            World.Do("click Canvasmanager.UseAnItem 1");
+            Game.Wait(item.itemTime / 2f);
             Assert.Equal(atk + boost, hero.atk);
         }
         Game.Wait(item.itemTime + 0.5f);
@@ -167,6 +174,17 @@ public class FightTests {
         if (item.ammount > 0) World.Do("click Canvasmanager.UseAnItem 1");
         Assert.Contains("(Canvasmanager.UseAnItem 1) off", Game.Show());
         Assert.Equal("That button is off.\n", World.Do("click Canvasmanager.UseAnItem 1"));
+    }
+
+    [Fact]
+    public void KeyCardShownAwayFromDoorsIsSpentOnceByTheOpenerItIsShownIn() {
+        PrototypePlayer hero = Stocked(30, 30);
+        Item card = GameManager.instance.itemInSlot1;
+        World.Do("click Canvasmanager.UseAnItem 1", "click Canvasmanager.UseAnItem 1");
+        Assert.Equal(2, card.ammount);
+        Transform opener = UnityEngine.Object.FindObjectsOfType<BridgeDoor>().OrderBy(d => d.transform.position.x).First().myDoorOpener.transform;
+        World.Do(Tap(opener.position), "wait 6", "click Canvasmanager.UseAnItem 1");
+        Assert.Equal(1, card.ammount);
     }
 
     [Fact]

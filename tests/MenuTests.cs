@@ -91,12 +91,12 @@ public class MenuTests {
         World.Do("click TimeScheduleScreen.ButtonContinue", "wait 20");
         string end = Game.Show();
         Assert.Contains("[menus: 13 EndScreen]", end);
-        Assert.Contains("sideJobIncomeText: 9.–", end);
+        Assert.Contains("sideJobIncomeText: 11.–", end);
         Assert.True(SaveGame.instance.Grades > 4.5f);
         World.Do("click EndScreen.ButtonEndEvening");
-        Assert.Contains("missionCurrentMoney: 29", Game.Show());
+        Assert.Contains("missionCurrentMoney: 31", Game.Show());
         World.Do("click Canvasmanager.DisplayMenu 0", "click Canvasmanager.DisplayMenu 7");
-        Assert.Contains("historyRenditeBalken49: bar up 9%", Game.Show());
+        Assert.Contains("historyRenditeBalken49: bar up 11%", Game.Show());
     }
 
     [Fact]
@@ -106,10 +106,15 @@ public class MenuTests {
         string screen = Game.Show();
         Assert.Contains("robo1Dyn: 2", screen);
         Assert.Contains("totalEnemy: 004", screen);
+        World.Do(Enumerable.Repeat("click Calculator.B02MissionR", 7).Concat(new[] { "click Calculator.B30BossN", "click Calculator.B28Robo6R", "click Calculator.B28Robo6R", "click Calculator.Calculate" }).ToArray());
+        Assert.Contains("totalRepair: 020", Game.Show());
     }
 
     [Fact]
     public void MenuTutorialShowsOnce() {
+        World.Start();
+        World.Do("click Canvasmanager.DisplayMenu 7");
+        Assert.Contains("[menus: 7 History, 11 TutorialBox]", Game.Show());
         World.HeroOnMap();
         Assert.Contains("[menus: 3 Map, 11 TutorialBox]", Game.Show());
         World.Do("click Canvasmanager.HideTutorialBox", "click Canvasmanager.ClickMissionSelectButton", "click Canvasmanager.HideTutorialBox", "click Canvasmanager.DisplayMenu 3");
@@ -145,5 +150,12 @@ public class MenuTests {
         World.Do("key M");
         Assert.Equal(40020, SaveGame.instance.playermoney);
         Assert.Equal(10, SaveGame.instance.playertier);
+        string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        PlayerPrefs.Write(file);
+        Game.Boot(file);
+        File.Delete(file);
+        World.Do("key M");
+        Assert.Equal(70020, PlayerPrefs.GetInt("0_playermoney"));
+        Assert.False(PlayerPrefs.HasKey("1_hassave"));
     }
 }

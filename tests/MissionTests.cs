@@ -93,9 +93,12 @@ public class MissionTests {
     }
 
     [Fact]
-    public void EmergencyExitAsksToo() {
+    public void EmergencyExitAsksTooButOnlyTheHero() {
         World.Mission(5);
         World.OpenDoors();
+        Object.Instantiate(Prefabs.Enemies()[0].GetComponent<PrototypeEnemy>().bulletPrefab, World.Find<EmergencyExit>().transform.position, Quaternion.identity);
+        World.Do("wait 1");
+        Assert.Equal(GameManager.GameStatus.running, GameManager.instance.myState);
         World.Tap(World.Find<EmergencyExit>());
         World.Do("wait 30");
         Assert.Contains("[menus: 6 WalkExit", Game.Show());
@@ -115,6 +118,9 @@ public class MissionTests {
         Assert.Equal(1, Application.loadedLevel);
         Assert.True(SaveGame.instance.MoneyEarned > 0);
         Assert.True(SaveGame.instance.Grades > 4.5f);
+        for (int i = 0; i < 60 && GameManager.instance.myState != GameManager.GameStatus.running; i++) World.Do("wait 1");
+        World.Do("click Canvasmanager.HideTutorialBox", "tap -6 0", "wait 2", "click Canvasmanager.GoHomeExit", "wait 3");
+        Assert.Equal(SaveGame.instance.MoneyEarned, GameManager.instance.totalNewMoney);
     }
 
     [Fact]
@@ -148,6 +154,17 @@ public class MissionTests {
     }
 
     [Fact]
+    public void WornWeaponWithUnwornArmourGivesNoRepairTip() {
+        World.Mission(0);
+        GameManager.instance.MainWeapon.defaultPrice = 200;
+        GameManager.instance.MainWeapon.curDurability = 50;
+        SaveGame.instance.SideJobTime = 60f;
+        World.Do("tap -6 0", "wait 2", "click Canvasmanager.GoHomeExit", "wait 3");
+        Assert.Contains("[menus: 13 EndScreen]", Game.Show());
+        Assert.Null(GameManager.instance.TipText);
+    }
+
+    [Fact]
     public void PauseStopsTheClockAbortGoesToTheMapAndEndToAWorkingMainMenu() {
         World.Mission(0);
         World.Do("click Canvasmanager.EnterPauseScreen", "click Canvasmanager.HideTutorialBox");
@@ -178,6 +195,36 @@ public class MissionTests {
         Assert.Contains("tutorialMessage: Tap the floor", Game.Show());
         World.Do("click Canvasmanager.HideTutorialBox", "click Canvasmanager.SkipTutorial", "wait 1");
         Assert.Contains("[menus: 3 Map", Game.Show());
+    }
+
+    [Fact]
+    public void AbortedTutorialLeavesTheNextBossStingerWhole() {
+        World.Start();
+        World.Do("click Canvasmanager.DisplayMenu 2", "click StoryScreen.ButtonContinue", "click Canvasmanager.SelectCharaSlot 0", "click Canvasmanager.SaveCharaCreation", "click Canvasmanager.SelectCharaSlot 0", "wait 3",
+            "click Canvasmanager.HideTutorialBox", "click Canvasmanager.EnterPauseScreen", "click Canvasmanager.AbortMission", "wait 1");
+        Assert.Contains("[menus: 3 Map", Game.Show());
+        World.Do("click Canvasmanager.ClickMissionSelectButton", "click Canvasmanager.DisplayMenu 9", "click TimeScheduleScreen.ButtonContinue", "wait 16");
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal(100f, Canvasmanager.instance.bossTexture.rectTransform.sizeDelta.x);
+    }
+
+    [Fact]
+    public void ClickHeldThroughTheIntroDragsFromWhereItEnds() {
+        World.HeroOnMap();
+        World.Do("click Canvasmanager.ClickMissionSelectButton", "click Canvasmanager.DisplayMenu 9", "slider TimeScheduleScreen.missionSlider 0",
+            "slider TimeScheduleScreen.learnSidejobSlider 0", "click TimeScheduleScreen.ButtonContinue");
+        for (int i = 0; i < 2000 && !(DragCamera.instance && DragCamera.instance.startAnimation); i++) Game.Frames(1);
+        for (int i = 0; i < 2000 && DragCamera.instance.introAnimation; i++) {
+            Input.SetMouse(0, i == 0, i > 0, false);
+            Game.Frames(1);
+        }
+        float x = Camera.main.transform.position.x;
+        Input.SetMouse(0, false, true, false);
+        Game.Frames(1);
+        float held = Camera.main.transform.position.x;
+        Input.SetMouse(0, false, false, true);
+        Game.Frames(1);
+        Assert.Equal(x, held, 1);
     }
 
     [Fact]
@@ -220,6 +267,24 @@ public class DoorTests {
         Assert.False(door.myDoor.activeSelf);
         Assert.DoesNotContain(Canvasmanager.instance.allKeyCards, c => c.gameObject.activeSelf);
         Assert.True(Pathfinding.PathUtilities.IsPathPossible(AstarPath.active.GetNearest(carrier.transform.position).node, AstarPath.active.GetNearest(behind).node));
+    }
+
+    [Fact]
+    public void EveryClosedDoorHasAKeyWhenTheLevelStarts() {
+        System.Func<int[]> doorsAndKeys = () => new[] { Object.FindObjectsOfType<BridgeDoor>().Count(d => d.myDoor.activeSelf), World.Find<PrototypePlayer>().cardEnemies.Count };
+        int[] atStart = null;
+        System.Action started = () => atStart = doorsAndKeys();
+        LevelBuilder.OnLevelBuilt += started;
+        try {
+            for (int seed = 1; seed <= 8; seed++) {
+                Random.InitState(seed);
+                World.Mission(0);
+                Assert.Equal(atStart[1], atStart[0]);
+                Assert.Equal(atStart, doorsAndKeys());
+            }
+        } finally {
+            LevelBuilder.OnLevelBuilt -= started;
+        }
     }
 }
 

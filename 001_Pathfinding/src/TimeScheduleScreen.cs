@@ -367,9 +367,9 @@ public class TimeScheduleScreen : MonoBehaviour {
 	}
 	
 	private void SetCurrentJob () {
-		// Grades above 4.5 and below 5.5 get the middle job, grades of 5.5 and up get the top job,
-		// and everything else gets the base job.
-		if (SaveGame.instance.Grades > 4.5f && SaveGame.instance.Grades < 5.5f ) {
+		// Grades of 4.5 and up to 5.5 get the middle job, grades of 5.5 and up get the top job,
+		// and everything else gets the base job, as the planner's job label says.
+		if (SaveGame.instance.Grades >= 4.5f && SaveGame.instance.Grades < 5.5f ) {
 			currentJob = SaveGame.JobTypes.Maronistand;
 		} else if (SaveGame.instance.Grades >= 5.5f ) {
 			currentJob = SaveGame.JobTypes.Kolumnist;
