@@ -178,7 +178,7 @@ public class FightTests {
 
     [Fact]
     public void KeyCardShownAwayFromDoorsIsSpentOnceByTheOpenerItIsShownIn() {
-        PrototypePlayer hero = Stocked(30, 30);
+        Stocked(30, 30);
         Item card = GameManager.instance.itemInSlot1;
         World.Do("click Canvasmanager.UseAnItem 1", "click Canvasmanager.UseAnItem 1");
         Assert.Equal(2, card.ammount);

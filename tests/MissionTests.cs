@@ -118,8 +118,8 @@ public class MissionTests {
         Assert.Equal(1, Application.loadedLevel);
         Assert.True(SaveGame.instance.MoneyEarned > 0);
         Assert.True(SaveGame.instance.Grades > 4.5f);
-        for (int i = 0; i < 60 && GameManager.instance.myState != GameManager.GameStatus.running; i++) World.Do("wait 1");
-        World.Do("click Canvasmanager.HideTutorialBox", "tap -6 0", "wait 2", "click Canvasmanager.GoHomeExit", "wait 3");
+        World.UntilRunning();
+        World.Do("tap -6 0", "wait 2", "click Canvasmanager.GoHomeExit", "wait 3");
         Assert.Equal(SaveGame.instance.MoneyEarned, GameManager.instance.totalNewMoney);
     }
 

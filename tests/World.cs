@@ -28,6 +28,11 @@ public static class World {
         Do("click Canvasmanager.ClickMissionButton " + mission, "click Canvasmanager.ClickMissionSelectButton", "click Canvasmanager.HideTutorialBox",
             "click Canvasmanager.DisplayMenu 9", "click Canvasmanager.HideTutorialBox", "slider TimeScheduleScreen.missionSlider 0",
             "slider TimeScheduleScreen.learnSidejobSlider 0", "click TimeScheduleScreen.ButtonContinue", "wait 12");
+        UntilRunning();
+    }
+
+    /// <summary>Runs the game until the mission runs after its intro, then closes the tutorial box it opens.</summary>
+    public static void UntilRunning() {
         for (int i = 0; i < 60 && GameManager.instance.myState != GameManager.GameStatus.running; i++) Do("wait 1");
         Do("click Canvasmanager.HideTutorialBox");
     }

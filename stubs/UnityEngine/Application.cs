@@ -127,6 +127,12 @@ namespace UnityEngine
         public static void SetMouse(int button, bool isDown, bool isHeld, bool isUp) { mouseDown[button] = isDown; mouseHeld[button] = isHeld; mouseUp[button] = isUp; }
         public static void AddTouch(Touch touch) { touches.Add(touch); }
         public static void SetAxis(string name, float value) { axes[name] = value; }
+        /// <summary>A new world starts with no button held.</summary>
+        internal static void Reset() {
+            EndFrame();
+            held.Clear();
+            for (int i = 0; i < 3; i++) mouseHeld[i] = false;
+        }
         internal static void EndFrame() {
             down.Clear(); up.Clear(); touches.Clear(); axes.Clear();
             for (int i = 0; i < 3; i++) { mouseDown[i] = false; mouseUp[i] = false; }

@@ -46,7 +46,7 @@ namespace UnityEngine
             }
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); scenes.Clear(); pending.Clear();
             building = 0; pendingLevel = -1; assetMode = false; QuitRequested = false; Physics.Reset();
-            Time.Reset(); Input.EndFrame(); PlayerPrefs.Clear();
+            Time.Reset(); Input.Reset(); PlayerPrefs.Clear();
             Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
             Application.loadedLevel = 0; Application.loadedLevelName = string.Empty;
         }
