@@ -22,7 +22,7 @@ public class AnalyticsCommon{
 	//Screen Event für HelpScreen.
 	public static string[] GUA_EV_SCREEN_TUTORIAL = new string[] { "Screen", "Show", "Tutorial"};
 	//Ereignissteuerung bei Website-Announcements
-	public static string[] GUA_ANNOUNCMENT_WEBSITE = new string[] { "Announcement", "Website"};
+	public static string[] GUA_ANNOUNCEMENT_WEBSITE = new string[] { "Announcement", "Website"};
 
 	//BillingUI: Ereignisse für das Tracking von IAPs
 	public static string[] GUA_EV_IAP_SUPPORTED = new string[] { "IAP","Supported"};
@@ -30,7 +30,7 @@ public class AnalyticsCommon{
 	public static string[] GUA_PSEUDOSCREEN_IAP_SHOW = new string[] { "Screen", "Show", "IAP_Show" };
 	public static string[] GUA_PSEUDOSCREEN_IAP_CANCEL = new string[] { "Screen", "Show", "IAP_Cancel" };
 	public static string[] GUA_PSEUDOSCREEN_IAP_TRIGGER = new string[] { "Screen", "Show", "IAP_Trigger" };
-	public static string[] GUA_EV_IAP_SUCCCESS = new string[] { "IAP","Buy","Success"};
+	public static string[] GUA_EV_IAP_SUCCESS = new string[] { "IAP","Buy","Success"};
 	public static string[] GUA_EV_IAP_FAILURE = new string[] { "IAP","Buy","Failure"};
 	//ADs:
 	//Seitenaufruf simulieren ("Screen, Show, (name)")

@@ -96,8 +96,8 @@ public class BossSpawner : MonoBehaviour {
 	/// Level 5 minus 2 gives 3, so theEnemies[3] and theEnemies[1]. Level 5 minus 4 gives 1, so
 	/// theEnemies[1] alone. Level 1 minus 4 gives -3, so two copies of baseEnemies[1 + baseAdder].
 	/// </summary>
-	GameObject[] AdditionalEnemies(int currentLevel, int substractor, int baseAdder){
-		int additionalFoot =  currentLevel - substractor;
+	GameObject[] AdditionalEnemies(int currentLevel, int subtractor, int baseAdder){
+		int additionalFoot =  currentLevel - subtractor;
 		if(additionalFoot <= 0){
 			int indexSafe = Mathf.Clamp(currentLevel + baseAdder, 0, baseEnemies.Length);
 			return new GameObject[]{ baseEnemies[currentLevel + baseAdder],  baseEnemies[currentLevel + baseAdder] };

@@ -129,8 +129,8 @@ public class Canvasmanager : MonoBehaviour {
     public Image[] attackBar;
     public Text defenseAmmount;
     public Image[] defenseBar;
-    public Text speedAmmount;
-    public Image[] speedBar;
+    public Text maxHealthAmmount;
+    public Image[] maxHealthBar;
 
     [Header("DailyPlanning")]
     public Text notenSchnittText;
@@ -225,7 +225,7 @@ public class Canvasmanager : MonoBehaviour {
     public GameObject workStinger;
     public Image workBar0;
     public Image workBar1;
-    public Image workbar2;
+    public Image workBar2;
     public Image workBar3;
     public Text workText;
     public Image workTexture;
@@ -279,11 +279,11 @@ public class Canvasmanager : MonoBehaviour {
         // bars away from their resting place.
         workBar0.rectTransform.sizeDelta = new Vector2(0, workBar0.rectTransform.sizeDelta.y);
         workBar1.rectTransform.sizeDelta = new Vector2(Screen.width, workBar1.rectTransform.sizeDelta.y);
-        workbar2.rectTransform.sizeDelta = new Vector2(Screen.width, workbar2.rectTransform.sizeDelta.y);
+        workBar2.rectTransform.sizeDelta = new Vector2(Screen.width, workBar2.rectTransform.sizeDelta.y);
         workBar3.rectTransform.sizeDelta = new Vector2(Screen.width, workBar3.rectTransform.sizeDelta.y);
 
         workBar1endPosition = workBar1.rectTransform.anchoredPosition.x;
-        workBar2endPosition = workbar2.rectTransform.anchoredPosition.x;
+        workBar2endPosition = workBar2.rectTransform.anchoredPosition.x;
         workBar3endPosition = workBar3.rectTransform.anchoredPosition.x;
 
         // The history and small-shop menus are opened once at start, before the main menu, so
@@ -359,14 +359,14 @@ public class Canvasmanager : MonoBehaviour {
             case 7:
                 // The history screen shows slot 0 if it has a save, otherwise slot 1, and -1 when
                 // neither does.
-                int hi = -1;
+                int historySlot = -1;
                 if(shop.HasPlayerSave(0)) {
-                    hi = 0;
+                    historySlot = 0;
                 } else if(shop.HasPlayerSave(1)) {
-                    hi = 1;
+                    historySlot = 1;
                 }
                 
-                SetUpHistoryScreen(hi);
+                SetUpHistoryScreen(historySlot);
                 break;
             //show options screen
             case 8:
@@ -876,10 +876,10 @@ public class Canvasmanager : MonoBehaviour {
             }
         }
         currentActiveMission = shop.playertier - 1;
-        IntitializeMissionSide(shop.playertier -1);
+        InitializeMissionSide(shop.playertier -1);
     }
 
-    public void IntitializeMissionSide(int missionNr) {
+    public void InitializeMissionSide(int missionNr) {
         //show questionmarks instead of heroes
         missionSideMenu.SetActive(true);
         missionSideHeader.text = Localization.LocalizationManager.getLocalizedString("M3_1_LevelSelect_Title3", "---") + " " + (missionNr + 1);
@@ -934,7 +934,7 @@ public class Canvasmanager : MonoBehaviour {
 
     public void ClickMissionButton(int mission) {
         currentActiveMission = mission;
-        IntitializeMissionSide(mission);
+        InitializeMissionSide(mission);
         
     }
 
@@ -1285,14 +1285,14 @@ public class Canvasmanager : MonoBehaviour {
             }
         }
 
-        speedAmmount.text = shop.PlayerMaxHP.ToString("00");
-        for (int i = 0; i < speedBar.Length; i++) {
+        maxHealthAmmount.text = shop.PlayerMaxHP.ToString("00");
+        for (int i = 0; i < maxHealthBar.Length; i++) {
             if(i < shop.PlayerMaxHP / 10) {
-                speedBar[i].enabled = true;
-                speedBar[i].color = new Color(1, 1, 1, 1f);
+                maxHealthBar[i].enabled = true;
+                maxHealthBar[i].color = new Color(1, 1, 1, 1f);
             } else {
-                speedBar[i].enabled = true;
-                speedBar[i].color = new Color(1, 1, 1, 0.4f);
+                maxHealthBar[i].enabled = true;
+                maxHealthBar[i].color = new Color(1, 1, 1, 0.4f);
             }
         }
     }
@@ -1422,28 +1422,28 @@ public class Canvasmanager : MonoBehaviour {
         // History entries are read oldest-last, so entry i fills the bar counted from the end of
         // each bar array.
         for (int i = 0; i < history.Length; i++) {
-            string[] seperated = new string[5];
+            string[] separated = new string[5];
             // Each entry is split on '/' into return, balance and an optional tip; parts that are
             // missing or fail to parse show as 0.
-            seperated = history[i].Split('/');
-            if(seperated.Length > 0) {
+            separated = history[i].Split('/');
+            if(separated.Length > 0) {
                 int renditenValue = 0;
-                int.TryParse(seperated[0], out renditenValue);
+                int.TryParse(separated[0], out renditenValue);
                 historyRenditeBalken[historyRenditeBalken.Length - 1 - i].ShowANumber(renditenValue, maxRendite, minRendite);
             } else {
                 historyRenditeBalken[historyRenditeBalken.Length - 1 - i].ShowANumber(0, maxRendite, minRendite);
             }
-            if(seperated.Length > 1) {
+            if(separated.Length > 1) {
                 int kontoValue = 0;
-                int.TryParse(seperated[1], out kontoValue);
+                int.TryParse(separated[1], out kontoValue);
                 historyKontoBalken[historyKontoBalken.Length - 1 - i].ShowANumber(kontoValue, maxKonto, minKonto);
             } else {
                 historyKontoBalken[historyKontoBalken.Length - 1 - i].ShowANumber(0, maxKonto, minKonto);
             }
             // The small button is drawn only when a tip is present; without one it is made fully
             // transparent.
-            if(seperated.Length > 2) {
-                if(seperated[2] != string.Empty && seperated[2] != null) {
+            if(separated.Length > 2) {
+                if(separated[2] != string.Empty && separated[2] != null) {
                     historyButtons[historyButtons.Length - 1 - i].transform.Find("Button01").gameObject.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
                     historyButtons[historyButtons.Length - 1 - i].transform.Find("Button01").gameObject.GetComponent<Button>().interactable = true;
                 } else {
@@ -1461,13 +1461,13 @@ public class Canvasmanager : MonoBehaviour {
     public void ActivateAHistoryText(int mynumber) {
         string[] history = new string[50];
         history = SaveGame.instance.LoadHistory(currentHistoryLoad);
-        string[] seperated = new string[5];
-        seperated = history[mynumber].Split('/');
+        string[] separated = new string[5];
+        separated = history[mynumber].Split('/');
         // The tip is shown only when the entry's third part holds text.
-        if(seperated.Length >= 3){
-            if(seperated[2] != string.Empty && seperated[2] != null) {
+        if(separated.Length >= 3){
+            if(separated[2] != string.Empty && separated[2] != null) {
                 historyTipObject.SetActive(true);
-                historyTipText.text = seperated[2];
+                historyTipText.text = separated[2];
             } else {
                 historyTipObject.SetActive(false);
             }
@@ -1702,12 +1702,12 @@ public class Canvasmanager : MonoBehaviour {
 
             if (timer < bar2duration + bar2delay) {
                 float percentage = 1f / bar2duration * (Mathf.Max(0, bar2duration - (timer - bar2delay)));
-                workbar2.rectTransform.anchoredPosition = new Vector2(workBar2endPosition + percentage * bar2xOffset, workbar2.rectTransform.anchoredPosition.y);
+                workBar2.rectTransform.anchoredPosition = new Vector2(workBar2endPosition + percentage * bar2xOffset, workBar2.rectTransform.anchoredPosition.y);
             } else if (timer > endTime) {
                 float percentage = 1f / (animationTime - endTime) * (timer - endTime);
-                workbar2.rectTransform.anchoredPosition = new Vector2(workBar2endPosition + percentage * bar2xOffset, workbar2.rectTransform.anchoredPosition.y);
+                workBar2.rectTransform.anchoredPosition = new Vector2(workBar2endPosition + percentage * bar2xOffset, workBar2.rectTransform.anchoredPosition.y);
             } else {
-                workbar2.rectTransform.anchoredPosition = new Vector2(workBar2endPosition, workbar2.rectTransform.anchoredPosition.y);
+                workBar2.rectTransform.anchoredPosition = new Vector2(workBar2endPosition, workBar2.rectTransform.anchoredPosition.y);
             }
 
             if (timer < bar3duration + bar3delay) {
@@ -1727,7 +1727,7 @@ public class Canvasmanager : MonoBehaviour {
         workBar0.rectTransform.sizeDelta = new Vector2(Screen.width, workBar0.rectTransform.sizeDelta.y);
 
         workBar1.rectTransform.anchoredPosition = new Vector2(workBar1endPosition, workBar1.rectTransform.anchoredPosition.y);
-        workbar2.rectTransform.anchoredPosition = new Vector2(workBar2endPosition, workbar2.rectTransform.anchoredPosition.y);
+        workBar2.rectTransform.anchoredPosition = new Vector2(workBar2endPosition, workBar2.rectTransform.anchoredPosition.y);
         workBar3.rectTransform.anchoredPosition = new Vector2(workBar3endPosition, workBar3.rectTransform.anchoredPosition.y);
     }
 
@@ -1828,10 +1828,10 @@ public class Canvasmanager : MonoBehaviour {
                 float fullTime = gm.GameTime;
                 float timeGone = SaveGame.instance.LearnTime + SaveGame.instance.SideJobTime;
 
-                float timeGone2 = timeGone + value;
+                float totalTimeGone = timeGone + value;
                 // The time used so far is mapped onto a six-hour evening, so half of totalTime
                 // gone gives 3.0 and the clock reads 21:00.
-                float timepercentgone = (6f / totalTime) * timeGone2;
+                float timepercentgone = (6f / totalTime) * totalTimeGone;
                 int timehours = 18 + Mathf.FloorToInt(timepercentgone); //6 hours from 18:00 to 23:59
                 // Minutes come from the fractional hour only, so 3.25 hours gone shows 21:15.
                 int timeminutes = Mathf.FloorToInt(60 * (timepercentgone - Mathf.FloorToInt(timepercentgone)));

@@ -5,12 +5,12 @@ public class Elevator : MonoBehaviour, IExitPoint
 {
 	public GameManager gm;
 	public Animation _myAnim;
-	public Transform _exiTarget;
+	public Transform _exitTarget;
 
 	private bool isNowAnExit = false;
 	
 	public Animation MyAnim{ get { return _myAnim; } }
-	public Transform ExiTarget { get { return _exiTarget; } }
+	public Transform ExitTarget { get { return _exitTarget; } }
 	
 	// Use this for initialization
 	void Start ()

@@ -5,10 +5,10 @@ public class EmergencyExit : MonoBehaviour, IExitPoint
 {
 	public GameManager gm;
 	public Animation _myAnim;
-	public Transform _exiTarget;
+	public Transform _exitTarget;
 	
 	public Animation MyAnim{ get { return _myAnim; } }
-	public Transform ExiTarget { get { return _exiTarget; } }
+	public Transform ExitTarget { get { return _exitTarget; } }
 	
 	// Use this for initialization
 	void Start ()

@@ -12,7 +12,7 @@ public static class TipCalculator
 	/// Grades at or below 4.1 add the grades tip.
 	/// </summary>
 	private static float minGrade = 4.1f;
-	private static float repairTreshold = 100f;
+	private static float repairThreshold = 100f;
 
 	private static string grades = "Dein Notenschnitt ist gesunken. Vielleicht solltest du mehr Zeit ins Lernen investieren?";
 	private static string death = "Da hast du aber viel Schaden genommen. Versuche nach Hause zu gehen, bevor deine HP auf 0 fallen.";
@@ -28,7 +28,7 @@ public static class TipCalculator
 			tips.Add(LocalizationManager.getLocalizedString("TIPS1", "---"));}
 		if (isDead){
 			tips.Add(LocalizationManager.getLocalizedString("TIPS2", "---"));}
-		if (repairCosts >= repairTreshold){
+		if (repairCosts >= repairThreshold){
 			tips.Add(LocalizationManager.getLocalizedString("TIPS3", "---")); }
 		// The side job tip only appears when the rounded side job time is zero or less.
 		if (Mathf.RoundToInt(SaveGame.instance.SideJobTime) <= 0){

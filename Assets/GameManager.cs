@@ -181,8 +181,8 @@ public class GameManager : MonoBehaviour
                 // this check cannot start a second coroutine on later frames.
                 if (gameTimer >= _gameTime)
                 {
-                    GameObject theElevator = GameObject.FindWithTag("ELT");
-                    StartCoroutine(TimeOver(theElevator.transform.position));
+                    GameObject elevatorTarget = GameObject.FindWithTag("ELT");
+                    StartCoroutine(TimeOver(elevatorTarget.transform.position));
                 }
 
                 if (followEnemy)
@@ -285,10 +285,10 @@ public class GameManager : MonoBehaviour
 
     private bool IsPointerOverUIObject()
     {
-        var eventDData = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
-        eventDData.position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+        var eventData = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+        eventData.position = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
         var results = new System.Collections.Generic.List<UnityEngine.EventSystems.RaycastResult>();
-        UnityEngine.EventSystems.EventSystem.current.RaycastAll(eventDData, results);
+        UnityEngine.EventSystems.EventSystem.current.RaycastAll(eventData, results);
         return results.Count > 0;
     }
 
@@ -329,13 +329,13 @@ public class GameManager : MonoBehaviour
     /// modifier. For example, 1 with spdMod 2 gives slowdown 3, next waypoint 3.1 and lookahead
     /// 3.5, so faster players brake earlier.
     /// </summary>
-    private void SetPlayerMovement(float destinationType)
+    private void SetPlayerMovement(float endReachedDistance)
     {
         float spdMod = thePlayerScript.spdMod;
-        thePlayerScript.myAstarMovement.endReachedDistance = destinationType;
-        thePlayerScript.myAstarMovement.slowdownDistance = destinationType + 1f + (spdMod / 2f);
-        thePlayerScript.myAstarMovement.pickNextWaypointDist = destinationType + 1.1f + (spdMod / 2f);
-        thePlayerScript.myAstarMovement.forwardLook = destinationType + 1.5f + (spdMod / 2f);
+        thePlayerScript.myAstarMovement.endReachedDistance = endReachedDistance;
+        thePlayerScript.myAstarMovement.slowdownDistance = endReachedDistance + 1f + (spdMod / 2f);
+        thePlayerScript.myAstarMovement.pickNextWaypointDist = endReachedDistance + 1.1f + (spdMod / 2f);
+        thePlayerScript.myAstarMovement.forwardLook = endReachedDistance + 1.5f + (spdMod / 2f);
     }
 
     public void loseEnemy()
@@ -605,7 +605,7 @@ public class GameManager : MonoBehaviour
         {
             myState = GameStatus.paused;
             thePlayerScript.myAstarMovement.Stop();
-            tempExitPoint = exitScript.ExiTarget.position;
+            tempExitPoint = exitScript.ExitTarget.position;
             tempExitAnimation = exitAnim;
             cm.DisplayMenu((int)Canvasmanager.MenuType.walkexit);
         }
@@ -629,8 +629,8 @@ public class GameManager : MonoBehaviour
 
     public void RegisterIntroCamEnd()
     {
-        GameObject theElevator = GameObject.FindWithTag("ELT");
-        StartCoroutine(StartAnimation(theElevator.transform.position));
+        GameObject elevatorTarget = GameObject.FindWithTag("ELT");
+        StartCoroutine(StartAnimation(elevatorTarget.transform.position));
     }
 
     public void BackToGame()
@@ -681,9 +681,9 @@ public class GameManager : MonoBehaviour
         // Each wear cost is the factor times the price per durability point times the points lost.
         // For example, 0.5 × (100/50) × 10 is 10. The ratio rounds weapon wear over armor wear,
         // and is 0 while the armor is unworn.
-        float tempDepre = repairpricefactor * ((MainWeapon.defaultPrice / MainWeapon.maxDurability) * (MainWeapon.maxDurability - MainWeapon.curDurability));
-        float tempDepre2 = repairpricefactor * ((MainArmor.defaultPrice / MainArmor.maxDurability) * (MainArmor.maxDurability - MainArmor.curDurability));
-        var depreRatio = tempDepre2 > 0f ? Mathf.RoundToInt(tempDepre / tempDepre2) : 0;
+        float weaponDepreciation = repairpricefactor * ((MainWeapon.defaultPrice / MainWeapon.maxDurability) * (MainWeapon.maxDurability - MainWeapon.curDurability));
+        float armorDepreciation = repairpricefactor * ((MainArmor.defaultPrice / MainArmor.maxDurability) * (MainArmor.maxDurability - MainArmor.curDurability));
+        var depreRatio = armorDepreciation > 0f ? Mathf.RoundToInt(weaponDepreciation / armorDepreciation) : 0;
 
         TipText = TipCalculator.Calculate(playerkill, depreRatio);
 

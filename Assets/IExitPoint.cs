@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A way out of the level; the hero walks to ExiTarget once the exit is confirmed.
+/// A way out of the level; the hero walks to ExitTarget once the exit is confirmed.
 /// </summary>
 public interface IExitPoint {
-	Transform ExiTarget { get; }
+	Transform ExitTarget { get; }
 }

@@ -44,7 +44,7 @@ public class LevelBuilder : MonoBehaviour
 	public Text timerText;
 	public Text cycleText;
 	public int cycles;
-	public int sucessfulTries;
+	public int successfulTries;
 
 	public float testTimer;
 
@@ -134,8 +134,8 @@ public class LevelBuilder : MonoBehaviour
 		{
 			yield return new WaitForEndOfFrame();
 		}
-			sucessfulTries++;
-			theTriesText.text = "Suceesful Tries: " + sucessfulTries;
+			successfulTries++;
+			theTriesText.text = "Suceesful Tries: " + successfulTries;
 
 			//delete level
 			foreach (Transform children in startObject.transform)
@@ -224,12 +224,12 @@ public class LevelBuilder : MonoBehaviour
 		currentObject += 1;
 		endPiece = Instantiate (endArenaPool [Random.Range (0, endArenaPool.Length)], startObject.transform.position + new Vector3 (segmentWidth * currentObject, 0, 0), Quaternion.identity) as GameObject;
 		endPiece.transform.parent = startObject.transform;
-		LevelSegment currentSegmentScript2 = endPiece.GetComponent<LevelSegment>();
+		LevelSegment endSegmentScript = endPiece.GetComponent<LevelSegment>();
 
 		// The arena always takes the final slot.
-		madeLevel [madeLevel.Length - 1] = currentSegmentScript2;
+		madeLevel [madeLevel.Length - 1] = endSegmentScript;
 		// connect bridges to elements
-		BuildBridges(lastSegmentScript, currentSegmentScript2);
+		BuildBridges(lastSegmentScript, endSegmentScript);
 
 		if(inGame)
 		{
@@ -279,13 +279,13 @@ public class LevelBuilder : MonoBehaviour
 		}
 		// Integer division before rounding spreads chests evenly, e.g. tier 3 with 2 chests gives
 		// 6/3=2, so chests go into slots 2 and 4.
-		int placementfactor = Mathf.RoundToInt((tier+3)/(chestAmmount+1));
+		int chestPlacementFactor = Mathf.RoundToInt((tier+3)/(chestAmmount+1));
 
 
 		for (int i =0; i < chestAmmount; i++)
 		{
-			GameObject theChest = Instantiate(chestPool[Random.Range(0, chestPool.Length)], madeLevel[(i+1)*placementfactor].myChest.transform.position, Quaternion.identity) as GameObject;
-			theChest.transform.parent = madeLevel[(i+1)*placementfactor].transform;
+			GameObject theChest = Instantiate(chestPool[Random.Range(0, chestPool.Length)], madeLevel[(i+1)*chestPlacementFactor].myChest.transform.position, Quaternion.identity) as GameObject;
+			theChest.transform.parent = madeLevel[(i+1)*chestPlacementFactor].transform;
 
 			if(!inGame)
 				yield return new WaitForSeconds (0.05f);
@@ -296,15 +296,15 @@ public class LevelBuilder : MonoBehaviour
 		int exitAmmount =  Mathf.FloorToInt((tier -1)/2f);
 		// The +1 in the index shifts exits one slot after the spacing used for chests; pieces
 		// without a spot are skipped.
-		int placementfactor2 = Mathf.RoundToInt((tier+3)/(exitAmmount+1));
+		int exitPlacementFactor = Mathf.RoundToInt((tier+3)/(exitAmmount+1));
 		for (int i =0; i < exitAmmount; i++)
 		{
-			if(madeLevel[(i+1)*placementfactor2+1].myEmergencySpot != null)
+			if(madeLevel[(i+1)*exitPlacementFactor+1].myEmergencySpot != null)
 			{
 				int selectedPiece = Random.Range(0,emergencyPool.Length);
-				GameObject theExit = Instantiate(emergencyPool[selectedPiece], madeLevel[(i+1)*placementfactor2+1].myEmergencySpot.transform.position, emergencyPool[selectedPiece].transform.rotation) as GameObject;
-				theExit.transform.parent = madeLevel[(i+1)*placementfactor2+1].transform;
-				madeLevel [(i + 1) * placementfactor2 + 1].myEmergencySpot.SetActive (false);
+				GameObject theExit = Instantiate(emergencyPool[selectedPiece], madeLevel[(i+1)*exitPlacementFactor+1].myEmergencySpot.transform.position, emergencyPool[selectedPiece].transform.rotation) as GameObject;
+				theExit.transform.parent = madeLevel[(i+1)*exitPlacementFactor+1].transform;
+				madeLevel [(i + 1) * exitPlacementFactor + 1].myEmergencySpot.SetActive (false);
 			}
 
 			if(!inGame)
@@ -319,50 +319,50 @@ public class LevelBuilder : MonoBehaviour
 		//  ENEMY DISTRIBUTION    //
 		LevelSegment endPieceScript = endPiece.GetComponent<LevelSegment>();
 		// The arena's first spawn point is its boss, set to the zero-based mission number.
-		BossSpawner bssspwn = endPieceScript.enemySpawns[0].GetComponent<BossSpawner>();
-		bssspwn.Initialize(tier-1);
+		BossSpawner bossSpawner = endPieceScript.enemySpawns[0].GetComponent<BossSpawner>();
+		bossSpawner.Initialize(tier-1);
 
 		int currentEnemyType = 5;
-		int[] currentArray = new int[6]; 
-		int[] arrayPointer = new int[6];
+		int[] enemiesLeftPerType = new int[6]; 
+		int[] tierDistribution = new int[6];
 
 		bool finished = false;
 		switch (tier)
 		{
 		case 1:
-			arrayPointer = t01distribution;
+			tierDistribution = t01distribution;
 			break;
 		case 2:
-			arrayPointer = t02distribution;
+			tierDistribution = t02distribution;
 			break;
 		case 3:
-			arrayPointer = t03distribution;
+			tierDistribution = t03distribution;
 			break;
 		case 4:
-			arrayPointer = t04distribution;
+			tierDistribution = t04distribution;
 			break;
 		case 5:
-			arrayPointer = t05distribution;
+			tierDistribution = t05distribution;
 			break;
 		case 6:
-			arrayPointer = t06distribution;
+			tierDistribution = t06distribution;
 			break;
 		case 7:
-			arrayPointer = t07distribution;
+			tierDistribution = t07distribution;
 			break;
 		case 8:
-			arrayPointer = t08distribution;
+			tierDistribution = t08distribution;
 			break;
 		case 9:
-			arrayPointer = t09distribution;
+			tierDistribution = t09distribution;
 			break;
 		case 10:
-			arrayPointer = t10distribution;
+			tierDistribution = t10distribution;
 			break;
 		}
 		// Copied so the counters can be used up without changing the tier tables.
-		for(int i = 0; i < arrayPointer.Length; i++)
-			currentArray[i] = arrayPointer[i];
+		for(int i = 0; i < tierDistribution.Length; i++)
+			enemiesLeftPerType[i] = tierDistribution[i];
 		
 		List<int> enemiesToSpawn = new List<int>();
 		List<GameObject> spawnPointList = new List<GameObject>();
@@ -378,21 +378,21 @@ public class LevelBuilder : MonoBehaviour
 				//			...still no enemy type possible => something went wrong, set object nonactive
 				//...else activate everything that's still nessesary:
 
-				if(currentArray[currentEnemyType] > 0) //Type exists
+				if(enemiesLeftPerType[currentEnemyType] > 0) //Type exists
 				{
-					currentArray[currentEnemyType] -= 1;
+					enemiesLeftPerType[currentEnemyType] -= 1;
 				}
 				else //create new Type, slowly working downwards until we can use this spawnpoint 
 				{
 					// Steps down to the next type with count left; once all are used, every
 					// remaining spawn point is turned off.
-					while(currentEnemyType > 0 && currentArray[currentEnemyType] <= 0)
+					while(currentEnemyType > 0 && enemiesLeftPerType[currentEnemyType] <= 0)
 					{
 						currentEnemyType--;
 					}
-					if(currentEnemyType >= 0 && currentArray[currentEnemyType] > 0) //we found a new type to use
+					if(currentEnemyType >= 0 && enemiesLeftPerType[currentEnemyType] > 0) //we found a new type to use
 					{
-						currentArray[currentEnemyType] -= 1;
+						enemiesLeftPerType[currentEnemyType] -= 1;
 					}
 					else //couldn't use the remaining spawnpoints
 					{
@@ -417,8 +417,8 @@ public class LevelBuilder : MonoBehaviour
 
 		for (int i = 0; i < enemiesToSpawn.Count; i++)
 		{
-			EnemySpawner spwn = spawnPointList[i].GetComponent<EnemySpawner>();
-			enemyList.Add(new KeyValuePair<GameObject, Vector3> (spwn.Initialize(enemiesToSpawn[i]), spawnPointList[i].transform.position)); // returns the enemy object to save in a dictionary abd coresponding position
+			EnemySpawner enemySpawner = spawnPointList[i].GetComponent<EnemySpawner>();
+			enemyList.Add(new KeyValuePair<GameObject, Vector3> (enemySpawner.Initialize(enemiesToSpawn[i]), spawnPointList[i].transform.position)); // returns the enemy object to save in a dictionary abd coresponding position
 		}
 		
 		// Runs after enemies exist, since keys are given to spawned enemies; the game starts

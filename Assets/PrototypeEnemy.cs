@@ -1273,16 +1273,16 @@ public class PrototypeEnemy : MonoBehaviour {
 		if(triggerValue == 1)
 		{
 			Vector3 instantiationPos = bulletOrigin.position;
-			Quaternion instatiationRot = bulletOrigin.rotation;
+			Quaternion instantiationRot = bulletOrigin.rotation;
 			
 			Vector3 instantiationPos2 = bulletOrigin2.position;
-			Quaternion instatiationRot2 = bulletOrigin2.rotation;
+			Quaternion instantiationRot2 = bulletOrigin2.rotation;
 			
-			GameObject newLaserEffect = Instantiate(laserEffect, instantiationPos, instatiationRot) as GameObject;
-			GameObject newLaserEffect2 = Instantiate(laserEffect, instantiationPos2, instatiationRot2) as GameObject;
+			GameObject newLaserEffect = Instantiate(laserEffect, instantiationPos, instantiationRot) as GameObject;
+			GameObject newLaserEffect2 = Instantiate(laserEffect, instantiationPos2, instantiationRot2) as GameObject;
 			
-			laserObject = Instantiate(laserPrefab, instantiationPos, instatiationRot) as GameObject;
-			laserObject2 = Instantiate(laserPrefab, instantiationPos2, instatiationRot2) as GameObject;
+			laserObject = Instantiate(laserPrefab, instantiationPos, instantiationRot) as GameObject;
+			laserObject2 = Instantiate(laserPrefab, instantiationPos2, instantiationRot2) as GameObject;
 			
 			foreach(LaserShot shotScript in new LaserShot[]{laserObject.GetComponent<LaserShot>(), laserObject2.GetComponent<LaserShot>()})
 			{
@@ -1397,11 +1397,11 @@ public class PrototypeEnemy : MonoBehaviour {
 				}
 
 				Vector3 instantiationPos = bulletOrigin.position;
-				Quaternion preInstatiationRot = bulletOrigin.rotation * Quaternion.Euler(0, bulletInternRotation, 0f);
-				Quaternion instatiationRot = Quaternion.Euler(0, preInstatiationRot.eulerAngles.y, 0f);
+				Quaternion preInstantiationRot = bulletOrigin.rotation * Quaternion.Euler(0, bulletInternRotation, 0f);
+				Quaternion instantiationRot = Quaternion.Euler(0, preInstantiationRot.eulerAngles.y, 0f);
 				
-				GameObject newMuzzle = Instantiate(muzzleEffect, instantiationPos, instatiationRot) as GameObject;
-				GameObject newShot = Instantiate(bulletPrefab, instantiationPos, instatiationRot) as GameObject;
+				GameObject newMuzzle = Instantiate(muzzleEffect, instantiationPos, instantiationRot) as GameObject;
+				GameObject newShot = Instantiate(bulletPrefab, instantiationPos, instantiationRot) as GameObject;
 				Destroy(newShot, bulletLifetime);
 				
 				BulletShot shotScript = newShot.GetComponent<BulletShot>();
@@ -1417,11 +1417,11 @@ public class PrototypeEnemy : MonoBehaviour {
 				if(bulletOrigin2 != null)
 				{
 					Vector3 instantiationPos2 = bulletOrigin2.position;
-					Quaternion preInstatiationRot2 = bulletOrigin2.rotation * Quaternion.Euler(0, bulletInternRotation, 0f);
-					Quaternion instatiationRot2 = Quaternion.Euler(0, preInstatiationRot2.eulerAngles.y, 0f);
+					Quaternion preInstantiationRot2 = bulletOrigin2.rotation * Quaternion.Euler(0, bulletInternRotation, 0f);
+					Quaternion instantiationRot2 = Quaternion.Euler(0, preInstantiationRot2.eulerAngles.y, 0f);
 					
-					GameObject newMuzzle2 = Instantiate(muzzleEffect, instantiationPos2, instatiationRot2) as GameObject;
-					GameObject newShot2 = Instantiate(bulletPrefab, instantiationPos2, instatiationRot2) as GameObject;
+					GameObject newMuzzle2 = Instantiate(muzzleEffect, instantiationPos2, instantiationRot2) as GameObject;
+					GameObject newShot2 = Instantiate(bulletPrefab, instantiationPos2, instantiationRot2) as GameObject;
 					Destroy(newShot2, bulletLifetime);
 					
 					BulletShot shotScript2 = newShot2.GetComponent<BulletShot>();
@@ -1472,11 +1472,11 @@ public class PrototypeEnemy : MonoBehaviour {
 				}
 				Vector3 rocketEffectPosition = rocketOrigin.position;
 				Vector3 rocketTarget = player.position;
-				Quaternion instatiationRot = rocketOrigin.rotation;
+				Quaternion instantiationRot = rocketOrigin.rotation;
 				
 				
 				
-				GameObject newRocketEffect = Instantiate(rocketEffect, rocketEffectPosition, instatiationRot) as GameObject;
+				GameObject newRocketEffect = Instantiate(rocketEffect, rocketEffectPosition, instantiationRot) as GameObject;
 				// The rocket is placed on the player's current position, not at the launcher. The
 				// launcher only shows the effect.
 				GameObject newRocket = Instantiate(rocketPrefab, player.position, Quaternion.identity) as GameObject;

@@ -572,13 +572,13 @@ public class PrototypePlayer : MonoBehaviour {
 
         yield return StartCoroutine(CustomWaitForSeconds(itemTime));
     }
-    IEnumerator UseBonus(int itemType, int ammount, int itemTime, int itemslot) {
+    IEnumerator UseBonus(int bonusType, int ammount, int itemTime, int itemslot) {
 
         // Start Bonus
-        if(!bonusActive[itemType]) {
+        if(!bonusActive[bonusType]) {
 
             if(debugThis) print("PP: " + name + " start Bonus");
-            switch(itemType) {
+            switch(bonusType) {
 
                 case 0: //Attack
                     atk = atk + ammount;
@@ -618,11 +618,11 @@ public class PrototypePlayer : MonoBehaviour {
             else if(itemslot == 2) gm.itemInSlot2.ammount--;
             else print("ERROR! Wrong Slot: " + itemslot); //DEBUG
 
-            bonusActive[itemType] = true;
+            bonusActive[bonusType] = true;
         } // End Start Bonus
 
         // Ignorance of the Item Bonus
-        else if(bonusActive[itemType]) {
+        else if(bonusActive[bonusType]) {
 
             if(debugThis) print("PP: " + name + "Bonus is active, do nothing");
             yield break;
@@ -631,8 +631,8 @@ public class PrototypePlayer : MonoBehaviour {
         yield return StartCoroutine(CustomWaitForSeconds(itemTime));
 
         // Remove Bonus
-        if(bonusActive[itemType]) {
-            switch(itemType) {
+        if(bonusActive[bonusType]) {
+            switch(bonusType) {
                 case 0: // Attack
                     atk = atk - ammount;
                     attackParticles.Stop();
@@ -664,7 +664,7 @@ public class PrototypePlayer : MonoBehaviour {
                     if(debugThis) print("PP: " +name + " used Bonus, spd, atk, def= "+ spd +"/"+ atk +"/"+ def);
                     break;
             }
-            bonusActive[itemType] = false;
+            bonusActive[bonusType] = false;
         }
     }
 

@@ -39,7 +39,7 @@ public class SaveGame : MonoBehaviour {
     public int playthrough;
     public int playwin;
     public int playerlvl = 1;
-    public int startPlayermon = 20;
+    public int startPlayerMoney = 20;
     public int playertier;
     public int[] missionmedals = new int[10];
 
@@ -232,7 +232,7 @@ public class SaveGame : MonoBehaviour {
     /// <summary>
     /// Keys use the item's position in itempool, so reordering itempool mixes up saved item states.
     /// </summary>
-    private string ItemString(int myType) { return SlotString + "_Type<" + myType + ">"; } 
+    private string ItemString(int itemIndex) { return SlotString + "_Type<" + itemIndex + ">"; } 
     private string ItemIdString { get { return "_ID"; } }
     private string ItemStatusString { get { return "_Status"; } }
     private string ItemDurabilityString { get { return "_DUR"; } }
@@ -310,7 +310,7 @@ public class SaveGame : MonoBehaviour {
         if(PlayerPrefs.HasKey(SlotString + "playermoney")) {
             return PlayerPrefs.GetInt(SlotString + "playermoney");
         }
-        return startPlayermon;
+        return startPlayerMoney;
     }
     private int LoadPlaythrough() {
         return PlayerPrefs.GetInt(SlotString + "playthrough");

@@ -12,7 +12,7 @@ public class ShopButton : MonoBehaviour {
 	public Image availableItemVisual;
 	public Image availableItemBackground;
 	public Text availableItemName;
-	public Text availableItemPrize;
+	public Text availableItemPrice;
 	public Image lockedOverlay;
 	public Text lockedText;
 	public Image[] availabilityArray;
@@ -108,7 +108,7 @@ public class ShopButton : MonoBehaviour {
 			availableItemName.text = Localization.LocalizationManager.getLocalizedString(myItemReference.myID, "---") + "";
 			// Unlike the Buyable case this price has no ".-" suffix. With a price of 40 and a
 			// modifier of 1.5 it shows "60".
-			availableItemPrize.text = (myItemReference.defaultPrice * priceModifier) + ("");
+			availableItemPrice.text = (myItemReference.defaultPrice * priceModifier) + ("");
 			// The first availabilityModifier icons are drawn fully opaque and the rest at half
 			// alpha. With 6 icons and a modifier of 4, icons 0 to 3 are solid and 4 to 5 are
 			// faded.
@@ -148,7 +148,7 @@ public class ShopButton : MonoBehaviour {
 			availableItemBackground.enabled = true;
 			
 			availableItemName.text = Localization.LocalizationManager.getLocalizedString(myItemReference.myID, "---") + "";
-			availableItemPrize.text = (myItemReference.defaultPrice * priceModifier) + (".-"); 
+			availableItemPrice.text = (myItemReference.defaultPrice * priceModifier) + (".-"); 
 			for (int i  = 0; i < availabilityArray.Length; i++) {
 				availabilityArray[i].enabled = true;
 				if (i < availabilityModifier) {
@@ -298,7 +298,7 @@ public class ShopButton : MonoBehaviour {
 	/// Selection is shown through a separate selector object, not through the Button's own
 	/// highlight.
 	/// </summary>
-	public void RecieveSelection () {
+	public void ReceiveSelection () {
 		theSelector.SetActive(true);
 	}
 

@@ -74,7 +74,7 @@ public class TimeScheduleScreen : MonoBehaviour {
 	[Header("Nebenjob Values")]
 	[Tooltip("Money per hour for the job tiers")]
 	public float[] baseValuesOfWork = new float[]{4.0f,5.0f,6.0f};
-	public float[] sideJobTresholds = new float[]{0.0f, 12.0f, 18.0f};
+	public float[] sideJobThresholds = new float[]{0.0f, 12.0f, 18.0f};
 
 	public void Awake () {
 	}
@@ -299,9 +299,9 @@ public class TimeScheduleScreen : MonoBehaviour {
 			Workcams.instance.SetCam(3);
 			HeroActivator(2);
 
-            string learnText = Localization.LocalizationManager.getLocalizedString("M3_3_TimeSchedule_Desc10", "---") + " " + GradeToRating(SaveGame.instance.Grades);
+            string learnResultText = Localization.LocalizationManager.getLocalizedString("M3_3_TimeSchedule_Desc10", "---") + " " + GradeToRating(SaveGame.instance.Grades);
 
-			IEnumerator learnCoroutine = WaitingCoroutine(Localization.LocalizationManager.getLocalizedString("M13_ShowWorkStinger_Title2","---"), learnText, SaveGame.instance.LearnTime, 0.0f, learnSidejobSlider.value);
+			IEnumerator learnCoroutine = WaitingCoroutine(Localization.LocalizationManager.getLocalizedString("M13_ShowWorkStinger_Title2","---"), learnResultText, SaveGame.instance.LearnTime, 0.0f, learnSidejobSlider.value);
             StartCoroutine(Canvasmanager.instance.AnimateWorkStinger(false));
 			yield return StartCoroutine(learnCoroutine);
 		}
@@ -400,8 +400,8 @@ public class TimeScheduleScreen : MonoBehaviour {
 	}
 	
 	private float TimeWorkedInHours () {
-		float availabeHours = 6.0f;
-		return ((availabeHours / missionSlider.maxValue) * (learnSidejobSlider.maxValue - learnSidejobSlider.value));
+		float availableHours = 6.0f;
+		return ((availableHours / missionSlider.maxValue) * (learnSidejobSlider.maxValue - learnSidejobSlider.value));
 	}
 	
 	private void SetNewJobLevel () {

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class UICardVis : MonoBehaviour {
 
 	[Header("Values")]
-	public int newBarTreshold = 25;
+	public int newBarThreshold = 25;
 	public int sizeModifier = 20;
 
 	[Header("Colors")]
@@ -29,13 +29,13 @@ public class UICardVis : MonoBehaviour {
 		totalHealth = totalhealth;
 		this.target = target;
 
-		if (totalhealth < newBarTreshold) {
+		if (totalhealth < newBarThreshold) {
 			barMode = 1;
 		} else {
 			// The mode grows by one each time health doubles past the threshold, and is capped at
 			// 5. Example: health 100 with a threshold of 25 gives log2(4) + 2 = 4. Integer
 			// division happens before the logarithm is taken.
-			barMode = Mathf.Min(5, (int) (Mathf.Log(totalhealth / newBarTreshold)/Mathf.Log(2.0f)) + 2);
+			barMode = Mathf.Min(5, (int) (Mathf.Log(totalhealth / newBarThreshold)/Mathf.Log(2.0f)) + 2);
 
 		}
 		this.target = target;

@@ -284,17 +284,17 @@ public static class MenuScene {
 
         // Everything else Canvasmanager reads: the hero panel, stingers, loading screen.
         GameObject heroPanel = Ui.Node("heroPanel", root.transform, false);
-        foreach (string f in new[] { "heroLevel", "attackAmmount", "attackBar", "defenseAmmount", "defenseBar", "speedAmmount", "speedBar" }) at[f] = heroPanel.transform;
+        foreach (string f in new[] { "heroLevel", "attackAmmount", "attackBar", "defenseAmmount", "defenseBar", "maxHealthAmmount", "maxHealthBar" }) at[f] = heroPanel.transform;
         cm.heroPanel = heroPanel;
         cm.bossStinger = Ui.Node("bossStinger", root.transform, false);
         foreach (string f in new[] { "bossBar0", "bossBar1", "bossBar2", "bossBar3", "bossBar4", "bossText1", "bossText2", "bossTexture", "bossNrs", "bossNames" }) at[f] = cm.bossStinger.transform;
         cm.workStinger = Ui.Node("workStinger", root.transform, false);
-        foreach (string f in new[] { "workBar0", "workBar1", "workbar2", "workBar3", "workText", "workTexture", "learnTexture" }) at[f] = cm.workStinger.transform;
+        foreach (string f in new[] { "workBar0", "workBar1", "workBar2", "workBar3", "workText", "workTexture", "learnTexture" }) at[f] = cm.workStinger.transform;
         cm.loadingScreen = Ui.Node("loadingScreen", root.transform, false);
         Ui.Fill(cm, root.transform, at, new Dictionary<string, int> {
             { "gameMenuTexts", 17 }, { "gameMenuBars", 3 }, { "allKeyCards", 4 }, { "missionButtonGraphics", 10 }, { "missionButtonLocks", 10 },
             { "missionSideHeroes", 3 }, { "allBossSprites", 10 }, { "missionSideMedals", 3 }, { "enemyAmmounts", 6 }, { "enemyGraphics", 6 },
-            { "shopSideStats1", 10 }, { "shopSideStats2", 10 }, { "attackBar", 10 }, { "defenseBar", 10 }, { "speedBar", 10 }, { "bossNrs", 10 }, { "bossNames", 10 } });
+            { "shopSideStats1", 10 }, { "shopSideStats2", 10 }, { "attackBar", 10 }, { "defenseBar", 10 }, { "maxHealthBar", 10 }, { "bossNrs", 10 }, { "bossNames", 10 } });
         // The HUD keeps health, gear, the clock and the quick slots; spending, income and repair costs sit on the detail panels.
         foreach (int i in new[] { 0, 1, 2 }) cm.gameMenuTexts[i].transform.SetParent(cm.detailPanel1.transform, false);
         foreach (int i in new[] { 3, 4, 5, 6, 10, 11 }) cm.gameMenuTexts[i].transform.SetParent(cm.detailPanel2.transform, false);
@@ -350,7 +350,7 @@ public static class MenuScene {
         button.boughtParent = Ui.Node("boughtParent", go.transform, false);
         button.equipedParent = Ui.Node("equipedParent", go.transform, false);
         Dictionary<string, Transform> at = new Dictionary<string, Transform>();
-        foreach (string f in new[] { "availableItemVisual", "availableItemBackground", "availableItemName", "availableItemPrize", "lockedOverlay", "lockedText", "availabilityArray" }) at[f] = button.availableParent.transform;
+        foreach (string f in new[] { "availableItemVisual", "availableItemBackground", "availableItemName", "availableItemPrice", "lockedOverlay", "lockedText", "availabilityArray" }) at[f] = button.availableParent.transform;
         foreach (string f in new[] { "boughtItemVisual", "boughtItemBackground", "boughtItemName", "boughtDurabilityBar", "boughtDurabilityValue", "destroyedOverlay", "destroyedText" }) at[f] = button.boughtParent.transform;
         foreach (string f in new[] { "equipedItemVisual", "equipedItemBackground", "equipedItemName", "equipedDurabilityBar", "equipedDurabilityValue" }) at[f] = button.equipedParent.transform;
         Ui.Fill(button, go.transform, at, new Dictionary<string, int> { { "availabilityArray", 4 } });

@@ -35,7 +35,7 @@ public static class MissionScene {
         GameObject target = new GameObject("ElevatorTarget");
         target.tag = "ELT";
         target.transform.position = new Vector3(-1f, 0f, 0f);
-        lift._exiTarget = elevator.transform;
+        lift._exitTarget = elevator.transform;
 
         PrototypePlayer player = Player(metronom, elevator.transform.position);
         gm.thePlayer = player.transform;
@@ -232,7 +232,7 @@ public static class MissionScene {
         GameObject go = Solid("EmergencyExit", null, Vector3.zero, new Vector3(3f, 2f, 3f), true);
         EmergencyExit exit = go.AddComponent<EmergencyExit>();
         exit._myAnim = Clips(go, "OpenEmergency");
-        exit._exiTarget = go.transform;
+        exit._exitTarget = go.transform;
         return go;
     }
 

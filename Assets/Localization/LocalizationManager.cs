@@ -49,19 +49,19 @@ public class LocalizationManager : MonoBehaviour
 		text = textAsset.text;
 		string[] lines = Regex.Split (text, "\r\n|\r|\n");
 		Debug.Log ("------------> read in "+lines.Length);
-		bool isOpensComment = false;	
+		bool inBlockComment = false;	
 		foreach (string l in lines) {
 			string line = l.Trim();
 			if (line==string.Empty)
 				continue; 
-			if (!isOpensComment && line.StartsWith("/*")) {
-				isOpensComment = true;
+			if (!inBlockComment && line.StartsWith("/*")) {
+				inBlockComment = true;
 			}
-			if (isOpensComment && line.IndexOf("*/")>=0) {
-				isOpensComment = false;
+			if (inBlockComment && line.IndexOf("*/")>=0) {
+				inBlockComment = false;
 				line = line.Substring(line.IndexOf("*/")+2).Trim();
 			}
-			if (isOpensComment) continue;
+			if (inBlockComment) continue;
 			Regex regex = new Regex("\"([^\"].*)\"\\s*=\\s*\"([^\"].*)\";");
             Match match = regex.Match(line);
             if (match.Success) {
