@@ -54,7 +54,7 @@ public class BossSpawner : MonoBehaviour {
 		selectedEnemy = (enemyType)enemyTypeInt;
 		if(testSpawning){
 			int bossMedalsWon = SaveGame.instance.missionmedals[enemyTypeInt];
-			GameObject newBoss = (GameObject)Instantiate(theEnemies[(int)selectedEnemy], transform.position, transform.rotation) as GameObject;
+			GameObject newBoss = Instantiate(theEnemies[(int)selectedEnemy], transform.position, transform.rotation);
 			newBoss.transform.parent = gameObject.transform;
 
 			// Scaling applies only from one medal up. With n medals, factor
@@ -70,15 +70,15 @@ public class BossSpawner : MonoBehaviour {
 				// With fewer than two medals, adds come from level minus 4 with no base offset.
 				// Otherwise they come from level minus 2 with base offset 2.
 				if(bossMedalsWon < 2){
-					additionalAdds = AdditionalEnemies((int)enemyTypeInt, 4, 0 );
+					additionalAdds = AdditionalEnemies(enemyTypeInt, 4, 0 );
 				}
 				else{
-					additionalAdds = AdditionalEnemies((int)enemyTypeInt, 2, 2);
+					additionalAdds = AdditionalEnemies(enemyTypeInt, 2, 2);
 				}
 
 				for(int myCounter = 0; myCounter < additionalAdds.Length; myCounter ++){
 					// At most two adds are returned, one for each entry in additionalPositions.
-					GameObject newFoot = (GameObject)Instantiate(additionalAdds[myCounter], transform.position + additionalPositions[myCounter], transform.rotation) as GameObject;
+					GameObject newFoot = Instantiate(additionalAdds[myCounter], transform.position + additionalPositions[myCounter], transform.rotation);
 					newFoot.transform.parent = gameObject.transform;
 
 					// Adds without an ENE tag are tagged ENE6, which BulletShot treats as an enemy

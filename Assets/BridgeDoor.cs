@@ -59,7 +59,7 @@ public class BridgeDoor : MonoBehaviour {
 		// Unsubscribing first makes the drop happen once per SetKey. LevelParent must be set
 		// before this runs.
 		myEnemy.OnEnemyDying -= DropKey;
-		GameObject newObject = (GameObject)Instantiate(keyPrefab, myEnemy.transform.position, Quaternion.identity) as GameObject;
+		GameObject newObject = Instantiate(keyPrefab, myEnemy.transform.position, Quaternion.identity);
 		newObject.transform.SetParent(LevelParent.transform);
 		newObject.GetComponent<Renderer>().material.color = KeyColor;
 		keyScript = newObject.GetComponent<DoorKey>();

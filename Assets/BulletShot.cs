@@ -30,13 +30,13 @@ public class BulletShot : MonoBehaviour {
 		//Falls Spieler getroffen wird 
 		if(other.gameObject.tag =="PLR"){
 			other.gameObject.SendMessage("MetronomSaysHit", localAtk);
-			GameObject hpObj = (GameObject)Instantiate (hitParticles, transform.position, Quaternion.identity);
+			GameObject hpObj = Instantiate(hitParticles, transform.position, Quaternion.identity);
 			Destroy(hpObj, 3.0f);
 			Destroy(gameObject);
 			
 		}else if (other.gameObject.tag =="Enemy"){
 			other.gameObject.SendMessage("MetronomSaysHit", localAtk);
-			GameObject hpObj = (GameObject)Instantiate (hitParticles, transform.position, Quaternion.identity);
+			GameObject hpObj = Instantiate(hitParticles, transform.position, Quaternion.identity);
 			Destroy(hpObj, 5.0f);
 			// Objects tagged Enemy are destroyed outright as well as being sent the hit.
 			Destroy(other.gameObject);
@@ -46,13 +46,13 @@ public class BulletShot : MonoBehaviour {
 			// A bullet touching its own shooter passes through and keeps flying.
 			if(other.gameObject != initiator) {
 				other.gameObject.SendMessage("MetronomSaysHit", localAtk);
-				GameObject hpObj = (GameObject)Instantiate (hitParticles, transform.position, Quaternion.identity);
+				GameObject hpObj = Instantiate(hitParticles, transform.position, Quaternion.identity);
 				Destroy (hpObj, 5.0f);
 				Destroy (gameObject);
 			}
 		//Wenn Objekt keins der obigen Tags hat. Dann wird nur die Hit-Effekt Animation abgespielt und das Bullet gelöscht
 		}else if (other.gameObject != initiator && other.gameObject.tag !="BLT" && other.gameObject != initiator && other.gameObject.tag !="FLR" && other.gameObject.tag !="RWR"){
-			GameObject hpObj = (GameObject)Instantiate (hitParticles, transform.position, Quaternion.identity);
+			GameObject hpObj = Instantiate(hitParticles, transform.position, Quaternion.identity);
 			Destroy(hpObj, 5.0f);
 			Destroy(gameObject);
 		}

@@ -12,7 +12,7 @@ public class CanvasAudio : MonoBehaviour {
     // Startroutine#
     void Start ()
     {
-        sourceArray = this.GetComponents<AudioSource>() as AudioSource[];
+        sourceArray = this.GetComponents<AudioSource>();
     }
 
     void ActionSound (int audioID)

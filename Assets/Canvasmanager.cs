@@ -234,8 +234,6 @@ public class Canvasmanager : MonoBehaviour {
     private float workBar2endPosition;
     private float workBar3endPosition;
 
-
-    static Dictionary<string, int> fl;
     
     public enum CharaMakerButton {
         male,
@@ -509,9 +507,7 @@ public class Canvasmanager : MonoBehaviour {
 
         if(shop.HasPlayerSave(0)) {
             selectButton1Text.text = Localization.LocalizationManager.getLocalizedString("M2_1_Select_Button6", "---");
-            string numbled = selectButton1Text.text.Replace("#", "1");
-
-            this.selectButton1Text.text = numbled;
+            this.selectButton1Text.text = selectButton1Text.text.Replace("#", "1");
             shop.LoadFromSlot(0);
             HeroActivator(0);
         } else {
@@ -519,9 +515,7 @@ public class Canvasmanager : MonoBehaviour {
         }
         if(shop.HasPlayerSave(1)) {
             selectButton2Text.text = Localization.LocalizationManager.getLocalizedString("M2_1_Select_Button6", "---");
-            string numbled = selectButton2Text.text.Replace("#", "2");
-
-            this.selectButton2Text.text = numbled;
+            this.selectButton2Text.text = selectButton2Text.text.Replace("#", "2");
             shop.LoadFromSlot(1);
             HeroActivator(1);
         } else {
@@ -583,17 +577,13 @@ public class Canvasmanager : MonoBehaviour {
             } else if(shop.HasPlayerSave(0) || shop.HasPlayerSave(1)) {
                 if(shop.HasPlayerSave(0) && editingChara == 0) {
                     selectButton1Text.text = Localization.LocalizationManager.getLocalizedString("M2_1_Select_Button6", "---");
-                    string numbled = selectButton1Text.text.Replace("#", "1");
-
-                    this.selectButton1Text.text = numbled;
+                    this.selectButton1Text.text = selectButton1Text.text.Replace("#", "1");
 
                     HeroActivator(0);
                 }
                 if(shop.HasPlayerSave(1) && editingChara == 1) {
                     selectButton2Text.text = Localization.LocalizationManager.getLocalizedString("M2_1_Select_Button6", "---");
-                    string numbled = selectButton2Text.text.Replace("#", "2");
-
-                    this.selectButton2Text.text = numbled;
+                    this.selectButton2Text.text = selectButton2Text.text.Replace("#", "2");
                     HeroActivator(1);
                 }
             }
@@ -769,18 +759,14 @@ public class Canvasmanager : MonoBehaviour {
     public void AbortShop() {
         if(shop.HasPlayerSave(0) && editingChara == 0) {
             selectButton1Text.text = Localization.LocalizationManager.getLocalizedString("M2_1_Select_Button6", "---");
-            string numbled = selectButton1Text.text.Replace("#", "1");
-
-            this.selectButton1Text.text = numbled;
+            this.selectButton1Text.text = selectButton1Text.text.Replace("#", "1");
 
             HeroActivator(0);
         }
         if(shop.HasPlayerSave(1) && editingChara == 1) {
             selectButton2Text.text = shop.playertier.ToString("CHARACTER 2");
             selectButton2Text.text = Localization.LocalizationManager.getLocalizedString("M2_1_Select_Button6", "---");
-            string numbled = selectButton2Text.text.Replace("#", "2");
-
-            this.selectButton2Text.text = numbled;
+            this.selectButton2Text.text = selectButton2Text.text.Replace("#", "2");
             HeroActivator(1);
         }
         if(shop.HasPlayerSave(0) && shop.HasPlayerSave(1)) {
@@ -825,16 +811,12 @@ public class Canvasmanager : MonoBehaviour {
         charaMaker.SetActive(false);
         if(shop.HasPlayerSave(0) && editingChara == 0) {
             selectButton1Text.text = Localization.LocalizationManager.getLocalizedString("M2_1_Select_Button6", "---");
-            string numbled = selectButton1Text.text.Replace("#", "1");
-
-            this.selectButton1Text.text = numbled;
+            this.selectButton1Text.text = selectButton1Text.text.Replace("#", "1");
 
             HeroActivator(0);
         } else if(shop.HasPlayerSave(1) && editingChara == 1) {
             selectButton2Text.text = Localization.LocalizationManager.getLocalizedString("M2_1_Select_Button6", "---");
-            string numbled = selectButton2Text.text.Replace("#", "2");
-
-            this.selectButton2Text.text = numbled;
+            this.selectButton2Text.text = selectButton2Text.text.Replace("#", "2");
             HeroActivator(1);
         }
         if(shop.HasPlayerSave(0) && shop.HasPlayerSave(1)) {
@@ -1315,8 +1297,7 @@ public class Canvasmanager : MonoBehaviour {
             theMenus[16].gameObject.SetActive(false);
             theMenus[17].gameObject.SetActive(false);
         } else {
-            TutorialManager tm = TutorialManager.instance;
-            tm.CloseTutorialWindow();
+            TutorialManager.instance.CloseTutorialWindow();
             gm.HideATutorial();
             theMenus[11].gameObject.SetActive(false);
             theMenus[16].gameObject.SetActive(false);
@@ -1526,8 +1507,7 @@ public class Canvasmanager : MonoBehaviour {
 
         text1EndPosition = bossText1.rectTransform.anchoredPosition.x;
         text2EndPosition = bossText2.rectTransform.anchoredPosition.x;
-        BossShower bs = BossShower.instance;
-        bs.ShowABoss(bossnr);
+        BossShower.instance.ShowABoss(bossnr);
         for (int i = 0; i < bossNrs.Length; i++) {
             bossNrs[i].SetActive(false);
             bossNames[i].SetActive(false);

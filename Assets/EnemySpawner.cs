@@ -122,7 +122,7 @@ public class EnemySpawner : MonoBehaviour
 		// The enemy is placed at a fixed height of -0.822 below the spawner's x and z.
 		Vector3 spawnPosition = new Vector3(this.transform.position.x, -0.822f, this.transform.position.z);
 
-		GameObject inst = Instantiate (theEnemies[(int)selectedEnemy], spawnPosition, transform.rotation) as GameObject;
+		GameObject inst = Instantiate (theEnemies[(int)selectedEnemy], spawnPosition, transform.rotation);
 		inst.transform.parent = this.transform;
 		if (testSpawning == true) 
 		{

@@ -813,8 +813,6 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    private static System.Collections.Generic.Dictionary<string, int> fm;
-
     public void ResetGUI()
     {
         if (cm != null)

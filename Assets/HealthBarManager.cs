@@ -17,19 +17,19 @@ public class HealthBarManager : MonoBehaviour {
 	}
 
 	public UIHealthBar GetNewBar () {
-		UIHealthBar newBar = Instantiate(barPrefab) as UIHealthBar;
+		UIHealthBar newBar = Instantiate(barPrefab);
 		newBar.transform.SetParent(transform, false);
 		return newBar;
 	}
 
 	public UIHealthBar GetNewPlayerBar () {
-		UIHealthBar newBar = Instantiate(playerBarPrefab) as UIHealthBar;
+		UIHealthBar newBar = Instantiate(playerBarPrefab);
 		newBar.transform.SetParent(transform, false);
 		return newBar;
 	}
 
 	public UICardVis GetNewCard () {
-		UICardVis newCard = Instantiate(cardPrefab) as UICardVis;
+		UICardVis newCard = Instantiate(cardPrefab);
 		newCard.transform.SetParent(transform, false);
 		return newCard;
 	}

@@ -37,14 +37,14 @@ public class LaserShot : MonoBehaviour
 		{
 			// The receiver must have a MetronomSaysHit method taking the attack value.
 			other.gameObject.SendMessage("MetronomSaysHit", localAtk);
-			GameObject hitEffect = Instantiate(hitParticles, other.gameObject.transform.position, Quaternion.identity) as GameObject;
+			GameObject hitEffect = Instantiate(hitParticles, other.gameObject.transform.position, Quaternion.identity);
 			// The particle effect is removed three seconds after a player hit.
 			Destroy(hitEffect, 3f);
 		}
 		else if(other.gameObject.tag == "Enemy" ) //send them for hit
 		{
 			other.gameObject.SendMessage("MetronomSaysHit", localAtk);	
-			GameObject hitEffect = Instantiate(hitParticles, other.gameObject.transform.position, Quaternion.identity) as GameObject;
+			GameObject hitEffect = Instantiate(hitParticles, other.gameObject.transform.position, Quaternion.identity);
 			Destroy(hitEffect, 5f);
 		}
 	}

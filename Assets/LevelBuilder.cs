@@ -154,7 +154,7 @@ public class LevelBuilder : MonoBehaviour
 	{
 		int currentObject = 0;
 
-		GameObject startPiece = Instantiate (startPool [Random.Range (0, startPool.Length)], startObject.transform.position, Quaternion.identity) as GameObject;
+		GameObject startPiece = Instantiate (startPool [Random.Range (0, startPool.Length)], startObject.transform.position, Quaternion.identity);
 		LevelSegment lastSegmentScript = startPiece.GetComponent<LevelSegment> ();
 		startPiece.transform.parent = startObject.transform;
 		madeLevel [0] = lastSegmentScript;
@@ -209,7 +209,7 @@ public class LevelBuilder : MonoBehaviour
 			
 			currentObject += 1;
 			// Segments sit in a line along x, each segmentWidth past the previous.
-			GameObject currentPiece = Instantiate (levelSegmentPool [diceroll], startObject.transform.position + new Vector3 (segmentWidth * currentObject, 0, 0), Quaternion.identity) as GameObject;
+			GameObject currentPiece = Instantiate (levelSegmentPool [diceroll], startObject.transform.position + new Vector3 (segmentWidth * currentObject, 0, 0), Quaternion.identity);
 			LevelSegment currentSegmentScript = currentPiece.GetComponent<LevelSegment> ();
 			currentPiece.transform.parent = startObject.transform;
 
@@ -222,7 +222,7 @@ public class LevelBuilder : MonoBehaviour
 
 		}
 		currentObject += 1;
-		endPiece = Instantiate (endArenaPool [Random.Range (0, endArenaPool.Length)], startObject.transform.position + new Vector3 (segmentWidth * currentObject, 0, 0), Quaternion.identity) as GameObject;
+		endPiece = Instantiate (endArenaPool [Random.Range (0, endArenaPool.Length)], startObject.transform.position + new Vector3 (segmentWidth * currentObject, 0, 0), Quaternion.identity);
 		endPiece.transform.parent = startObject.transform;
 		LevelSegment endSegmentScript = endPiece.GetComponent<LevelSegment>();
 
@@ -284,7 +284,7 @@ public class LevelBuilder : MonoBehaviour
 
 		for (int i =0; i < chestAmmount; i++)
 		{
-			GameObject theChest = Instantiate(chestPool[Random.Range(0, chestPool.Length)], madeLevel[(i+1)*chestPlacementFactor].myChest.transform.position, Quaternion.identity) as GameObject;
+			GameObject theChest = Instantiate(chestPool[Random.Range(0, chestPool.Length)], madeLevel[(i+1)*chestPlacementFactor].myChest.transform.position, Quaternion.identity);
 			theChest.transform.parent = madeLevel[(i+1)*chestPlacementFactor].transform;
 
 			if(!inGame)
@@ -302,7 +302,7 @@ public class LevelBuilder : MonoBehaviour
 			if(madeLevel[(i+1)*exitPlacementFactor+1].myEmergencySpot != null)
 			{
 				int selectedPiece = Random.Range(0,emergencyPool.Length);
-				GameObject theExit = Instantiate(emergencyPool[selectedPiece], madeLevel[(i+1)*exitPlacementFactor+1].myEmergencySpot.transform.position, emergencyPool[selectedPiece].transform.rotation) as GameObject;
+				GameObject theExit = Instantiate(emergencyPool[selectedPiece], madeLevel[(i+1)*exitPlacementFactor+1].myEmergencySpot.transform.position, emergencyPool[selectedPiece].transform.rotation);
 				theExit.transform.parent = madeLevel[(i+1)*exitPlacementFactor+1].transform;
 				madeLevel [(i + 1) * exitPlacementFactor + 1].myEmergencySpot.SetActive (false);
 			}
@@ -463,7 +463,7 @@ public class LevelBuilder : MonoBehaviour
 				lastSegmentScript.wallExits[w].SetActive(false);
 				currentSegmentScript.wallEntrances[w].SetActive(false);
 
-				GameObject theBridge = Instantiate(bridgesPool[Random.Range(0, bridgesPool.Length)], lastSegmentScript.wallExits[w].transform.position, Quaternion.identity) as GameObject;
+				GameObject theBridge = Instantiate(bridgesPool[Random.Range(0, bridgesPool.Length)], lastSegmentScript.wallExits[w].transform.position, Quaternion.identity);
 				theBridge.transform.parent = startObject.transform;
 
 				//Door Distribution:
@@ -596,7 +596,7 @@ public class LevelBuilder : MonoBehaviour
 			GameObject vendingMachinePosition = vendingMachinePositions[Random.Range(0, vendingMachinePositions.Length)];
 			
 			// create vending machine at location and as child to the level
-			GameObject vendingMachineObject = Instantiate(vendingMachinePrefab, vendingMachinePosition.transform.position, vendingMachinePosition.transform.rotation) as GameObject;
+			GameObject vendingMachineObject = Instantiate(vendingMachinePrefab, vendingMachinePosition.transform.position, vendingMachinePosition.transform.rotation);
 			vendingMachineObject.transform.SetParent(startObject.transform);
 		}
 		

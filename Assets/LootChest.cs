@@ -41,7 +41,7 @@ public class LootChest : MonoBehaviour {
 
 		// lootplaces needs at least lootAmmount entries, otherwise indexing throws.
 		for(int a = 0; a< ammount; a++){
-			GameObject newLoot = Instantiate(loot, transform.position, Quaternion.identity) as GameObject;
+			GameObject newLoot = Instantiate(loot, transform.position, Quaternion.identity);
 			LootPile lootPileScript = newLoot.GetComponent<LootPile>();
 			lootPileScript.IsFromChest = true;
 			if(sds != null)

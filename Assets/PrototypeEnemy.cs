@@ -1278,11 +1278,11 @@ public class PrototypeEnemy : MonoBehaviour {
 			Vector3 instantiationPos2 = bulletOrigin2.position;
 			Quaternion instantiationRot2 = bulletOrigin2.rotation;
 			
-			GameObject newLaserEffect = Instantiate(laserEffect, instantiationPos, instantiationRot) as GameObject;
-			GameObject newLaserEffect2 = Instantiate(laserEffect, instantiationPos2, instantiationRot2) as GameObject;
+			GameObject newLaserEffect = Instantiate(laserEffect, instantiationPos, instantiationRot);
+			GameObject newLaserEffect2 = Instantiate(laserEffect, instantiationPos2, instantiationRot2);
 			
-			laserObject = Instantiate(laserPrefab, instantiationPos, instantiationRot) as GameObject;
-			laserObject2 = Instantiate(laserPrefab, instantiationPos2, instantiationRot2) as GameObject;
+			laserObject = Instantiate(laserPrefab, instantiationPos, instantiationRot);
+			laserObject2 = Instantiate(laserPrefab, instantiationPos2, instantiationRot2);
 			
 			foreach(LaserShot shotScript in new LaserShot[]{laserObject.GetComponent<LaserShot>(), laserObject2.GetComponent<LaserShot>()})
 			{
@@ -1400,8 +1400,8 @@ public class PrototypeEnemy : MonoBehaviour {
 				Quaternion preInstantiationRot = bulletOrigin.rotation * Quaternion.Euler(0, bulletInternRotation, 0f);
 				Quaternion instantiationRot = Quaternion.Euler(0, preInstantiationRot.eulerAngles.y, 0f);
 				
-				GameObject newMuzzle = Instantiate(muzzleEffect, instantiationPos, instantiationRot) as GameObject;
-				GameObject newShot = Instantiate(bulletPrefab, instantiationPos, instantiationRot) as GameObject;
+				GameObject newMuzzle = Instantiate(muzzleEffect, instantiationPos, instantiationRot);
+				GameObject newShot = Instantiate(bulletPrefab, instantiationPos, instantiationRot);
 				Destroy(newShot, bulletLifetime);
 				
 				BulletShot shotScript = newShot.GetComponent<BulletShot>();
@@ -1420,8 +1420,8 @@ public class PrototypeEnemy : MonoBehaviour {
 					Quaternion preInstantiationRot2 = bulletOrigin2.rotation * Quaternion.Euler(0, bulletInternRotation, 0f);
 					Quaternion instantiationRot2 = Quaternion.Euler(0, preInstantiationRot2.eulerAngles.y, 0f);
 					
-					GameObject newMuzzle2 = Instantiate(muzzleEffect, instantiationPos2, instantiationRot2) as GameObject;
-					GameObject newShot2 = Instantiate(bulletPrefab, instantiationPos2, instantiationRot2) as GameObject;
+					GameObject newMuzzle2 = Instantiate(muzzleEffect, instantiationPos2, instantiationRot2);
+					GameObject newShot2 = Instantiate(bulletPrefab, instantiationPos2, instantiationRot2);
 					Destroy(newShot2, bulletLifetime);
 					
 					BulletShot shotScript2 = newShot2.GetComponent<BulletShot>();
@@ -1476,10 +1476,10 @@ public class PrototypeEnemy : MonoBehaviour {
 				
 				
 				
-				GameObject newRocketEffect = Instantiate(rocketEffect, rocketEffectPosition, instantiationRot) as GameObject;
+				GameObject newRocketEffect = Instantiate(rocketEffect, rocketEffectPosition, instantiationRot);
 				// The rocket is placed on the player's current position, not at the launcher. The
 				// launcher only shows the effect.
-				GameObject newRocket = Instantiate(rocketPrefab, player.position, Quaternion.identity) as GameObject;
+				GameObject newRocket = Instantiate(rocketPrefab, player.position, Quaternion.identity);
 				
 				
 				RocketShotMain shotScript = newRocket.GetComponent<RocketShotMain>();
@@ -1529,7 +1529,7 @@ public class PrototypeEnemy : MonoBehaviour {
 
 				Vector3 instantiationPos = mineOrigin.position;
 				
-				GameObject newMine = Instantiate(minePrefab, instantiationPos, Quaternion.identity) as GameObject;
+				GameObject newMine = Instantiate(minePrefab, instantiationPos, Quaternion.identity);
 				Destroy(newMine, mineLifetime);
 				
 				
@@ -1784,7 +1784,7 @@ public class PrototypeEnemy : MonoBehaviour {
     	
     	gm.followEnemy = false;
     	
-    	GameObject newDeathEffect = Instantiate(explosionEffect, transform.position + new Vector3(0, 2f, 0), Quaternion.identity) as GameObject;
+    	GameObject newDeathEffect = Instantiate(explosionEffect, transform.position + new Vector3(0, 2f, 0), Quaternion.identity);
     	Destroy(newDeathEffect, 4);
     	
     	// Started on the GameManager, so the coroutine keeps running after this object is
@@ -1989,7 +1989,7 @@ public class PrototypeEnemy : MonoBehaviour {
 			effectLocation = transform.position + new Vector3(0, 0.5f, 0);
 		}
 		
-		GameObject newSpecialEffect = Instantiate (activeEffect, effectLocation, Quaternion.identity)as GameObject;
+		GameObject newSpecialEffect = Instantiate (activeEffect, effectLocation, Quaternion.identity);
 		Destroy(newSpecialEffect, 3);
 	}
 	
@@ -2038,7 +2038,7 @@ public class PrototypeEnemy : MonoBehaviour {
 																	0f,
 																	1 * Mathf.Cos((2 * Mathf.PI / numberOfRewardPiles) * i)
 																	);
-				GameObject newReward = Instantiate(reward, position, Quaternion.identity) as GameObject;
+				GameObject newReward = Instantiate(reward, position, Quaternion.identity);
 				
 				LootPile pileScript = newReward.GetComponent<LootPile>();
 				if(pileScript != null)

@@ -401,7 +401,7 @@ public class PrototypePlayer : MonoBehaviour {
         for(int i=0; i < ammount; i++) {
 
             // A new Lootpile is spawned
-            GameObject newLoot = Instantiate(coinDummy, transform.position, Quaternion.identity) as GameObject;
+            GameObject newLoot = Instantiate(coinDummy, transform.position, Quaternion.identity);
 
             LootPile lootPileScript = newLoot.GetComponent<LootPile>();
             if(save != null) lootPileScript.SetUpLootPile(save.selectedMissionToBuild + 1);

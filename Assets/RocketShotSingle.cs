@@ -41,7 +41,7 @@ public class RocketShotSingle : MonoBehaviour {
             // Send Damage to Player
             other.gameObject.SendMessage("MetronomSaysHit", localAtk);
             GameObject particleClone = Instantiate(hitParticles, transform.position,
-                Quaternion.identity) as GameObject;
+                Quaternion.identity);
             Destroy(particleClone, 3f);
 
             // Delete Bullet
@@ -51,7 +51,7 @@ public class RocketShotSingle : MonoBehaviour {
             // Send Damage to Enemy
             other.gameObject.SendMessage("MetronomSaysHit", localAtk);
             GameObject particleClone = Instantiate(hitParticles, transform.position,
-                Quaternion.identity) as GameObject;
+                Quaternion.identity);
             Destroy(particleClone, 5.0f);
 
             // Delete Enemy & Bullet
@@ -68,7 +68,7 @@ public class RocketShotSingle : MonoBehaviour {
 
                 // Create particle
                 GameObject particleClone = Instantiate(hitParticles, transform.position,
-                    Quaternion.identity) as GameObject;
+                    Quaternion.identity);
                 Destroy(particleClone, 5.0f);
 
                 // Delete Bullet
@@ -81,7 +81,7 @@ public class RocketShotSingle : MonoBehaviour {
 
             // Create particle
             GameObject particleClone = Instantiate(hitParticles, transform.position,
-                Quaternion.identity) as GameObject;
+                Quaternion.identity);
             Destroy(particleClone, 5.0f);
 
             // Delete Bullet

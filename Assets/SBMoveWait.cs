@@ -13,7 +13,7 @@ public class SBMoveWait : StateMachineBehaviour {
         animator.gameObject.SendMessage("SpecialSound", true);
         // Spawns the particle facing opposite the animated object.
         clone = Instantiate(particle, animator.rootPosition, 
-            animator.gameObject.transform.rotation * Quaternion.Euler(0f, 180f, 0f)) as GameObject;
+            animator.gameObject.transform.rotation * Quaternion.Euler(0f, 180f, 0f));
     }
 
     // OnStateExit is called when a transition ends and the state machine finishes evaluating this state

@@ -672,7 +672,7 @@ public class SaveGame : MonoBehaviour {
             repairPrice = Mathf.RoundToInt(itempool[pos].defaultPrice * FactSheet.RepairCost);
         }
         else if(itempool[pos].curDurability < itempool[pos].maxDurability) {
-            repairPrice = Mathf.RoundToInt(itempool[pos].defaultPrice * (1.0f / ((float)itempool[pos].maxDurability))*(((itempool[pos].maxDurability - itempool[pos].curDurability))*1.0f)*FactSheet.RepairCost);
+            repairPrice = Mathf.RoundToInt(itempool[pos].defaultPrice * (1.0f / itempool[pos].maxDurability) *(((itempool[pos].maxDurability - itempool[pos].curDurability))*1.0f)*FactSheet.RepairCost);
         } 
         return repairPrice;
     }

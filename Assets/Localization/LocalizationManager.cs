@@ -84,7 +84,7 @@ public class LocalizationManager : MonoBehaviour
 
 	static public string getLocalizedString(string key, string defaultString) {
 		if ((table.ContainsKey(key))) {
-			return table[key] as string;
+			return table[key];
 		} else {
 			return defaultString;
 		}
