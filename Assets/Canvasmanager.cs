@@ -318,7 +318,7 @@ public class Canvasmanager : MonoBehaviour {
                 HideHeroPanel();
                 break;
             //show character selection
-            case 1:
+            case Canvaselements.MENU_SELECTOR:
                 HideHeroPanel();
                 DisplayCharacterChooser();
                 break;
@@ -347,11 +347,11 @@ public class Canvasmanager : MonoBehaviour {
                 HeroActivator(3);
                 break;
             //show gameplay
-            case 5:
+            case (int)MenuType.game:
                 heroMenu.SetActive(false);
                 break;
             //show gamepausemenu
-            case 6:
+            case (int)MenuType.walkexit:
                 break;
             //show History screen
             case 7:
@@ -422,7 +422,7 @@ public class Canvasmanager : MonoBehaviour {
                 }
 
                 break;
-            case 13:
+            case (int)MenuType.endscreen:
                 heroMenu.SetActive(false);
                 break;
             case 14:
@@ -455,7 +455,7 @@ public class Canvasmanager : MonoBehaviour {
                     PlayerPrefs.SetInt("SeenUITutorial1", 1);
                 }
                 break;
-            case 5:
+            case (int)MenuType.game:
                 // The gameplay tutorial waits until the tutorial level has been played once and is
                 // skipped while level 3 is loaded.
                 if(!PlayerPrefs.HasKey("SeenUITutorial3") && (PlayerPrefs.GetInt("HasPlayedTutorial") == 1) && (Application.loadedLevel != 3)) {
@@ -465,7 +465,7 @@ public class Canvasmanager : MonoBehaviour {
                     PlayerPrefs.SetInt("SeenUITutorial3", 1);
                 }
                 break;
-            case 6:
+            case (int)MenuType.walkexit:
                 if(!PlayerPrefs.HasKey("SeenUITutorial4")) {
                     string displayedString = uITutorialTexts[4].Replace("\\n", "\n");
                     displayedString = Localization.LocalizationManager.getLocalizedString("Tutorial15", "---").Replace("\\n", "\n");
@@ -539,8 +539,8 @@ public class Canvasmanager : MonoBehaviour {
             case 0:
                 DisplayMenu(0);
                 break;
-            case 1:
-                DisplayMenu(5);
+            case Canvaselements.LEVEL_TUNE:
+                DisplayMenu((int)MenuType.game);
                 theMenus[9].gameObject.SetActive(false);
                 clockObject.SetActive(true);
                 tutorialSkipObject.SetActive(false);
@@ -551,7 +551,7 @@ public class Canvasmanager : MonoBehaviour {
                 DisplayMenu(3);
                 break;
             case 3:
-                DisplayMenu(5);
+                DisplayMenu((int)MenuType.game);
                 theMenus[9].gameObject.SetActive(false);
                 clockObject.SetActive(false);
                 tutorialSkipObject.SetActive(true);
@@ -706,34 +706,34 @@ public class Canvasmanager : MonoBehaviour {
     /// </summary>
     public void ClickACreatorButton(int myButton) {
         switch (myButton) {
-            case 0:
+            case (int)CharaMakerButton.male:
                 currentGenderMaleFemale = 0;
                 break;
-            case 1:
+            case (int)CharaMakerButton.female:
                 currentGenderMaleFemale = 1;
                 break;
-            case 2:
+            case (int)CharaMakerButton.hairminus:
                 if(currentHairStyle > 0) {
                     currentHairStyle--;
                 } else {
                     currentHairStyle = numberOfHairstyles - 1;
                 }
                 break;
-            case 3:
+            case (int)CharaMakerButton.hairplus:
                 if(currentHairStyle < numberOfHairstyles - 1) {
                     currentHairStyle++;
                 } else {
                     currentHairStyle = 0;
                 }
                 break;
-            case 4:
+            case (int)CharaMakerButton.skinminus:
                 if(currentSkinTone > 0) {
                     currentSkinTone--;
                 } else {
                     currentSkinTone = numberOfSkinTones - 1;
                 }
                 break;
-            case 5:
+            case (int)CharaMakerButton.skinplus:
                 if(currentSkinTone < numberOfSkinTones - 1) {
                     currentSkinTone++;
                 } else {
@@ -822,7 +822,7 @@ public class Canvasmanager : MonoBehaviour {
         if(shop.HasPlayerSave(0) && shop.HasPlayerSave(1)) {
             HeroActivator(4);
         }
-        DisplayMenu(1);
+        DisplayMenu(Canvaselements.MENU_SELECTOR);
     }
     #endregion CharaCreation
 
@@ -1730,7 +1730,7 @@ public class Canvasmanager : MonoBehaviour {
 
     public void SetGameMenuText(int nr, float value) {
         switch (nr) {
-            case 0:
+            case (int)TextType.total_money_spent:
                 // A zero is written directly because the count-up effect only animates differences
                 // and would not reset the text.
                 if(value == 0) {
@@ -1739,26 +1739,26 @@ public class Canvasmanager : MonoBehaviour {
                     gameMenuTexts[nr].gameObject.GetComponent<Effect_CountItUp>().CountUpDifference(Mathf.RoundToInt(value));
                 }
                 break;
-            case 1:
+            case (int)TextType.money_spent_shop:
                 gameMenuTexts[nr].text = value.ToString("000");
                 break;
-            case 2:
+            case (int)TextType.total_money_spent_level:
                 gameMenuTexts[nr].text = value.ToString("000");
                 break;
-            case 3:
+            case (int)TextType.money_gained_new:
                 
                 gameMenuTexts[nr].gameObject.GetComponent<Effect_CountItUp>().CountUpDifference(Mathf.RoundToInt(value));
                 break;
-            case 4:
+            case (int)TextType.money_gained_total:
                 gameMenuTexts[nr].text = value.ToString("000");
                 break;
-            case 5:
+            case (int)TextType.monster_loot:
                 gameMenuTexts[nr].text = value.ToString("000");
                 break;
-            case 6:
+            case (int)TextType.loot_chest:
                 gameMenuTexts[nr].text = value.ToString("000");
                 break;
-            case 7:
+            case (int)TextType.playerhealth:
                 gameMenuTexts[nr].text = value.ToString("00");
                 // Health is shown as a fraction of the player's max hit points, so 30 of 100 gives
                 // a bar at 0.3 of its maximum height.
@@ -1772,7 +1772,7 @@ public class Canvasmanager : MonoBehaviour {
                     warning_Health.SetActive(false);
                 }
                 break;
-            case 8:
+            case (int)TextType.gun_durability:
                 gameMenuTexts[nr].text = value.ToString("00");
                 // Weapon and armor bars scale by current over max durability and warn below 20
                 // percent.
@@ -1784,7 +1784,7 @@ public class Canvasmanager : MonoBehaviour {
                     warning_Weapon.SetActive(false);
                 }
                 break;
-            case 9:
+            case (int)TextType.armor_durability:
                 gameMenuTexts[nr].text = value.ToString("00");
                 float armorPercent = (1f / gm.MainArmor.maxDurability) * value;
                 gameMenuBars[2].rectTransform.sizeDelta = new Vector2(gameMenuBars[2].rectTransform.sizeDelta.x, gameMenuBarsMaxSizes[2] * armorPercent);
@@ -1795,13 +1795,13 @@ public class Canvasmanager : MonoBehaviour {
                     warning_Armor.SetActive(false);
                 }
                 break;
-                case 10:
+                case (int)TextType.money_gained_from_last:
                 gameMenuTexts[nr].text = value.ToString("00000");
                 break;
-                case 11:
+                case (int)TextType.money_gained_from_til_last:
                 gameMenuTexts[nr].text = value.ToString("00000");
                 break;
-            case 12:
+            case (int)TextType.time:
                 //Minuten in Stunden umrechnen!
                 
                 float totalTime = gm.totalTime;
@@ -1827,16 +1827,16 @@ public class Canvasmanager : MonoBehaviour {
                 }
 
                 break;
-                case 13:
+                case (int)TextType.quickItem2:
                 gameMenuTexts[nr].text = value.ToString("0");
                 break;
-                case 14:
+                case (int)TextType.quickItem1:
                 gameMenuTexts[nr].text = value.ToString("0");
                 break;
-            case 15:
+            case (int)TextType.repaircost1:
                 gameMenuTexts[nr].text = value.ToString("0000");
                 break;
-            case 16:
+            case (int)TextType.repaircost2:
                 gameMenuTexts[nr].text = value.ToString("0000");
                 break;
         }
@@ -1929,14 +1929,14 @@ public class Canvasmanager : MonoBehaviour {
             }
             itemButton1Graphic.enabled = true;
             itemButton1Graphic.sprite = consums[0].myShopVisual;
-            SetGameMenuText(14, consums[0].ammount);
+            SetGameMenuText((int)TextType.quickItem1, consums[0].ammount);
             item1Description.text = Localization.LocalizationManager.getLocalizedString(consums[0].myID, "---");
         } else {
             itemButton1.interactable = false;
             itemButton1.image.color = new Color(0.2f, 0.2f, 0.2f, 1f);
             itemButton1Graphic.enabled = false;
             itemButton1Graphic.sprite = null;
-            SetGameMenuText(14, 0);    
+            SetGameMenuText((int)TextType.quickItem1, 0);    
             item1Description.text = Localization.LocalizationManager.getLocalizedString("M4_Game_Button5", "---");
         }
         if(consums.Count > 1 && consums[1] != null) {
@@ -1949,14 +1949,14 @@ public class Canvasmanager : MonoBehaviour {
             }
             itemButton2Graphic.enabled = true;
             itemButton2Graphic.sprite = consums[1].myShopVisual;
-            SetGameMenuText(13, consums[1].ammount);            
+            SetGameMenuText((int)TextType.quickItem2, consums[1].ammount);            
             item2Description.text = Localization.LocalizationManager.getLocalizedString(consums[1].myID, "---");
         } else {
             itemButton2.interactable = false;
             itemButton2.image.color = new Color(0.2f, 0.2f, 0.2f, 1f);
             itemButton2Graphic.enabled = false;
             itemButton2Graphic.sprite = null;
-            SetGameMenuText(13, 0);
+            SetGameMenuText((int)TextType.quickItem2, 0);
             item2Description.text = Localization.LocalizationManager.getLocalizedString("M4_Game_Button5", "---");
         }
     }
@@ -1967,8 +1967,8 @@ public class Canvasmanager : MonoBehaviour {
     }
 
     public void PurgeAllCountUps() {
-        gameMenuTexts[0].gameObject.GetComponent<Effect_CountItUp>().Purge();
-        gameMenuTexts[3].gameObject.GetComponent<Effect_CountItUp>().Purge();
+        gameMenuTexts[(int)TextType.total_money_spent].gameObject.GetComponent<Effect_CountItUp>().Purge();
+        gameMenuTexts[(int)TextType.money_gained_new].gameObject.GetComponent<Effect_CountItUp>().Purge();
     }
 
     public void SetTip(bool activate,string newText) {

@@ -116,21 +116,21 @@ public class GameManager : MonoBehaviour
     {
         get
         {
-            return SaveGame.instance.GetEquipedItemWithType(0);
+            return SaveGame.instance.GetEquipedItemWithType((int)Item.ItemType.Weapon);
         }
     }
     public Item MainArmor
     {
         get
         {
-            return SaveGame.instance.GetEquipedItemWithType(1);
+            return SaveGame.instance.GetEquipedItemWithType((int)Item.ItemType.Armor);
         }
     }
     public Item VanityItem
     {
         get
         {
-            return SaveGame.instance.GetEquipedItemWithType(3);
+            return SaveGame.instance.GetEquipedItemWithType((int)Item.ItemType.Vanity);
         }
     }
 

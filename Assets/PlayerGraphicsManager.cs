@@ -108,9 +108,9 @@ public class PlayerGraphicsManager : MonoBehaviour {
 	void DisplayEquipment(){
 		
 		if(sds != null) {
-			mainWeapon = sds.GetEquipedItemWithType(0);
-			mainArmor = sds.GetEquipedItemWithType(1);
-			vanityItem = sds.GetEquipedItemWithType(3);
+			mainWeapon = sds.GetEquipedItemWithType((int)Item.ItemType.Weapon);
+			mainArmor = sds.GetEquipedItemWithType((int)Item.ItemType.Armor);
+			vanityItem = sds.GetEquipedItemWithType((int)Item.ItemType.Vanity);
 		} else {
 			Debug.LogError("Want to set player graphics, but can't get SaveGame");
 			return;

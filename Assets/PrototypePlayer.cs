@@ -109,11 +109,11 @@ public class PrototypePlayer : MonoBehaviour {
     /// </summary>
     public int ATKBonus
     {
-        get { return SaveGame.instance.GetEquipedItemWithType(0).abilityATKmod; }
+        get { return SaveGame.instance.GetEquipedItemWithType((int)Item.ItemType.Weapon).abilityATKmod; }
     }
     public int DEFBonus
     {
-        get { return SaveGame.instance.GetEquipedItemWithType(1).abilityDEFmod; }
+        get { return SaveGame.instance.GetEquipedItemWithType((int)Item.ItemType.Armor).abilityDEFmod; }
     }
 
     void Start () {
@@ -449,35 +449,35 @@ public class PrototypePlayer : MonoBehaviour {
 
         theAnimation.SetTrigger("UseItem");
 
-        // Cast of myConsumType: 0 heal, 1 attack, 2 defense, 3 speed, 4 invisibility, 5 go home, 6
-        // item's own Use, 7 all three stats, 8 reveal enemy cards.
-        switch((int) itemToUse.myConsumType) {
+        // Door runs the item's own Use, All raises all three stats and CardFind reveals the enemy
+        // cards.
+        switch(itemToUse.myConsumType) {
 
-            case 0: // HP refreshing
+            case Item.ConsumableType.Health: // HP refreshing
                 UseHealing(itemToUse.itemBonus, itemslot);
                 break;
-            case 1: // Attack increase
+            case Item.ConsumableType.Attack: // Attack increase
                 StartCoroutine(UseBonus(0, itemToUse.itemBonus, itemToUse.itemTime, itemslot));
                 break;
-            case 2: // Def increase
+            case Item.ConsumableType.Defense: // Def increase
                 StartCoroutine(UseBonus(1, itemToUse.itemBonus, itemToUse.itemTime, itemslot));
                 break;
-            case 3: // Speed increase
+            case Item.ConsumableType.Speed: // Speed increase
                 StartCoroutine(UseBonus(2, itemToUse.itemBonus, itemToUse.itemTime, itemslot));
                 break;
-            case 4:
+            case Item.ConsumableType.Visibility:
                 GoInvisible(itemToUse.itemTime, itemslot);
                 break;
-            case 5:
+            case Item.ConsumableType.Home:
                 StartCoroutine(GoHome(itemToUse.itemTime, itemslot));
                 break;
-            case 6:
+            case Item.ConsumableType.Door:
                 itemToUse.Use();
                 break;
-            case 7:
+            case Item.ConsumableType.All:
                 StartCoroutine(UseBonus(3, itemToUse.itemBonus, itemToUse.itemTime, itemslot));
                 break;
-            case 8:
+            case Item.ConsumableType.CardFind:
                 StartCoroutine(FindCard(itemToUse.itemTime, itemslot));
                 break;
             
@@ -496,7 +496,7 @@ public class PrototypePlayer : MonoBehaviour {
             print("ERROR! Wrong Slot: "+ itemslot); //DEBUG
         }
 
-        gm.cm.SetGameMenuText(7, hitPoints); // UPDATE Player Text
+        gm.cm.SetGameMenuText((int)TextType.playerhealth, hitPoints); // UPDATE Player Text
         myBar.DrawSlider(hitPoints);
     }
     public void GoInvisible(int itemTime, int itemslot) {

@@ -45,10 +45,10 @@ public class Shop : MonoBehaviour {
         Item[] currentPool = null;
 
         switch (desiredPool) {
-            case (0): currentPool = weaponPool; break;
-            case (1): currentPool = armorPool; break;
-            case (2): currentPool = consumablePool; break;
-            case (3): currentPool = vanityPool; break;
+            case (int)Pools.WeaponPool: currentPool = weaponPool; break;
+            case (int)Pools.ArmorPool: currentPool = armorPool; break;
+            case (int)Pools.ConsumablePool: currentPool = consumablePool; break;
+            case (int)Pools.VanityPool: currentPool = vanityPool; break;
         }
         int count = 0;
         for(int i = 0; i < currentPool.Length; i++) {
@@ -93,10 +93,10 @@ public class Shop : MonoBehaviour {
             Item[] currentPool = null;
 
             switch (p) {
-                case (0): currentPool = weaponPool; break;
-                case (1): currentPool = armorPool; break;
-                case (2): currentPool = consumablePool; break;
-                case (3): currentPool = vanityPool; break;
+                case (int)Pools.WeaponPool: currentPool = weaponPool; break;
+                case (int)Pools.ArmorPool: currentPool = armorPool; break;
+                case (int)Pools.ConsumablePool: currentPool = consumablePool; break;
+                case (int)Pools.VanityPool: currentPool = vanityPool; break;
             }
             for(int i = 0; i < currentPool.Length; i++) {
                 if(currentPool[i].myID == uniqueID) {
