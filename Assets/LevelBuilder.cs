@@ -170,7 +170,7 @@ public class LevelBuilder : MonoBehaviour
 			bool possible = false;
 			int diceroll = 0;
 			// Rerolls until a piece joins the previous exit on the same lane, differs from the
-			// last piece and passes DetectFallacy; yields each try so the frame is not blocked.
+			// last piece and passes AcceptsDoorPair; yields each try so the frame is not blocked.
 			while (!possible) 
 				{
 					diceroll = Random.Range (0, levelSegmentPool.Length);
@@ -183,7 +183,7 @@ public class LevelBuilder : MonoBehaviour
 						{
 							// The last middle piece must also have the centre exit and may not be
 							// pool index 10.
-							if (lastSegmentScript.segExits [w] && levelSegmentScriptsPool [diceroll].segEntrances [w] && (lastusedpiece != diceroll) && (levelSegmentScriptsPool [diceroll].segExits [1]) && (diceroll != 10) && lastSegmentScript.DetectFallacy(importantdoor,w+1)) 
+							if (lastSegmentScript.segExits [w] && levelSegmentScriptsPool [diceroll].segEntrances [w] && (lastusedpiece != diceroll) && (levelSegmentScriptsPool [diceroll].segExits [1]) && (diceroll != 10) && lastSegmentScript.AcceptsDoorPair(importantdoor,w+1)) 
 							{
 									importantdoor = w+1;
 									lastusedpiece = diceroll; 
@@ -196,7 +196,7 @@ public class LevelBuilder : MonoBehaviour
 					{
 						for (int w = 0; w < 3; w++) 
 						{
-							if (lastSegmentScript.segExits [w] && levelSegmentScriptsPool [diceroll].segEntrances [w] && ( lastusedpiece != diceroll)&& lastSegmentScript.DetectFallacy(importantdoor,w+1)) 
+							if (lastSegmentScript.segExits [w] && levelSegmentScriptsPool [diceroll].segEntrances [w] && ( lastusedpiece != diceroll)&& lastSegmentScript.AcceptsDoorPair(importantdoor,w+1)) 
 							{
 									importantdoor = w+1;
 									lastusedpiece = diceroll; 

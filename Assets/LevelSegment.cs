@@ -25,7 +25,7 @@ public class LevelSegment : MonoBehaviour {
 	/// Returns true only for door pairs listed for this segment number; unknown segment numbers
 	/// always return false.
 	/// </summary>
-	public bool DetectFallacy(int door1, int door2){
+	public bool AcceptsDoorPair(int door1, int door2){
 		
 		// Segments 1, 2, 4-7, 9, 10 and 12-18 accept any pair drawn from doors 1-3; only 0, 3, 8
 		// and 11 are restricted.

@@ -78,7 +78,7 @@ public class ShopButton : MonoBehaviour {
     /// Forces the equipped look without reading the item's stored status, so a later Refresh
     /// returns the button to the item's own state.
     /// </summary>
-    public void IsEquiped() {
+    public void ShowEquiped() {
 		SwitchState(Item.ItemShopStatus.Equiped);
     }
 

@@ -104,8 +104,8 @@ public class TimeScheduleScreen : MonoBehaviour {
 	}
 
 	private void SetSliderTexts () {
-		learnText.text = SetTimeText(Localization.LocalizationManager.getLocalizedString("M13_ShowWorkStinger_Title1", "---"), learnSidejobSlider.value/hour * 60) ;
-		jobText.text = SetTimeText(Localization.LocalizationManager.getLocalizedString("M13_ShowWorkStinger_Title3", "---"), missionSlider.value/hour * 60 - learnSidejobSlider.value/hour * 60);
+		learnText.text = FormatTimeText(Localization.LocalizationManager.getLocalizedString("M13_ShowWorkStinger_Title1", "---"), learnSidejobSlider.value/hour * 60) ;
+		jobText.text = FormatTimeText(Localization.LocalizationManager.getLocalizedString("M13_ShowWorkStinger_Title3", "---"), missionSlider.value/hour * 60 - learnSidejobSlider.value/hour * 60);
 		
 		string qualifier = "";
 		
@@ -126,7 +126,7 @@ public class TimeScheduleScreen : MonoBehaviour {
 
 		learnTextResult.text = Localization.LocalizationManager.getLocalizedString("M3_3_TimeSchedule_Desc10","---") + " " + qualifier;
 		jobTextResult.text = Localization.LocalizationManager.getLocalizedString("M3_3_TimeSchedule_Desc4", "---") + " " + CalculateMoneyEarned();
-		missionText.text = SetTimeText(Localization.LocalizationManager.getLocalizedString("M10_Calculator_Desc1", "---"), MaxAvailableTime()/hour * 60 - missionSlider.value/hour * 60);
+		missionText.text = FormatTimeText(Localization.LocalizationManager.getLocalizedString("M10_Calculator_Desc1", "---"), MaxAvailableTime()/hour * 60 - missionSlider.value/hour * 60);
 	}
 
 	public void Setup () {
@@ -408,7 +408,7 @@ public class TimeScheduleScreen : MonoBehaviour {
 		SaveGame.instance.SetJobTime(SaveGame.instance.JobLevels[(int) currentJob] + TimeWorkedInHours(), currentJob);
 	}
 
-	private string SetTimeText (string name, float time) {
+	private string FormatTimeText (string name, float time) {
 		// The input is in minutes. For example, 95 gives "1:35".
 		string timeText = Mathf.Floor(time /60) + ":" + (time %60).ToString("00");
 		return name + ": " + timeText;

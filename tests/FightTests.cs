@@ -4,7 +4,7 @@ using Pathfinding;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Fighting, loot and consumables (J9-J11) through the mission the host builds, then the rules they rest on.</summary>
+/// <summary>Fighting, loot and consumables through the mission the host builds, then the rules they rest on.</summary>
 public class FightTests {
     static PrototypePlayer Mission(int mission) {
         World.Mission(mission);
