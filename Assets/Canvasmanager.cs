@@ -350,7 +350,7 @@ public class Canvasmanager : MonoBehaviour {
             case (int)MenuType.game:
                 heroMenu.SetActive(false);
                 break;
-            //show gamepausemenu
+            //show exit question
             case (int)MenuType.walkexit:
                 break;
             //show History screen
